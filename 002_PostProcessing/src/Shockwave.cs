@@ -1,0 +1,71 @@
+using UnityEngine;
+
+public class Shockwave : MonoBehaviour 
+{
+	public bool fpSkilled;
+
+	public LayerMask mask = -1; // Everything
+	
+	void Start () 
+	{
+		Vector3 spawnPos = transform.position;
+		int blastRadius = 15;
+		int blastPower = 20;
+		int torquePower = -25000;
+		float yBoost = 0.90f;
+		
+		if(fpSkilled && UpgradeManager.Instance!=null)
+		{
+			int fpBoost = UpgradeManager.Instance.getCVFirepower();
+			blastRadius += fpBoost;
+		}
+		
+		// This overlap ignores the mask; filtering happens per root object below.
+		Collider[] colliders = Physics.OverlapSphere(spawnPos, blastRadius);
+		for(int i = 0; i < colliders.Length; i++)
+		{
+			// Colliders are resolved to their root, so a multi-collider vehicle can be hit once
+			// per collider.
+			GameObject go = colliders[i].transform.root.gameObject;
+			
+			// IF the gameobject being picked matches the layermask, proceed: 
+			// 1 << go.layer -> 1 shifted numbers of times into the named GameObject layer
+			// bitwise & the layermasks -> Create a mask itn this case -1, Everything
+			// & bitwise comparison -> beginning from left, will return either 0 or 1,
+			// Then cutting off unneeded data from right to left, on left side we
+			// have x many numbers, where the matching digits are marked with 1
+			if((1 << go.layer & mask) != 0)
+			{
+				Rigidbody rb = go.GetComponent<Rigidbody>();
+				if(rb != null)
+				{
+					// Toggling kinematic on and off clears the body's current motion before the
+					// blast is applied.
+					rb.isKinematic = true;
+					rb.isKinematic = false;
+					// The direction gets an upward bias; a body at the same height gets a
+					// direction of (x, 0.9, z) before force.
+					Vector3 blastForceDir = (go.transform.position - transform.position);
+					blastForceDir.Normalize();
+					blastForceDir += Vector3.up * yBoost;
+					
+					go.SendMessage("Unground", SendMessageOptions.DontRequireReceiver);
+					go.SendMessage("TerminalVelocity", SendMessageOptions.DontRequireReceiver);
+					rb.AddTorque(go.transform.right * torquePower, ForceMode.Impulse);
+					
+					// blastPower stays between iterations, so each affected body adds the
+					// firepower bonus again and later bodies are pushed harder.
+					if(fpSkilled && UpgradeManager.Instance!=null)
+					{
+						int fpBoost = UpgradeManager.Instance.getCVFirepower();
+						blastPower += fpBoost;
+					}
+					
+					// VelocityChange ignores mass, so heavy and light vehicles get the same speed
+					// change.
+					rb.AddForce(blastForceDir * blastPower, ForceMode.VelocityChange);
+				}
+			}
+		}
+	}
+}
