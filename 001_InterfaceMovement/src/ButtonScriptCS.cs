@@ -945,7 +945,7 @@ public void DisableButton(){
 		clickEndTime = Time.realtimeSinceStartup + clickDelay;
 
 		// Let other scripts do their stuff
-		SendMessage("Press", SendMessageOptions.DontRequireReceiver);
+		SendMessage("Press", suunta, SendMessageOptions.DontRequireReceiver);
 		ClickAction(suunta);
 	}
 
@@ -965,7 +965,7 @@ public void DisableButton(){
 		clickEndTime = Time.realtimeSinceStartup + clickDelay;
 
 		// Let other scripts do their stuff
-		SendMessage("Press", SendMessageOptions.DontRequireReceiver);
+		SendMessage("Press", suunta, SendMessageOptions.DontRequireReceiver);
 		ClickAction(suunta);
 
 	}

@@ -21,7 +21,7 @@ public class ButtonDelegate : MonoBehaviour {
 		}
 	}
 
-	void Click( int suunta )
+	void Press( int suunta )
 	{
 		if( stats != null )
 		{

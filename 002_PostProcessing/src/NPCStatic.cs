@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class NPCStatic : MonoBehaviour {
 
-    public GunControl gunCtrl;
+    public GunControl2 gunCtrl;
 
     public bool onShootingRange;
 
