@@ -662,11 +662,10 @@ public class UpgradeManager : MonoBehaviour {
 		purchase = null;
 		levelPurchase = null;
 		if (ostos == null) return;
-		if (!CreditOK(ostos.price) || (ostos.getType() == 2 && isMaxed(ostos.getIndex()))) {
+		if ((ostos.getType() == 2 && isMaxed(ostos.getIndex())) || GameManager.Instance == null || !GameManager.Instance.SpendMoney(ostos.price)) {
 			if (SoundManager.Instance != null) SoundManager.Instance.MenuError();
 			return;
 		}
-		GameManager.Instance.SpendMoney(ostos.price);
 		int i = ostos.getIndex();
 		switch (ostos.getType()) {
 		case 0:

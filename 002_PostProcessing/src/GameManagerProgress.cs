@@ -302,7 +302,7 @@ public partial class GameManager {
 	}
 
 	public bool getFullscreen() {
-		return PlayerPrefsX.GetBool("Fullscreen", Screen.fullScreen);
+		return Screen.fullScreen;
 	}
 
 	public void SetFullscreen(bool fullscreen) {

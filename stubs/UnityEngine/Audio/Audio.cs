@@ -6,14 +6,13 @@ namespace UnityEngine
 	public class AudioClip : Object
 	{
 		public int samples { get; private set; }
-		public int channels { get; private set; }
 		public int frequency { get; private set; }
 		/// <summary>Seconds the clip lasts.</summary>
 		public float length { get { return frequency > 0 ? (float)samples / frequency : 0f; } }
 
 		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
 		{
-			return new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency };
+			return new AudioClip { name = name, samples = lengthSamples, frequency = frequency };
 		}
 	}
 
@@ -21,7 +20,7 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float volume = 1f;
-		public bool loop, mute, ignoreListenerVolume;
+		public bool loop, ignoreListenerVolume;
 		public bool playOnAwake = true;
 		float pitchValue = 1f;
 		[NoCopy] bool playing, paused;

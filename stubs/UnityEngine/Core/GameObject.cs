@@ -64,6 +64,9 @@ namespace UnityEngine
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 		public Component AddComponent(Type type)
 		{
+			// Like Unity, a script's required components come with it (the base Collider and Renderer can't be added).
+			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
+				if (r.m_Type0 != typeof(Collider) && r.m_Type0 != typeof(Renderer) && GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
 			var c = (Component)Activator.CreateInstance(type, true);
 			c.go = this;
 			components.Add(c);

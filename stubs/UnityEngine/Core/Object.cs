@@ -13,7 +13,7 @@ namespace UnityEngine
 	public class Object
 	{
 		static int nextId = 1;
-		readonly int id = nextId++;
+		int id = nextId++;
 		internal bool destroyed;
 		string objName;
 		public HideFlags hideFlags;
@@ -83,6 +83,8 @@ namespace UnityEngine
 			{
 				// A plain asset (material, profile ...): a member-wise copy.
 				var clone = (Object)original.MemberwiseClone();
+				CopyFields(original, clone, original.GetType(), new Dictionary<object, object>(ReferenceEqualityComparer.Instance));
+				clone.id = nextId++;
 				clone.name = original.name + "(Clone)";
 				return clone;
 			}

@@ -51,13 +51,12 @@ namespace UnityEngine
 			return new Ray(transform.position + dir * nearClipPlane, dir);
 		}
 
-		// Rendering comes after LateUpdate: once a frame, renderers learn whether they became visible.
-		static int lastVisibilityFrame = -1;
+		// Rendering comes after LateUpdate: once a frame (by the first camera), renderers learn whether
+		// they became visible.
 		void LateUpdate()
 		{
-			if (lastVisibilityFrame == Time.frameCount) return;
-			lastVisibilityFrame = Time.frameCount;
-			Renderer.UpdateVisibility();
+			Camera[] all = allCameras;
+			if (all.Length > 0 && all[0] == this) Renderer.UpdateVisibility();
 		}
 	}
 }

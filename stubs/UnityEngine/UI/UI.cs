@@ -15,8 +15,5 @@ namespace UnityEngine.UI
 
 namespace UnityEngine.EventSystems
 {
-	public class EventSystem : MonoBehaviour
-	{
-		public static EventSystem current;
-	}
+	public class EventSystem : MonoBehaviour { }
 }
