@@ -474,6 +474,7 @@ public class SoundManager : MonoBehaviour
 			ambientVolume = 10;
 		} 
 		
+		PlayerPrefs.SetInt("AmbientVolume", ambientVolume);
 		// Raising the level back from off restarts the clip that fits the current chase state.
 		if(GameManager.Instance.isGameStarted() && ambientVolume > 0 && !ambientSource.isPlaying) {
 			if(GameManager.Instance.getChaseStatus())
@@ -488,7 +489,6 @@ public class SoundManager : MonoBehaviour
 		ambientSource.volume = ambMem;
 		
 		// Ambience is kept in PlayerPrefs, not the JSON file, which holds only effects and music.
-		PlayerPrefs.SetInt("AmbientVolume", ambientVolume);
 		Save();
 	}	
 	

@@ -145,9 +145,6 @@ public partial class GameManager : MonoBehaviour {
 
 	void OnDestroy() {
 		SceneManager.activeSceneChanged -= activeSceneChanged;
-		if (Instance == this) {
-			Instance = null;
-		}
 	}
 
 	private void activeSceneChanged(Scene vanha, Scene uusi) {
@@ -366,6 +363,9 @@ public partial class GameManager : MonoBehaviour {
 		kartta.MoneyBagCount(robberyScripts.Count);
 		kartta.Mileage(nTotalDistance());
 		kartta.RoundEnds(chaseTime, robberies, escaped, totalReward, getRatio(), secrets);
+		if (isTestLevel() && ChallengeManager.Instance != null) {
+			ChallengeManager.Instance.RoundEnds(MySceneLoader.loadedLevelName(), chaseTime, totalReward);
+		}
 		getPlayerData().stashMoney += totalReward;
 		// Without Steam nobody else counts the round's XP.
 		if (!isSteamReady()) {
@@ -469,7 +469,7 @@ public partial class GameManager : MonoBehaviour {
 	}
 
 	public float getCurrentTimeScale() {
-		if (inLevel && isPaused) {
+		if (inLevel && isPaused || Tutoriaali.Instance != null && Tutoriaali.Instance.getPauseStatus()) {
 			return 0f;
 		}
 		return bulletTime ? bulletTimeScale : regularTimeScale;

@@ -48,6 +48,9 @@ public class Tutoriaali : MonoBehaviour {
 			Time.timeScale = aikaSkaala;
 		}
 		paussi = pause;
+		if (!pause && GameManager.Instance != null) {
+			Time.timeScale = GameManager.Instance.getCurrentTimeScale();
+		}
 	}
 
 	public bool getPauseStatus() {

@@ -69,10 +69,25 @@ namespace UnityEngine
 				if (r.m_Type0 != typeof(Collider) && r.m_Type0 != typeof(Renderer) && GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
 			var c = (Component)Activator.CreateInstance(type, true);
 			c.go = this;
+			if (c is MonoBehaviour) SerializedDefaults(c);
 			components.Add(c);
 			c.OnAttached();
 			Host.Added(c);
 			return c;
+		}
+
+		// Unity's serializer leaves no serialized list, array or string of a script null.
+		static void SerializedDefaults(Component c)
+		{
+			for (Type t = c.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (!(f.IsPublic || f.IsDefined(typeof(SerializeField), true)) || f.IsNotSerialized || f.IsInitOnly || f.GetValue(c) != null) continue;
+					Type ft = f.FieldType;
+					if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
+					else if (ft == typeof(string)) f.SetValue(c, string.Empty);
+				}
 		}
 
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }

@@ -114,12 +114,17 @@ namespace UnityEngine
 			foreach (MonoBehaviour mb in Scripts().Where(m => m.go.activeInHierarchy))
 				foreach (Coroutine co in mb.routines.ToList()) if (co.endOfFrame && co.Ready()) co.Step();
 			inEndOfFrame = false;
-			foreach (var d in destroys.Where(d => d.Value <= Time.time).ToList()) { destroys.Remove(d); if (d.Key) d.Key.DestroyNow(); }
+			DestroyDue();
 			AdvanceLoads();
 			if (pendingScene != null) { string s = pendingScene; pendingScene = null; LoadNow(s); }
 			Input.EndFrame();
 			PlayerPrefs.Flush();
 			inFrame = false;
+		}
+
+		static void DestroyDue()
+		{
+			foreach (var d in destroys.Where(d => d.Value <= Time.time).ToList()) { destroys.Remove(d); if (d.Key) d.Key.DestroyNow(); }
 		}
 
 		static void RunInvokes()
@@ -280,6 +285,8 @@ namespace UnityEngine
 			Time.LevelLoaded();
 			using (DeferAwake()) scenes[name]();
 			SceneManager.Raise(old, scene);
+			// What the new scene's Awake destroyed (a second singleton) is gone before its first frame, as in Unity.
+			DestroyDue();
 		}
 	}
 }

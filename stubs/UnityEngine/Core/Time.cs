@@ -23,9 +23,11 @@ namespace UnityEngine
 		internal static void BeginFrame(float frame)
 		{
 			frameCount++;
+			realtimeSinceStartup += frame;
+			// A capture frame rate steps game time by a fixed amount, whatever the frame took.
+			if (captureFramerate > 0) frame = 1f / captureFramerate;
 			unscaledDeltaTime = frame;
 			unscaledTime += frame;
-			realtimeSinceStartup += frame;
 			frameDelta = Mathf.Min(frame, maximumDeltaTime) * timeScale;
 			time += frameDelta;
 		}
@@ -35,7 +37,7 @@ namespace UnityEngine
 		internal static void Reset()
 		{
 			time = frameDelta = fixedStepTime = unscaledDeltaTime = unscaledTime = realtimeSinceStartup = levelLoadTime = 0f;
-			frameCount = 0;
+			frameCount = captureFramerate = 0;
 			timeScale = 1f;
 			fixedDeltaTime = 0.02f;
 			inFixed = false;

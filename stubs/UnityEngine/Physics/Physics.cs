@@ -79,6 +79,7 @@ namespace UnityEngine
 		internal static void Simulate(float dt)
 		{
 			foreach (Rigidbody r in Object.FindObjectsOfType<Rigidbody>()) r.Step(dt);
+			Rigidbody.steps++;
 			foreach (WheelCollider w in Object.FindObjectsOfType<WheelCollider>()) if (w.enabled) w.Step(dt);
 			Contacts();
 		}

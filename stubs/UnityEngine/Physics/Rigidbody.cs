@@ -25,6 +25,10 @@ namespace UnityEngine
 		Vector3 accel, dv, angAccel, dw;
 		Vector3? movePosition;
 		bool sleeping;
+		// Pending changes belong to the step they were made for; a body that sat that step out (its object
+		// inactive) drops them, as Unity takes an inactive body out of the simulation. steps counts the steps run.
+		internal static int steps;
+		int pendingStep;
 
 		public Vector3 velocity { get => m_Velocity; set { m_Velocity = value; sleeping = false; } }
 		public Vector3 angularVelocity { get => m_AngularVelocity; set { m_AngularVelocity = value; sleeping = false; } }
@@ -64,9 +68,10 @@ namespace UnityEngine
 				default: instant += v; break;
 			}
 			sleeping = false;
+			pendingStep = steps;
 		}
 
-		public void MovePosition(Vector3 position) { movePosition = position; sleeping = false; }
+		public void MovePosition(Vector3 position) { movePosition = position; sleeping = false; pendingStep = steps; }
 
 		public void Sleep() { m_Velocity = m_AngularVelocity = Vector3.zero; sleeping = true; }
 		public bool IsSleeping() => sleeping;
@@ -74,6 +79,7 @@ namespace UnityEngine
 		internal void Step(float dt)
 		{
 			Transform t = transform;
+			if (pendingStep != steps) { movePosition = null; accel = dv = angAccel = dw = Vector3.zero; }
 			if (movePosition.HasValue) { t.position = movePosition.Value; movePosition = null; }
 			Vector3 a = accel, v = dv, aa = angAccel, w = dw;
 			accel = dv = angAccel = dw = Vector3.zero;

@@ -1,0 +1,234 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class J09_Driving : GameTest
+{
+	/// <summary>The persistent managers as the preload scene holds them.</summary>
+	internal static void Managers()
+	{
+		J03_MenuNavigation.Managers();
+		var sm = Make<SoundManager>();
+		System.Func<AudioSource> src = () => sm.gameObject.AddComponent<AudioSource>();
+		sm.sfxSource = src(); sm.musicSource = src(); sm.ambientSource = src();
+		sm.overrideChannel = src(); sm.skidChannel = src(); sm.speechSource = src();
+		sm.kanava = new AudioSource[0]; sm.kanava1 = new AudioSource[0];
+		sm.skidSFX = AudioClip.Create("skid", 60000, 1, 1000, false);
+	}
+
+	/// <summary>
+	/// A car as CarControl expects it on the given root: a body, a rigidbody, two axles of wheels
+	/// (each with a wheel mesh two levels down) and an engine sound.
+	/// </summary>
+	internal static CarControl Body(GameObject car, string tag, int layer, Vector3 at)
+	{
+		car.tag = tag;
+		car.layer = layer;
+		car.transform.position = at;
+		var body = car.AddComponent<BoxCollider>();
+		body.center = new Vector3(0f, 0.5f, 0f);
+		body.size = new Vector3(2f, 0.6f, 4f);
+		var rb = car.AddComponent<Rigidbody>();
+		rb.mass = 1500f;
+		car.AddComponent<AudioSource>();
+		var ctrl = car.AddComponent<CarControl>();
+		ctrl.rb = rb;
+		ctrl.skidit = new List<SkidmarkerCS>();
+		ctrl.axleInfos = new List<AxleInfo> { Axle(car, 1.3f, true, false), Axle(car, -1.3f, false, true) };
+		return ctrl;
+	}
+
+	/// <summary>The player car: tagged Player on layer 16, with PC before Hitpoints and a gun.</summary>
+	internal static PC Car(Vector3 at)
+	{
+		var car = new GameObject("Car");
+		var ctrl = Body(car, "Player", 16, at);
+		ctrl.isPlayer = true;
+		var pc = car.AddComponent<PC>();
+		pc.carCtrl = ctrl;
+		pc.crosshairPrefab = Host.Prefab("Crosshair");
+		var gun = new GameObject("Gun").AddComponent<GunControl2>();
+		gun.transform.SetParent(car.transform, false);
+		gun.isPlayer = true;
+		gun.shooterMeshes = new Renderer[0];
+		gun.bulletStartSpot = gun.transform;
+		var hp = car.AddComponent<Hitpoints>();
+		hp.isPlayer = true;
+		hp.parts = new Transform[0];
+		pc.hp = hp;
+		return pc;
+	}
+
+	static AxleInfo Axle(GameObject car, float z, bool steering, bool motorized)
+	{
+		return new AxleInfo { leftWheel = Wheel(car, -0.9f, z), rightWheel = Wheel(car, 0.9f, z), steering = steering, motorized = motorized };
+	}
+
+	static WheelCollider Wheel(GameObject car, float x, float z)
+	{
+		var w = new GameObject("Wheel").AddComponent<WheelCollider>();
+		w.transform.SetParent(car.transform, false);
+		w.transform.localPosition = new Vector3(x, 0f, z);
+		w.gameObject.AddComponent<SkidmarkerCS>();
+		var pivot = new GameObject("Pivot");
+		pivot.transform.SetParent(w.transform, false);
+		new GameObject("Tyre").transform.SetParent(pivot.transform, false);
+		return w;
+	}
+
+	/// <summary>
+	/// Preload, then the "desert" level: ground on layer 15, the explosion pool, the player car
+	/// and whatever else the test puts there. Steps until the car has settled on its wheels.
+	/// </summary>
+	internal static PC Round(System.Action more = null, float height = 0.5f)
+	{
+		PC pc = null;
+		Host.RegisterScene("preload", Managers);
+		Host.RegisterScene("desert", () => {
+			var ground = new GameObject("Ground");
+			ground.tag = "Ground";
+			ground.layer = 15;
+			var box = ground.AddComponent<BoxCollider>();
+			box.center = new Vector3(0f, -0.5f, 0f);
+			box.size = new Vector3(2000f, 1f, 2000f);
+			Make<ExplosionPooler>();
+			pc = Car(new Vector3(0f, height, 0f));
+			more?.Invoke();
+		});
+		SceneManager.LoadScene("preload");
+		SceneManager.LoadScene("desert");
+		Host.Step(30);
+		return pc;
+	}
+
+	internal static void Hold(KeyCode key, float seconds)
+	{
+		Host.SetKey(key, true);
+		Host.StepSeconds(seconds);
+		Host.SetKey(key, false);
+	}
+
+	static int Active(string prefix)
+	{
+		int n = 0;
+		foreach (var go in Object.FindObjectsOfType<GameObject>()) if (go.activeInHierarchy && go.name.StartsWith(prefix)) n++;
+		return n;
+	}
+
+	[Fact]
+	public void Accelerating_drives_the_car_forward_and_its_speed_and_mileage_are_reported()
+	{
+		var pc = Round();
+		Assert.True(pc.carCtrl.grounded);
+		Hold(KeyCode.W, 3f);
+
+		Assert.True(pc.transform.position.z > 20f, "z " + pc.transform.position.z);
+		Assert.InRange(pc.carCtrl.localVelocity.z, 30f, 42f);
+		Assert.True(GameManager.Instance.getPlayerMagnitude() > 0f);
+		Assert.InRange(GameManager.Instance.nTotalDistance(), 20, 60);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void Brake_reverses_and_steering_turns_right_forward_and_mirrored_backing_up()
+	{
+		var pc = Round();
+		Hold(KeyCode.S, 1.5f);
+		Assert.True(pc.transform.position.z < -2f);
+		Assert.True(pc.carCtrl.localVelocity.z < -3f);
+
+		Host.SetKey(KeyCode.D, true);
+		Hold(KeyCode.S, 0.3f);
+		Assert.True(pc.transform.forward.x < -0.1f, "backing up with right lock turns the nose left");
+
+		var other = Round();
+		Host.SetKey(KeyCode.D, true);
+		Hold(KeyCode.W, 0.3f);
+		Assert.True(other.transform.forward.x > 0.1f);
+	}
+
+	[Fact]
+	public void Boost_needs_the_throttle_speeds_the_car_drains_the_meter_and_recovers()
+	{
+		TextMesh hud = null;
+		ParticleSystem flame = null;
+		var pc = Round(() => {
+			var text = Make<HUDText>("BoostText");
+			text.myTextMesh = hud = text.gameObject.AddComponent<TextMesh>();
+			text.myProperty = HUDText.Property.turbo;
+			text.onlyChase = false;
+			flame = GameObject.FindWithTag("Player").AddComponent<ParticleSystem>();
+			GameObject.FindWithTag("Player").GetComponent<CarControl>().boostParticles = flame;
+		});
+		Hold(KeyCode.LeftShift, 1f);
+		Assert.Equal("BOOST 100%", hud.text);
+		Assert.Equal(0f, pc.carCtrl.velMag);
+
+		Host.SetKey(KeyCode.W, true);
+		Host.SetKey(KeyCode.LeftShift, true);
+		Host.StepSeconds(1f);
+		Assert.True(pc.carCtrl.localVelocity.z > 40f, "boost drives past the plain top speed");
+		Assert.True(flame.GetEmissionRate() > 0f);
+		Host.StepSeconds(1.2f);
+		Assert.Equal("BOOST 0%", hud.text);
+
+		Host.SetKey(KeyCode.LeftShift, false);
+		Host.StepSeconds(2f);
+		Assert.Equal(0f, flame.GetEmissionRate());
+		Assert.InRange(GameManager.Instance.getBoostPercent(), 0.4f, 0.6f);
+		Host.StepSeconds(2.2f);
+		Assert.Equal("BOOST 100%", hud.text);
+	}
+
+	[Fact]
+	public void Nudge_lifts_a_slow_car_once_a_second_and_never_a_fast_one()
+	{
+		var pc = Round();
+		System.Func<float> nudge = () => { Tap(KeyCode.Q); Host.Step(2); return pc.carCtrl.rb.velocity.y; };
+		Host.StepSeconds(1f);
+		Assert.Equal(15f, nudge(), 2);
+		Host.StepSeconds(0.5f);
+		Assert.Equal(15f, nudge(), 2);
+		Host.StepSeconds(1f);
+		Assert.Equal(15f, nudge(), 2);
+	}
+
+	[Fact]
+	public void Landing_at_terminal_speed_on_the_wheels_costs_half_the_fall_damage()
+	{
+		var pc = Round(null, 20.3f);
+		pc.carCtrl.rb.velocity = new Vector3(0f, -40f, 0f);
+		Host.StepSeconds(0.45f);
+		Assert.True(pc.carCtrl.terminalVelocity);
+		Assert.Equal(8, GameManager.Instance.getPlayerHP());
+		Host.StepSeconds(0.1f);
+		Assert.Equal(7, GameManager.Instance.getPlayerHP());
+		Assert.Equal(7, pc.hp.hp);
+	}
+
+	[Fact]
+	public void A_handbrake_drift_at_speed_lays_skid_marks_smokes_and_screeches()
+	{
+		var pc = Round(() => {
+			var skids = Make<SkidPooler>();
+			skids.sand = Host.Prefab("Sand"); skids.gravel = Host.Prefab("Gravel");
+			skids.snow = Host.Prefab("Snow"); skids.tireSmoke = Host.Prefab("Smoke");
+		});
+		Host.SetKey(KeyCode.W, true);
+		Host.StepSeconds(3f);
+		Assert.Equal(0, Active("skidmark_"));
+
+		Host.SetKey(KeyCode.Space, true);
+		Host.SetKey(KeyCode.D, true);
+		Host.StepSeconds(0.5f);
+		Assert.True(Active("skidmark_") > 0);
+		Assert.True(Active("skidTireSmoke_") > 0);
+		Assert.True(SoundManager.Instance.skidChannel.isPlaying);
+
+		Host.SetKey(KeyCode.Space, false);
+		Host.Step(2);
+		Assert.False(SoundManager.Instance.skidChannel.isPlaying);
+		Assert.Empty(Host.Exceptions);
+	}
+}

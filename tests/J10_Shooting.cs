@@ -1,0 +1,173 @@
+using System.Linq;
+using InControl;
+using UnityEngine;
+using Xunit;
+
+public class J10_Shooting : GameTest
+{
+	/// <summary>
+	/// J09's level with the bullet pool: one bullet kind for each of GunControl2's 13 weapons and for
+	/// the car gun, its mask leaving out the player's layer 16 as the Inspector would.
+	/// </summary>
+	internal static PC Level(System.Action more = null)
+	{
+		return J09_Driving.Round(() => {
+			var bullet = Host.Prefab("Bullet");
+			bullet.AddComponent<BulletCS>().mask = ~(1 << 16);
+			var pool = Make<BulletPooler>();
+			pool.pooledAmount = 5;
+			pool.weaponBullets = Enumerable.Repeat(bullet, 13).ToArray();
+			pool.carBullets = new[] { bullet };
+			more?.Invoke();
+		});
+	}
+
+	internal static T Target<T>(Vector3 at) where T : Component
+	{
+		var t = Make<T>("Target");
+		t.transform.position = at;
+		t.gameObject.AddComponent<BoxCollider>().size = new Vector3(2f, 4f, 2f);
+		return t;
+	}
+
+	internal static Hitpoints Target(Vector3 at, int hp)
+	{
+		var t = Target<Hitpoints>(at);
+		t.hp = hp;
+		t.parts = new Transform[0];
+		return t;
+	}
+
+	/// <summary>Routed by an Osuma set to the module, as the prefabs have it.</summary>
+	static T Routed<T>(Vector3 at, Osuma.DamageModule module) where T : Component
+	{
+		var t = Target<T>(at);
+		var osuma = t.GetComponent<Osuma>();
+		if (osuma == null) osuma = t.gameObject.AddComponent<Osuma>();
+		osuma.myModule = module;
+		return t;
+	}
+
+	internal static InputDevice Pad()
+	{
+		var pad = new InputDevice("Pad 1");
+		InputManager.AttachDevice(pad);
+		return pad;
+	}
+
+	static int Shots { get { return GameManager.Instance.getBullets(); } }
+
+	// GunControl2 maps the right stick as the game's camera sees it: up aims along +x, right along -z.
+	[Fact]
+	public void J10_the_right_stick_fires_pooled_bullets_that_take_a_targets_HP()
+	{
+		Hitpoints target = null;
+		Level(() => target = Target(new Vector3(20f, 0f, 0f), 5));
+		var pad = Pad();
+		pad.SetControl(InputControlType.RightStickY, 0.4f);
+		Host.StepSeconds(1f);
+		Assert.Equal(0, Shots);
+
+		pad.SetControl(InputControlType.RightStickY, 1f);
+		Host.StepSeconds(1f);
+		pad.SetControl(InputControlType.RightStickY, 0f);
+		Host.StepSeconds(0.5f);
+		Assert.InRange(Shots, 3, 4);
+		Assert.Equal(5 - Shots, target.hp);
+		Assert.Empty(Object.FindObjectsOfType<BulletCS>());
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void Holding_the_mouse_button_aims_at_the_point_under_the_cursor()
+	{
+		Hitpoints target = null;
+		var pc = Level(() => {
+			target = Target(new Vector3(-10f, 0f, 10f), 5);
+			var cam = Make<Camera>("Main Camera");
+			cam.tag = "MainCamera";
+			cam.transform.position = new Vector3(-10f, 30f, 10f);
+			cam.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
+		});
+		Host.SetMousePosition(new Vector3(Screen.width / 2f, Screen.height / 2f, 0f));
+		Host.SetMouseButton(0, true);
+		Host.StepSeconds(1f);
+
+		var gun = pc.GetComponentInChildren<GunControl2>();
+		Assert.True(Vector3.Angle(gun.transform.forward, new Vector3(-1f, 0f, 1f)) < 3f, "aim " + gun.transform.forward);
+		Assert.True(target.hp < 5);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	// The assault rifle (10) winds up to 0.15 before its first shot and locks at 0.7 until cooled to 0.
+	[Fact]
+	public void An_overheated_gun_stops_firing_until_it_has_cooled_down()
+	{
+		Level(() => GameManager.Instance.gunHeatUp = Host.Prefab("HeatUp"));
+		UpgradeManager.Instance.EquipWeapon(0, 10);
+		var pad = Pad();
+		pad.SetControl(InputControlType.RightStickY, 1f);
+		Host.StepSeconds(0.08f);
+		Assert.Equal(0, Shots);
+
+		Host.StepSeconds(0.4f);
+		int hot = Shots;
+		Assert.InRange(hot, 3, 5);
+		Host.StepSeconds(0.5f);
+		Assert.Equal(hot, Shots);
+		Host.StepSeconds(0.4f);
+		Assert.True(Shots > hot);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void Shots_reach_walkers_cops_the_helicopter_and_breakables_through_their_Osuma()
+	{
+		Walker walker = null;
+		WalkerCop cop = null;
+		Helicopter heli = null;
+		Breakable box = null;
+		Level(() => {
+			walker = Routed<Walker>(new Vector3(15f, 0f, 0f), Osuma.DamageModule.Walker);
+			cop = Routed<WalkerCop>(new Vector3(-15f, 0f, 0f), Osuma.DamageModule.WalkerCop);
+			cop.hp = 5;
+			heli = Routed<Helicopter>(new Vector3(0f, 0f, -15f), Osuma.DamageModule.Helicopter);
+			box = Routed<Breakable>(new Vector3(0f, 0f, 15f), Osuma.DamageModule.Breakable);
+		});
+		var pad = Pad();
+		foreach (var (x, y) in new[] { (0f, 1f), (0f, -1f), (1f, 0f), (-1f, 0f) })
+		{
+			pad.SetControl(InputControlType.RightStickX, x);
+			pad.SetControl(InputControlType.RightStickY, y);
+			Host.StepSeconds(0.3f);
+		}
+		Host.StepSeconds(0.3f);
+
+		Assert.False(walker.gameObject.activeSelf);
+		Assert.InRange(cop.hp, 3, 4);
+		Assert.True(cop.gameObject.activeSelf);
+		Assert.True(heli.hp < 20);
+		Assert.True(box.hitpoints < 15);
+		Assert.True(GameManager.Instance.getChaseStatus());
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void The_sniper_rifle_shows_its_laser_sight_only_while_aiming()
+	{
+		LineRenderer laser = null;
+		Level(() => {
+			var gun = Object.FindObjectOfType<GunControl2>();
+			gun.lineRenderer = laser = gun.gameObject.AddComponent<LineRenderer>();
+		});
+		UpgradeManager.Instance.EquipWeapon(0, 3);
+		Assert.False(laser.enabled);
+		var pad = Pad();
+		pad.SetControl(InputControlType.RightStickY, 1f);
+		Host.Step(5);
+		Assert.True(laser.enabled);
+		pad.SetControl(InputControlType.RightStickY, 0f);
+		Host.Step(5);
+		Assert.False(laser.enabled);
+	}
+}

@@ -1,0 +1,140 @@
+using UnityEngine;
+using Xunit;
+
+public class J12_Damage : GameTest
+{
+	/// <summary>A box on the road ahead, a trigger or a solid one, with the given component.</summary>
+	static T Ahead<T>(float z, bool trigger, int layer = 0) where T : Component
+	{
+		var go = new GameObject(typeof(T).Name);
+		go.layer = layer;
+		go.transform.position = new Vector3(0f, 1f, z);
+		var box = go.AddComponent<BoxCollider>();
+		box.size = new Vector3(6f, 2f, 1f);
+		box.isTrigger = trigger;
+		return go.AddComponent<T>();
+	}
+
+	static TextMesh Hud(HUDText.Property property)
+	{
+		var text = Make<HUDText>(property.ToString());
+		text.myProperty = property;
+		text.onlyChase = false;
+		return text.myTextMesh = text.gameObject.AddComponent<TextMesh>();
+	}
+
+	static GameManager GM { get { return GameManager.Instance; } }
+
+	[Fact]
+	public void Driving_into_lethal_damage_wrecks_the_car_and_ends_the_round()
+	{
+		TextMesh hp = null;
+		var pc = J09_Driving.Round(() => {
+			hp = Hud(HUDText.Property.hp);
+			Ahead<AreaDamage>(10f, true).damage = 8;
+		});
+		Host.Step();
+		Assert.Equal("HP: 8", hp.text);
+		Host.SetKey(KeyCode.W, true);
+		Host.StepSeconds(2f);
+
+		Assert.Equal("HP: 0", hp.text);
+		Assert.Equal(GameManager.GamePhase.GameOverAnim, GM.currentPhase);
+		Assert.Equal("WRECKED!", GM.getGameOverTitle());
+		Assert.True(pc.carCtrl.isCrashed());
+		Assert.Null(GameObject.Find("Tyre").transform.parent);
+		Assert.Equal(1, GM.getCurrentMap().deathCount);
+		Assert.True(System.IO.File.Exists(System.IO.Path.Combine(dataDir, "playerInfo.dat")));
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void An_extra_life_respawns_the_car_repaired_at_its_last_grounded_spot_once()
+	{
+		var pc = J09_Driving.Round();
+		UpgradeManager.Instance.ActivateNextItem();
+		Assert.Equal(1, GM.getExtraLife());
+		Host.StepSeconds(2f);
+		pc.transform.position = new Vector3(50f, 0.5f, 0f);
+		Host.StepSeconds(1f);
+
+		pc.gameObject.SendMessage("GotShot", 20);
+		Host.Step(2);
+		Assert.False(GM.isGameOver());
+		Assert.Equal(0, GM.getExtraLife());
+		Assert.Equal(8, pc.hp.hp);
+		Assert.Equal(8, GM.getPlayerHP());
+		Assert.Equal(new Vector3(50f, 5.5f, 0f), pc.transform.position);
+
+		Host.StepSeconds(1f);
+		pc.gameObject.SendMessage("GotShot", 20);
+		Host.Step(2);
+		Assert.Equal(GameManager.GamePhase.GameOverAnim, GM.currentPhase);
+	}
+
+	[Fact]
+	public void Impacts_cost_a_point_per_20_ms_once_per_07_s_and_bumps_nothing()
+	{
+		var pc = J09_Driving.Round();
+		System.Action<float> ram = speed => {
+			var other = new GameObject("Ram");
+			other.transform.position = new Vector3(0f, 1f, -6f);
+			other.AddComponent<BoxCollider>().size = new Vector3(2f, 1f, 2f);
+			other.AddComponent<Rigidbody>().velocity = new Vector3(0f, 0f, speed);
+			Host.StepSeconds(0.4f);
+			Object.Destroy(other);
+		};
+		ram(15f);
+		Assert.Equal(8, GM.getPlayerHP());
+		ram(65f);
+		Assert.Equal(5, GM.getPlayerHP());
+		ram(65f);
+		Assert.Equal(5, GM.getPlayerHP());
+		ram(45f);
+		Assert.Equal(3, GM.getPlayerHP());
+	}
+
+	[Fact]
+	public void Water_drowns_the_car_and_a_kill_plane_wrecks_it()
+	{
+		var pc = J09_Driving.Round(() => Ahead<BoxCollider>(8f, true, 17));
+		Host.SetKey(KeyCode.W, true);
+		Host.StepSeconds(2f);
+		Assert.Equal(GameManager.GamePhase.GameOverAnim, GM.currentPhase);
+		Assert.Equal("DROWNED!", GM.getGameOverTitle());
+
+		J09_Driving.Round(() => Make<KillPlayerBelowThis>().transform.position = new Vector3(0f, 2f, 0f));
+		Host.StepSeconds(3f);
+		Assert.False(GM.isGameOver());
+		Host.StepSeconds(2f);
+		Assert.Equal("WRECKED!", GM.getGameOverTitle());
+		Assert.True(GM.isGameOver());
+	}
+
+	[Fact]
+	public void A_spike_mat_leaves_the_car_37_percent_of_its_drive_for_good()
+	{
+		var pc = J09_Driving.Round(() => Ahead<BoxCollider>(4f, true, 21));
+		J09_Driving.Hold(KeyCode.W, 3f);
+		Assert.InRange(pc.carCtrl.localVelocity.z, 10f, 16f);
+		Assert.Equal(8, GM.getPlayerHP());
+	}
+
+	[Fact]
+	public void Ramming_a_breakable_in_turbo_breaks_it_and_alerts_the_cops()
+	{
+		Breakable fence = null;
+		J09_Driving.Round(() => {
+			fence = Ahead<Breakable>(40f, false);
+			fence.hitpoints = 4;
+			fence.moneyReward = false;
+		});
+		Host.SetKey(KeyCode.W, true);
+		Host.SetKey(KeyCode.LeftShift, true);
+		Host.StepSeconds(2f);
+		Assert.False(fence.gameObject.activeSelf);
+		Assert.True(fence.isBroken());
+		Assert.True(GM.getChaseStatus());
+		Assert.Equal(GameManager.GamePhase.Playing, GM.currentPhase);
+	}
+}

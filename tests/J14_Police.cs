@@ -1,0 +1,129 @@
+using UnityEngine;
+using Xunit;
+
+public class J14_Police : GameTest
+{
+	static GameManager GM { get { return GameManager.Instance; } }
+
+	/// <summary>A cop spawner whose trigger covers the player's start, with the given enemy template.</summary>
+	static SimpleCopSpawner Spawner(GameObject enemy, float z)
+	{
+		var spawner = Make<SimpleCopSpawner>("CopSpawner");
+		spawner.transform.position = new Vector3(0f, 0.2f, z);
+		var zone = spawner.gameObject.AddComponent<BoxCollider>();
+		zone.isTrigger = true;
+		zone.size = new Vector3(20f, 6f, 2f * z + 20f);
+		spawner.enemy = enemy;
+		return spawner;
+	}
+
+	static int Cops() { return GameObject.FindGameObjectsWithTag("Enemy").Length; }
+
+	[Fact]
+	public void The_countdown_starts_the_chase_and_spawned_cops_wake_and_drive_at_the_player()
+	{
+		TextMesh countdown = null;
+		var pc = J09_Driving.Round(() => {
+			var alert = Make<AlertCops>("Countdown");
+			countdown = alert.myText = alert.gameObject.AddComponent<TextMesh>();
+			var cop = Host.Prefab("Cop");
+			J09_Driving.Body(cop, "Enemy", 0, Vector3.zero);
+			cop.AddComponent<Hitpoints>().parts = new Transform[0];
+			cop.AddComponent<NPC>();
+			cop.AddComponent<NPCAlert>();
+			cop.AddComponent<Enemy>();
+			Spawner(cop, 40f).transform.rotation = Quaternion.Euler(0f, 180f, 0f);
+		});
+		Host.StepSeconds(0.5f);
+		Assert.Equal("3", countdown.text);
+		Host.StepSeconds(1f);
+		Assert.Equal("2", countdown.text);
+		Assert.False(GM.getChaseStatus());
+		Host.StepSeconds(1.7f);
+		Assert.True(GM.getChaseStatus());
+		Assert.Equal(GameManager.GamePhase.Playing, GM.currentPhase);
+		Assert.Null(GameObject.Find("Countdown"));
+		Assert.Equal(0, Cops());
+
+		Host.StepSeconds(1.5f);
+		Assert.Equal(1, Cops());
+		var cop1 = GameObject.FindWithTag("Enemy");
+		Assert.True(cop1.GetComponent<NPC>().sleeping);
+		Host.StepSeconds(3f);
+		Assert.False(cop1.GetComponent<NPC>().sleeping);
+		Assert.True(cop1.transform.position.z < 25f, "the cop drives toward the player: " + cop1.transform.position);
+		Assert.True(cop1.GetComponent<CarControl>().localVelocity.z > 10f);
+		Assert.True(GM.getChaseTime() > 3f);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void Spawning_needs_the_chase_and_the_player_near_and_stops_at_the_wave_limit()
+	{
+		var enemy = Host.Prefab("Cop");
+		enemy.tag = "Enemy";
+		enemy.AddComponent<Enemy>();
+		SimpleCopSpawner far = null;
+		J09_Driving.Round(() => {
+			Spawner(enemy, 5f);
+			far = Spawner(enemy, 300f);
+			far.transform.position = new Vector3(500f, 0f, 0f);
+			Make<AutoWaves>();
+		});
+		Host.StepSeconds(5.5f);
+		Assert.Equal(0, Cops());
+
+		GM.AlertCops();
+		Host.StepSeconds(2.5f);
+		Assert.Equal(1, Cops());
+		Host.StepSeconds(12.5f);
+		Assert.Equal(4, Cops());
+		Assert.True(GM.maxEnemyCountReached());
+		Host.StepSeconds(5f);
+		Assert.Equal(1, GM.currentWave);
+		Assert.Equal(6, Cops());
+
+		Object.Destroy(GameObject.FindWithTag("Enemy"));
+		Host.StepSeconds(2.5f);
+		Assert.Equal(6, Cops());
+	}
+
+	[Fact]
+	public void The_arrest_meter_busts_a_held_car_in_3_s_and_drains_when_it_gets_away()
+	{
+		J09_Driving.Round();
+		GM.AlertCops();
+		GM.PoliceArresting(true);
+		Host.StepSeconds(1.5f);
+		Assert.InRange(GM.getPoliceArrestPercent(), 0.45f, 0.55f);
+		GM.PoliceArresting(false);
+		Host.StepSeconds(1f);
+		Assert.InRange(GM.getPoliceArrestPercent(), 0.12f, 0.22f);
+		Assert.False(GM.isGameOver());
+
+		GM.PoliceArresting(true);
+		Host.StepSeconds(3f);
+		Assert.Equal(GameManager.GamePhase.GameOverAnim, GM.currentPhase);
+		Assert.Equal("BUSTED!", GM.getGameOverTitle());
+		Assert.Equal(1, GM.getCurrentMap().deathCount);
+	}
+
+	[Fact]
+	public void Standing_still_for_10_s_in_a_chase_alerts_the_helicopter_and_driving_resets_the_clock()
+	{
+		J09_Driving.Round();
+		Host.StepSeconds(11f);
+		Assert.False(GM.isHelicopterAlerted());
+
+		GM.AlertCops();
+		Host.StepSeconds(9f);
+		J09_Driving.Hold(KeyCode.W, 0.5f);
+		Host.SetKey(KeyCode.S, true);
+		Host.StepSeconds(0.5f);
+		Host.SetKey(KeyCode.S, false);
+		Host.StepSeconds(8f);
+		Assert.False(GM.isHelicopterAlerted());
+		Host.StepSeconds(3f);
+		Assert.True(GM.isHelicopterAlerted());
+	}
+}
