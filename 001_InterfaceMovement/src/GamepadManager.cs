@@ -135,6 +135,9 @@ public class GamepadManager : MonoBehaviour {
 	public bool Nudge() {
 		return Ajo(actions.Nudge).WasPressed;
 	}
+	public bool PhotoMode() {
+		return Ajo(actions.PhotoMode).WasPressed;
+	}
 	public float HorizontalRightStick() {
 		return Pad(0).RightStickX.Value;
 	}

@@ -21,12 +21,13 @@ public class BulletPooler : MonoBehaviour
 	void Awake()
 	{
 		current = this;
-		pooledBullets = Populate(weaponBullets);
-		pooledCarBullets = Populate(carBullets);
-		pooledDamage = Populate(playerDamage);
+		pooledBullets = Populate(weaponBullets, pooledAmount);
+		pooledCarBullets = Populate(carBullets, pooledAmount);
+		pooledDamage = Populate(playerDamage, pooledAmount);
 	}
 
-	List<GameObject>[] Populate(GameObject[] prefabs)
+	// One pool per prefab; ExplosionPooler's pools are made and handed out the same way.
+	public static List<GameObject>[] Populate(GameObject[] prefabs, int pooledAmount)
 	{
 		List<GameObject>[] pools = new List<GameObject>[prefabs == null ? 0 : prefabs.Length];
 		for(int p = 0; p < pools.Length; p++)
@@ -42,7 +43,7 @@ public class BulletPooler : MonoBehaviour
 		return pools;
 	}
 
-	GameObject GetFree(List<GameObject>[] pools, int index)
+	public static GameObject GetFree(List<GameObject>[] pools, int index)
 	{
 		if(pools == null || index < 0 || index >= pools.Length)
 		{

@@ -265,6 +265,10 @@ public partial class GameManager : MonoBehaviour {
 		if (player == null) {
 			FindPlayer();
 		}
+		// The photo mode key (RemapControl's PhotoMode action) does what the pause menu's button does.
+		if (!photoMode && !roundEnded && GamepadManager.Instance != null && GamepadManager.Instance.PhotoMode()) {
+			EnterPhotoMode();
+		}
 		if (photoMode && Time.frameCount > photoModeFrame
 			&& (Input.GetKeyDown(KeyCode.Escape) || (GamepadManager.Instance != null && GamepadManager.Instance.Cancel()))) {
 			ExitPhotoMode();
@@ -516,6 +520,8 @@ public partial class GameManager : MonoBehaviour {
 			if (!photoHadFog && sumu != null) {
 				Destroy(sumu);
 			}
+			// Off at once, so its Update and LateUpdate this frame do not move the camera put back below.
+			photoCtrl.enabled = false;
 			Destroy(photoCtrl);
 		}
 		photoCtrl = null;

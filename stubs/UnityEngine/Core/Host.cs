@@ -98,18 +98,20 @@ namespace UnityEngine
 			{
 				fixedAccumulator -= Time.fixedDeltaTime;
 				Time.BeginFixed();
-				foreach (Behaviour b in Running()) Call(b, "FixedUpdate");
+				foreach (Behaviour b in Running()) if (b.isActiveAndEnabled) Call(b, "FixedUpdate");
 				Physics.Simulate(Time.fixedDeltaTime);
 				Time.EndFixed();
 			}
 			BeforeUpdate?.Invoke();
 			StartPending();
-			foreach (Behaviour b in Running()) Call(b, "Update");
+			// A script turned off earlier in the same loop is skipped, as in Unity.
+			foreach (Behaviour b in Running()) if (b.isActiveAndEnabled) Call(b, "Update");
 			foreach (MonoBehaviour mb in Scripts().Where(m => m.go.activeInHierarchy))
 				foreach (Coroutine co in mb.routines.ToList()) if (co.Ready()) co.Step();
 			RunInvokes();
 			Tweens?.Invoke(Time.deltaTime);
-			foreach (Behaviour b in Running()) Call(b, "LateUpdate");
+			// As in Unity, a script's Start comes before any of its updates: one added since (during Update) waits.
+			foreach (Behaviour b in Running()) if (b.isActiveAndEnabled && (b.started || !(b is MonoBehaviour))) Call(b, "LateUpdate");
 			inEndOfFrame = true;
 			foreach (MonoBehaviour mb in Scripts().Where(m => m.go.activeInHierarchy))
 				foreach (Coroutine co in mb.routines.ToList()) if (co.endOfFrame && co.Ready()) co.Step();
