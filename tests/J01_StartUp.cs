@@ -6,21 +6,6 @@ using T = ButtonScriptCS.ButtonType;
 
 public class J01_StartUp : GameTest
 {
-	/// <summary>A menu button as the scenes hold them: tagged, with a collider and a label.</summary>
-	internal static ButtonScriptCS Button(string name, float y, T type, bool active = false, bool list = false)
-	{
-		var go = new GameObject(name);
-		go.tag = "Button";
-		go.transform.position = new Vector3(0f, y, 0f);
-		go.AddComponent<BoxCollider>();
-		go.AddComponent<TextMesh>();
-		var b = go.AddComponent<ButtonScriptCS>();
-		b.buttonType = type;
-		b.active = active;
-		b.horizontalList = list;
-		return b;
-	}
-
 	/// <summary>
 	/// The game's start: "preload" with the persistent managers and a GoTo to <paramref name="first"/>;
 	/// "title" with Preloader and its menu; "blankLoader"; "hardReset"; and the first menu's own fill.
@@ -28,14 +13,9 @@ public class J01_StartUp : GameTest
 	internal static void Boot(string first = "title", System.Action fill = null)
 	{
 		Host.RegisterScene("preload", () => {
-			Make<GameManager>(); Make<UpgradeManager>(); Make<GamepadManager>(); Make<ChallengeManager>();
-			Make<Tutoriaali>(); Make<NaviManager>(); Make<MyTimer>(); Make<FirstBootSettings>();
+			Managers(true);
+			Make<Tutoriaali>(); Make<MyTimer>(); Make<FirstBootSettings>();
 			Make<DontDestroy>("Persistent");
-			var sm = Make<SoundManager>();
-			sm.sfxSource = sm.gameObject.AddComponent<AudioSource>();
-			sm.musicSource = sm.gameObject.AddComponent<AudioSource>();
-			sm.ambientSource = sm.gameObject.AddComponent<AudioSource>();
-			sm.kanava = sm.kanava1 = new AudioSource[0];
 			Make<GoTo>().whereTo = first;
 		});
 		Host.RegisterScene("title", () => {
@@ -51,9 +31,6 @@ public class J01_StartUp : GameTest
 		SceneManager.LoadScene("preload");
 		Host.Step(5);
 	}
-
-	/// <summary>A key press after the buttons' click delay has passed.</summary>
-	internal static void Press(KeyCode key) { Host.Step(20); Tap(key); }
 
 	[Fact]
 	public void Preload_creates_the_managers_writes_first_run_defaults_and_goes_to_title()

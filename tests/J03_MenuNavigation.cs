@@ -1,48 +1,16 @@
 using InControl;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 using T = ButtonScriptCS.ButtonType;
 
 public class J03_MenuNavigation : GameTest
 {
-	/// <summary>The persistent managers, made once as the preload scene makes them.</summary>
-	internal static void Managers()
-	{
-		if (GameManager.Instance != null) return;
-		Make<GameManager>(); Make<UpgradeManager>(); Make<GamepadManager>(); Make<NaviManager>();
-	}
-
-	/// <summary>A menu button as the scenes hold them: tagged, with a collider and a label.</summary>
-	internal static ButtonScriptCS Button(string name, float y, T type, bool active = false)
-	{
-		var go = new GameObject(name);
-		go.tag = "Button";
-		go.transform.position = new Vector3(0f, y, 0f);
-		go.AddComponent<BoxCollider>();
-		go.AddComponent<TextMesh>();
-		var b = go.AddComponent<ButtonScriptCS>();
-		b.buttonType = type;
-		b.active = active;
-		return b;
-	}
-
-	/// <summary>Registers a menu scene (and the loader scene) and opens it.</summary>
-	internal static void Menu(string name, System.Action fill)
-	{
-		Host.RegisterScene("blankLoader", () => Make<BlankLoader>());
-		Host.RegisterScene(name, fill);
-		SceneManager.LoadScene(name);
-		Host.Step(2);
-	}
-
 	[Fact]
 	public void Down_moves_focus_to_the_next_button_and_Submit_runs_its_GoTo()
 	{
 		ButtonScriptCS play = null, garage = null;
 		Host.RegisterScene("garage", () => { });
 		Menu("title", () => {
-			Managers();
 			play = Button("Play", 0f, T.Null, true);
 			garage = Button("Garage", -1f, T.GoTo);
 			garage.goDestination = "garage";
@@ -64,7 +32,6 @@ public class J03_MenuNavigation : GameTest
 	{
 		ButtonScriptCS first = null, second = null, third = null;
 		Menu("title", () => {
-			Managers();
 			first = Button("First", 0f, T.Null, true);
 			second = Button("Second", -1f, T.Null);
 			third = Button("Third", -2f, T.Null);
@@ -91,9 +58,7 @@ public class J03_MenuNavigation : GameTest
 	{
 		ButtonScriptCS compass = null, right = null, off = null, below = null;
 		Menu("settings", () => {
-			Managers();
-			compass = Button("Compass", 0f, T.Compass, true);
-			compass.horizontalList = true;
+			compass = Button("Compass", 0f, T.Compass, true, true);
 			right = Button("Right", 0f, T.Null);
 			right.transform.position = new Vector3(2f, 0f, 0f);
 			off = Button("Off", -1f, T.Null);
@@ -118,7 +83,7 @@ public class J03_MenuNavigation : GameTest
 	public void A_click_inside_the_click_delay_is_ignored()
 	{
 		ButtonScriptCS compass = null;
-		Menu("settings", () => { Managers(); compass = Button("Compass", 0f, T.Compass, true); });
+		Menu("settings", () => { compass = Button("Compass", 0f, T.Compass, true); });
 		Host.Step(5);
 
 		Tap(KeyCode.Return);
@@ -136,7 +101,6 @@ public class J03_MenuNavigation : GameTest
 		ButtonScriptCS buy = null, other = null;
 		Popup popup = null;
 		Menu("shop", () => {
-			Managers();
 			buy = Button("Buy", 0f, T.Null, true);
 			other = Button("Other", -1f, T.Null);
 			popup = Make<Popup>();
@@ -165,7 +129,6 @@ public class J03_MenuNavigation : GameTest
 		GameObject panel = null;
 		ButtonScriptCS first = null, second = null;
 		Menu("settings", () => {
-			Managers();
 			panel = new GameObject("Panel");
 			first = Button("First", 0f, T.Null, true);
 			second = Button("Second", -1f, T.Null);
@@ -190,7 +153,6 @@ public class J03_MenuNavigation : GameTest
 		ButtonScriptCS compass = null, stats = null;
 		StatsBrowse browse = null;
 		Menu("settings", () => {
-			Managers();
 			compass = Button("Compass", 0f, T.Compass);
 			compass.gameObject.AddComponent<GamepadTriggerInput>();
 			stats = Button("Stats", -1f, T.Null, true);
@@ -216,7 +178,7 @@ public class J03_MenuNavigation : GameTest
 	public void GoBack_returns_to_the_previous_menu_but_never_to_the_shop()
 	{
 		Host.RegisterScene("settings", () => { Managers(); Button("Back", 0f, T.GoBack, true); });
-		Menu("controls", () => { Managers(); Button("Back", 0f, T.GoBack, true); });
+		Menu("controls", () => { Button("Back", 0f, T.GoBack, true); });
 		PlayerPrefs.SetString("PreviousLevel", "settings");
 		Host.Step(5);
 		Tap(KeyCode.Return);

@@ -18,37 +18,31 @@ public class J06_VisualEffects : GameTest
 		return t;
 	}
 
-	static void Press(KeyCode key)
-	{
-		Tap(key);
-		Host.Step(20);
-	}
-
 	[Fact]
 	public void The_VHS_and_CRT_toggles_switch_the_camera_effects_and_stay_saved()
 	{
 		CameraTransition fx = null;
 		ButtonScriptCS vhs = null, crt = null;
-		J18_Shop.Menu("settings", () => {
+		Menu("settings", () => {
 			fx = CameraFX();
-			vhs = J18_Shop.Button("VideoFX", 0f, T.VideoFX, true);
-			crt = J18_Shop.Button("CRTBlur", -1f, T.CRTBlur);
-		});
+			vhs = Button("VideoFX", 0f, T.VideoFX, true);
+			crt = Button("CRTBlur", -1f, T.CRTBlur);
+		}, 5);
 		Assert.Equal("VHS FX: ON", vhs.myText.text);
 		Assert.True(fx.myVignet.enabled);
 		Assert.False(fx.myPostVHS.bleedOn);
 
-		Press(KeyCode.Return);
+		Click(KeyCode.Return);
 		Assert.Equal("VHS FX: OFF", vhs.myText.text);
 		Assert.False(fx.myVignet.enabled);
-		Press(KeyCode.DownArrow);
-		Press(KeyCode.Return);
+		Click(KeyCode.DownArrow);
+		Click(KeyCode.Return);
 		Assert.Equal("CRT BLUR: ON", crt.myText.text);
 		Assert.True(fx.myPostVHS.bleedOn);
 		Assert.True(fx.myPostVHS.signalNoiseOn);
 
 		Host.Reset();
-		J18_Shop.Menu("title", () => fx = CameraFX());
+		Menu("title", () => fx = CameraFX(), 5);
 		Assert.False(fx.myVignet.enabled);
 		Assert.True(fx.myPostVHS.bleedOn);
 		Assert.Empty(Host.Exceptions);
@@ -62,15 +56,15 @@ public class J06_VisualEffects : GameTest
 		PlayerPrefsX.SetBool("Bloom", true);
 		PlayerPrefsX.SetBool("Vignette", true);
 		PostProcessingBehaviour fixedCam = null, liveCam = null;
-		J18_Shop.Menu("settings", () => {
+		Menu("settings", () => {
 			fixedCam = Make<PostProcessingBehaviour>("Camera");
 			fixedCam.profile = profile;
 			fixedCam.gameObject.AddComponent<PostProcessingUserSettings>();
 			liveCam = Make<PostProcessingBehaviour>("LiveCamera");
 			liveCam.profile = profile;
 			liveCam.gameObject.AddComponent<PostProcessingUserSettings>().useUpdate = true;
-			J18_Shop.Button("MotionBlur", 0f, T.MotionBlur, true);
-		});
+			Button("MotionBlur", 0f, T.MotionBlur, true);
+		}, 5);
 		Assert.NotSame(profile, fixedCam.profile);
 		Assert.NotSame(fixedCam.profile, liveCam.profile);
 		Assert.False(fixedCam.profile.motionBlur.enabled);
@@ -78,7 +72,7 @@ public class J06_VisualEffects : GameTest
 		Assert.False(fixedCam.profile.vignette.enabled);
 		Assert.True(liveCam.profile.vignette.enabled);
 
-		Press(KeyCode.Return);
+		Click(KeyCode.Return);
 		Assert.True(PlayerPrefsX.GetBool("MotionBlur"));
 		Assert.True(liveCam.profile.motionBlur.enabled);
 		Assert.False(fixedCam.profile.motionBlur.enabled);
@@ -90,12 +84,11 @@ public class J06_VisualEffects : GameTest
 	public void A_level_change_plays_the_VHS_transition_on_the_kept_camera_and_it_settles_back()
 	{
 		CameraTransition fx = null;
-		Host.RegisterScene("blankLoader", () => Make<BlankLoader>());
 		Host.RegisterScene("garage", () => CameraFX());
-		J18_Shop.Menu("title", () => {
+		Menu("title", () => {
 			fx = CameraFX();
-			J18_Shop.Button("Garage", 0f, T.GoTo, true).goDestination = "garage";
-		});
+			Button("Garage", 0f, T.GoTo, true).goDestination = "garage";
+		}, 5);
 		Tap(KeyCode.Return);
 		Assert.True(fx.myPostVHS.tapeNoiseOn);
 		Host.Step(4);
@@ -115,13 +108,13 @@ public class J06_VisualEffects : GameTest
 	{
 		Light light = null;
 		ButtonScriptCS button = null;
-		J18_Shop.Menu("settings", () => {
+		Menu("settings", () => {
 			light = Make<Light>();
 			light.gameObject.AddComponent<LightSettingDebug>().lights = new[] { light };
-			button = J18_Shop.Button("CarLights", 0f, T.CarLights, true);
-		});
+			button = Button("CarLights", 0f, T.CarLights, true);
+		}, 5);
 		Assert.False(light.enabled);
-		Press(KeyCode.Return);
+		Click(KeyCode.Return);
 		Assert.True(light.enabled);
 		Assert.Equal("CAR LIGHTS: ON", button.myText.text);
 	}
@@ -131,7 +124,7 @@ public class J06_VisualEffects : GameTest
 	{
 		Kohina noise = null;
 		CameraAnimTest anim = null;
-		J18_Shop.Menu("title", () => {
+		Menu("title", () => {
 			noise = Make<Kohina>();
 			noise.gameObject.AddComponent<MeshRenderer>();
 			noise.random = false;
@@ -140,7 +133,7 @@ public class J06_VisualEffects : GameTest
 			noise.horizontalLock = true;
 			anim = Make<CameraAnimTest>();
 			anim.myPostVHS = anim.gameObject.AddComponent<postVHSPro>();
-		});
+		}, 5);
 		Vector2 offset = noise.GetComponent<Renderer>().material.mainTextureOffset;
 		Host.Step(3);
 		Vector2 next = noise.GetComponent<Renderer>().material.mainTextureOffset;

@@ -8,30 +8,23 @@ public class J07_Audio : GameTest
 {
 	static AudioClip Clip(string name, float seconds = 1f) { return AudioClip.Create(name, (int)(seconds * 1000), 1, 1000, false); }
 
-	/// <summary>The SoundManager with its channels and clips filled in, as the preload scene holds it.</summary>
-	static SoundManager Sound()
+	/// <summary>The preload SoundManager's menu sounds and ambience clips filled in.</summary>
+	static void Sound()
 	{
-		var sm = Make<SoundManager>();
-		System.Func<AudioSource> src = () => sm.gameObject.AddComponent<AudioSource>();
-		sm.sfxSource = src(); sm.musicSource = src(); sm.ambientSource = src();
-		sm.overrideChannel = src(); sm.skidChannel = src(); sm.speechSource = src();
-		sm.kanava = new[] { src(), src() };
-		sm.kanava1 = new[] { src() };
+		var sm = Object.FindObjectOfType<SoundManager>();
 		sm.selectSFX = sm.activateSFX = sm.errorSFX = Clip("beep");
 		sm.ambientStart = Clip("start", 60f);
 		sm.ambientNoCops = Clip("calm", 60f);
 		sm.ambientCops = Clip("sirens", 60f);
-		return sm;
 	}
 
 	static void AudioMenu(System.Action more = null)
 	{
-		J03_MenuNavigation.Menu("settings", () => {
-			J03_MenuNavigation.Managers();
+		Menu("settings", () => {
 			Sound();
-			J03_MenuNavigation.Button("SFX", 0f, T.SFXVolume, true);
-			J03_MenuNavigation.Button("Music", -1f, T.MusicVolume);
-			J03_MenuNavigation.Button("Ambient", -2f, T.AmbientVolume);
+			Button("SFX", 0f, T.SFXVolume, true);
+			Button("Music", -1f, T.MusicVolume);
+			Button("Ambient", -2f, T.AmbientVolume);
 			more?.Invoke();
 		});
 	}

@@ -17,9 +17,8 @@ public class J08_Remapping : GameTest
 			remap.ohjeBindings = new GameObject("Bindings").AddComponent<TextMesh>();
 			remap.ohjeButtonType = new GameObject("Type").AddComponent<TextMesh>();
 		});
-		J03_MenuNavigation.Menu("settings", () => {
-			J03_MenuNavigation.Managers();
-			J03_MenuNavigation.Button("Button", 0f, button, true).goDestination = "remap";
+		Menu("settings", () => {
+			Button("Button", 0f, button, true).goDestination = "remap";
 			new GameObject("TurboKey").AddComponent<TextMesh>().gameObject.AddComponent<RemapName>();
 		});
 		Host.Step(5);
@@ -112,7 +111,7 @@ public class J08_Remapping : GameTest
 	{
 		KeyboardInfo info = null;
 		Host.RegisterScene("desert", () => {
-			J03_MenuNavigation.Managers();
+			Managers();
 			info = Make<KeyboardInfo>();
 			info.myText = info.gameObject.AddComponent<TextMesh>();
 			info.myRend = info.gameObject.AddComponent<MeshRenderer>();

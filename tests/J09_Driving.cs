@@ -1,82 +1,9 @@
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
 public class J09_Driving : GameTest
 {
-	/// <summary>The persistent managers as the preload scene holds them.</summary>
-	internal static void Managers()
-	{
-		J03_MenuNavigation.Managers();
-		var sm = Make<SoundManager>();
-		System.Func<AudioSource> src = () => sm.gameObject.AddComponent<AudioSource>();
-		sm.sfxSource = src(); sm.musicSource = src(); sm.ambientSource = src();
-		sm.overrideChannel = src(); sm.skidChannel = src(); sm.speechSource = src();
-		sm.kanava = new AudioSource[0]; sm.kanava1 = new AudioSource[0];
-		sm.skidSFX = AudioClip.Create("skid", 60000, 1, 1000, false);
-	}
-
-	/// <summary>
-	/// A car as CarControl expects it on the given root: a body, a rigidbody, two axles of wheels
-	/// (each with a wheel mesh two levels down) and an engine sound.
-	/// </summary>
-	internal static CarControl Body(GameObject car, string tag, int layer, Vector3 at)
-	{
-		car.tag = tag;
-		car.layer = layer;
-		car.transform.position = at;
-		var body = car.AddComponent<BoxCollider>();
-		body.center = new Vector3(0f, 0.5f, 0f);
-		body.size = new Vector3(2f, 0.6f, 4f);
-		var rb = car.AddComponent<Rigidbody>();
-		rb.mass = 1500f;
-		car.AddComponent<AudioSource>();
-		var ctrl = car.AddComponent<CarControl>();
-		ctrl.rb = rb;
-		ctrl.skidit = new List<SkidmarkerCS>();
-		ctrl.axleInfos = new List<AxleInfo> { Axle(car, 1.3f, true, false), Axle(car, -1.3f, false, true) };
-		return ctrl;
-	}
-
-	/// <summary>The player car: tagged Player on layer 16, with PC before Hitpoints and a gun.</summary>
-	internal static PC Car(Vector3 at)
-	{
-		var car = new GameObject("Car");
-		var ctrl = Body(car, "Player", 16, at);
-		ctrl.isPlayer = true;
-		var pc = car.AddComponent<PC>();
-		pc.carCtrl = ctrl;
-		pc.crosshairPrefab = Host.Prefab("Crosshair");
-		var gun = new GameObject("Gun").AddComponent<GunControl2>();
-		gun.transform.SetParent(car.transform, false);
-		gun.isPlayer = true;
-		gun.shooterMeshes = new Renderer[0];
-		gun.bulletStartSpot = gun.transform;
-		var hp = car.AddComponent<Hitpoints>();
-		hp.isPlayer = true;
-		hp.parts = new Transform[0];
-		pc.hp = hp;
-		return pc;
-	}
-
-	static AxleInfo Axle(GameObject car, float z, bool steering, bool motorized)
-	{
-		return new AxleInfo { leftWheel = Wheel(car, -0.9f, z), rightWheel = Wheel(car, 0.9f, z), steering = steering, motorized = motorized };
-	}
-
-	static WheelCollider Wheel(GameObject car, float x, float z)
-	{
-		var w = new GameObject("Wheel").AddComponent<WheelCollider>();
-		w.transform.SetParent(car.transform, false);
-		w.transform.localPosition = new Vector3(x, 0f, z);
-		w.gameObject.AddComponent<SkidmarkerCS>();
-		var pivot = new GameObject("Pivot");
-		pivot.transform.SetParent(w.transform, false);
-		new GameObject("Tyre").transform.SetParent(pivot.transform, false);
-		return w;
-	}
-
 	/// <summary>
 	/// Preload, then the "desert" level: ground on layer 15, the explosion pool, the player car
 	/// and whatever else the test puts there. Steps until the car has settled on its wheels.
@@ -84,7 +11,7 @@ public class J09_Driving : GameTest
 	internal static PC Round(System.Action more = null, float height = 0.5f)
 	{
 		PC pc = null;
-		Host.RegisterScene("preload", Managers);
+		Host.RegisterScene("preload", () => Managers());
 		Host.RegisterScene("desert", () => {
 			var ground = new GameObject("Ground");
 			ground.tag = "Ground";

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -7,23 +6,19 @@ public class J13_Heist : GameTest
 {
 	internal static GameObject car;
 
-	/// <summary>The managers as "preload" holds them, then a level: camera, player car, pools, and what fill adds.</summary>
+	/// <summary>The managers as "preload" holds them, then a level: camera, player car with a compass, pools, and what fill adds.</summary>
 	internal static void Level(System.Action fill = null, string level = "desert")
 	{
-		Host.RegisterScene("preload", () => {
-			Make<GameManager>(); Make<UpgradeManager>(); Make<GamepadManager>(); Make<NaviManager>(); Make<ChallengeManager>();
-			var sm = Make<SoundManager>();
-			System.Func<AudioSource> src = () => sm.gameObject.AddComponent<AudioSource>();
-			sm.sfxSource = src(); sm.musicSource = src(); sm.ambientSource = src();
-			sm.overrideChannel = src(); sm.skidChannel = src(); sm.speechSource = src();
-			sm.kanava = new[] { src() }; sm.kanava1 = new[] { src() };
-			sm.startGetaway = new[] { AudioClip.Create("thanks", 60000, 1, 1000, false) };
-		});
+		Host.RegisterScene("preload", () => Managers());
 		Host.RegisterScene(level, () => {
 			var cam = Make<Camera>("Main Camera");
 			cam.tag = "MainCamera";
 			cam.transform.position = new Vector3(0f, 30f, -30f);
-			car = Car();
+			car = Car(Vector3.zero).gameObject;
+			var compass = car.AddComponent<CompassTarget>();
+			compass.obuKohteeseen = Host.Prefab("Arrow");
+			compass.tekstiKohteeseen = Host.Prefab("Distance");
+			compass.tekstiKohteeseen.AddComponent<TextMesh>();
 			var robber = Host.Prefab("Robber");
 			var r = robber.AddComponent<Robber>();
 			r.anim = robber.AddComponent<Animation>();
@@ -50,55 +45,6 @@ public class J13_Heist : GameTest
 		SceneManager.LoadScene("preload");
 		SceneManager.LoadScene(level);
 		Host.Step(2);
-	}
-
-	/// <summary>The player car as its scripts expect it: body, four wheels, PC before Hitpoints, gun, compass.</summary>
-	static GameObject Car()
-	{
-		var go = new GameObject("Car");
-		go.tag = "Player";
-		go.layer = 16;
-		var rb = go.AddComponent<Rigidbody>();
-		rb.mass = 1500f;
-		go.AddComponent<BoxCollider>().size = new Vector3(2f, 1f, 4f);
-		go.AddComponent<AudioSource>();
-		var cc = go.AddComponent<CarControl>();
-		cc.isPlayer = true;
-		cc.rb = rb;
-		cc.skidit = new List<SkidmarkerCS>();
-		cc.axleInfos = new List<AxleInfo>();
-		foreach (float z in new[] { 1.3f, -1.3f })
-		{
-			var axle = new AxleInfo { motorized = z < 0f, steering = z > 0f };
-			axle.leftWheel = Wheel(go, new Vector3(-0.8f, 0f, z));
-			axle.rightWheel = Wheel(go, new Vector3(0.8f, 0f, z));
-			cc.axleInfos.Add(axle);
-		}
-		var pc = go.AddComponent<PC>();
-		pc.carCtrl = cc;
-		var gun = go.AddComponent<GunControl2>();
-		gun.isPlayer = true;
-		gun.shooterMeshes = new Renderer[0];
-		gun.bulletStartSpot = go.transform;
-		pc.hp = go.AddComponent<Hitpoints>();
-		pc.hp.isPlayer = true;
-		pc.hp.parts = new Transform[0];
-		var compass = go.AddComponent<CompassTarget>();
-		compass.obuKohteeseen = Host.Prefab("Arrow");
-		compass.tekstiKohteeseen = Host.Prefab("Distance");
-		compass.tekstiKohteeseen.AddComponent<TextMesh>();
-		return go;
-	}
-
-	static WheelCollider Wheel(GameObject car, Vector3 at)
-	{
-		var w = new GameObject("Wheel");
-		w.transform.parent = car.transform;
-		w.transform.localPosition = at;
-		var pivot = new GameObject("Pivot");
-		pivot.transform.SetParent(w.transform, false);
-		new GameObject("Tyre").transform.SetParent(pivot.transform, false);
-		return w.AddComponent<WheelCollider>();
 	}
 
 	/// <summary>A robbery spot with its name and its MoneyBag.</summary>

@@ -27,7 +27,7 @@ public class J14_Police : GameTest
 			var alert = Make<AlertCops>("Countdown");
 			countdown = alert.myText = alert.gameObject.AddComponent<TextMesh>();
 			var cop = Host.Prefab("Cop");
-			J09_Driving.Body(cop, "Enemy", 0, Vector3.zero);
+			Body(cop, "Enemy", 0, Vector3.zero);
 			cop.AddComponent<Hitpoints>().parts = new Transform[0];
 			cop.AddComponent<NPC>();
 			cop.AddComponent<NPCAlert>();

@@ -61,9 +61,8 @@ public class J15_Compass : GameTest
 	public void The_Compass_button_cycles_a_kept_setting_EXIT_heads_out_at_once_and_OFF_hides_the_arrow()
 	{
 		ButtonScriptCS button = null;
-		System.Action menu = () => J03_MenuNavigation.Menu("settings", () => {
-			J03_MenuNavigation.Managers();
-			button = J03_MenuNavigation.Button("Compass", 0f, T.Compass, true);
+		System.Action menu = () => Menu("settings", () => {
+			button = Button("Compass", 0f, T.Compass, true);
 		});
 		System.Action click = () => { Host.Step(5); Tap(KeyCode.Return); };
 		menu();

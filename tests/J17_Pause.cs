@@ -33,7 +33,7 @@ public class J17_Pause : GameTest
 			gui.kieltomerkki = Panel("Prohibited");
 			gui.steamStuff = Panel("Steam");
 			for (int i = 0; i < buttons.Length; i++) {
-				var b = J03_MenuNavigation.Button(buttons[i].ToString(), -i, buttons[i], i == 0);
+				var b = Button(buttons[i].ToString(), -i, buttons[i], i == 0);
 				b.transform.SetParent(gui.pauseMenu.transform, true);
 			}
 		});

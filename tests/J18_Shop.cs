@@ -8,41 +8,6 @@ using Skill = UpgradeButton.CarSkill;
 
 public class J18_Shop : GameTest
 {
-	/// <summary>The persistent managers as "preload" holds them, SoundManager with its channels.</summary>
-	internal static void Managers()
-	{
-		Make<GameManager>(); Make<UpgradeManager>(); Make<GamepadManager>(); Make<NaviManager>();
-		var sm = Make<SoundManager>();
-		sm.sfxSource = sm.gameObject.AddComponent<AudioSource>();
-		sm.ambientSource = sm.gameObject.AddComponent<AudioSource>();
-		sm.musicSource = sm.gameObject.AddComponent<AudioSource>();
-		sm.speechSource = sm.gameObject.AddComponent<AudioSource>();
-		sm.kanava = new AudioSource[0];
-		sm.kanava1 = new AudioSource[0];
-	}
-
-	/// <summary>A menu button as the scenes hold them: tagged, with a collider and a label.</summary>
-	internal static ButtonScriptCS Button(string name, float y, T type, bool active = false)
-	{
-		var go = new GameObject(name);
-		go.tag = "Button";
-		go.transform.position = new Vector3(0f, y, 0f);
-		go.AddComponent<BoxCollider>();
-		go.AddComponent<TextMesh>();
-		var b = go.AddComponent<ButtonScriptCS>();
-		b.buttonType = type;
-		b.active = active;
-		return b;
-	}
-
-	/// <summary>Loads a scene; the first one also holds the managers, as "preload" does before the menus.</summary>
-	internal static void Menu(string name, System.Action fill)
-	{
-		Host.RegisterScene(name, () => { if (!GameManager.Instance) Managers(); fill(); });
-		SceneManager.LoadScene(name);
-		Host.Step(5);
-	}
-
 	/// <summary>The stash an earlier run saved in playerInfo.dat.</summary>
 	void Stash(int money)
 	{
@@ -67,14 +32,14 @@ public class J18_Shop : GameTest
 			row.teksti = b.GetComponent<TextMesh>();
 			row.popupGO = popup.gameObject;
 			if (more != null) more(row);
-		});
+		}, 5);
 		return row;
 	}
 
-	static void Press(KeyCode key)
+	/// <summary>A click, and no script has thrown.</summary>
+	static void Key(KeyCode key)
 	{
-		Tap(key);
-		Host.Step(20);
+		Click(key);
 		Assert.Empty(Host.Exceptions);
 	}
 
@@ -85,19 +50,19 @@ public class J18_Shop : GameTest
 		var row = Garage(Skill.armor);
 		Assert.EndsWith("$300", row.teksti.text);
 
-		Press(KeyCode.Return);
+		Key(KeyCode.Return);
 		Assert.True(popup.gameObject.activeSelf);
 		Assert.StartsWith("GARAGE\n\"ARMOR 1/3\", $300\nBUY?", popup.myText.text);
 		Assert.Equal(0, UpgradeManager.Instance.getCVArmor());
 
-		Press(KeyCode.Return);
+		Key(KeyCode.Return);
 		Assert.False(popup.gameObject.activeSelf);
 		Assert.Equal(1, UpgradeManager.Instance.getCVArmor());
 		Assert.Equal(700, GameManager.Instance.getStashMoney());
 		Assert.EndsWith("$600", row.teksti.text);
 
 		Host.Reset();
-		Menu("title", () => { });
+		Menu("title", () => { }, 5);
 		Assert.Equal(1, UpgradeManager.Instance.getCVArmor());
 		Assert.Equal(700, GameManager.Instance.getStashMoney());
 		Assert.Empty(Host.Exceptions);
@@ -108,7 +73,7 @@ public class J18_Shop : GameTest
 	{
 		Stash(299);
 		Garage(Skill.armor);
-		Press(KeyCode.Return);
+		Key(KeyCode.Return);
 		Assert.False(popup.gameObject.activeSelf);
 		Assert.Equal(0, UpgradeManager.Instance.getCVArmor());
 		UpgradeManager.Instance.PrepareCarPurchase(1);
@@ -119,14 +84,14 @@ public class J18_Shop : GameTest
 		Host.Reset();
 		Stash(10000);
 		var row = Garage(Skill.armor);
-		Press(KeyCode.Return);
-		Press(KeyCode.Escape);
+		Key(KeyCode.Return);
+		Key(KeyCode.Escape);
 		Assert.False(popup.gameObject.activeSelf);
 		Assert.Equal(10000, GameManager.Instance.getStashMoney());
-		for (int i = 0; i < 3; i++) { Press(KeyCode.Return); Press(KeyCode.Return); }
+		for (int i = 0; i < 3; i++) { Key(KeyCode.Return); Key(KeyCode.Return); }
 		Assert.Equal(3, UpgradeManager.Instance.getCVArmor());
 		Assert.EndsWith("MAX", row.teksti.text);
-		Press(KeyCode.Return);
+		Key(KeyCode.Return);
 		Assert.False(popup.gameObject.activeSelf);
 		Assert.Equal(10000 - 300 - 600 - 900, GameManager.Instance.getStashMoney());
 		Assert.Empty(Host.Exceptions);
@@ -149,13 +114,13 @@ public class J18_Shop : GameTest
 		Assert.Equal(5, place.transform.childCount);
 		Assert.Contains("ALREADY PURCHASED", tag.myText.text);
 
-		Press(KeyCode.RightArrow);
+		Key(KeyCode.RightArrow);
 		Assert.Contains("BUY THIS CAR:</color>\n\"SEDAN\", $5000", tag.myText.text);
 		Assert.True(place.transform.GetChild(1).gameObject.activeSelf);
 		Assert.False(place.transform.GetChild(0).gameObject.activeSelf);
 
-		Press(KeyCode.Return);
-		Press(KeyCode.Return);
+		Key(KeyCode.Return);
+		Key(KeyCode.Return);
 		Assert.True(UpgradeManager.Instance.getVehiclePurchaseStatus(1));
 		Assert.Equal(1000, GameManager.Instance.getStashMoney());
 		Assert.Contains("ALREADY PURCHASED", tag.myText.text);
@@ -189,12 +154,12 @@ public class J18_Shop : GameTest
 			layout.teksti = layout.gameObject.AddComponent<TextMesh>();
 			layout.visuals = new GameObject[0];
 		});
-		Press(KeyCode.RightArrow);
+		Key(KeyCode.RightArrow);
 		Assert.Equal(1, UpgradeManager.Instance.getCurrentMod());
 		Assert.True(lukko.activeSelf);
 		Assert.Equal("BULLET TIME\nSLOWS TIME FOR 4 SECONDS\n$3000", layout.teksti.text);
-		Press(KeyCode.Return);
-		Press(KeyCode.Return);
+		Key(KeyCode.Return);
+		Key(KeyCode.Return);
 		Assert.True(UpgradeManager.Instance.isCurrentModUsable());
 		Assert.False(lukko.activeSelf);
 		Assert.Equal(0, GameManager.Instance.getStashMoney());

@@ -11,21 +11,14 @@ public class J19_PerkDeck : GameTest
 	TextDeckSlotData[] Organizer(int xp)
 	{
 		PlayerPrefs.SetInt("nExperience", xp);
-		J18_Shop.Menu("perks", () => {
+		Menu("perks", () => {
 			description = new GameObject("PerkDescription").AddComponent<TextMesh>();
-			var slot = J18_Shop.Button("perkSlot", 0f, T.PerkDeckOrganizer, true);
-			slot.horizontalList = true;
+			var slot = Button("perkSlot", 0f, T.PerkDeckOrganizer, true, true);
 			var data = slot.gameObject.AddComponent<TextDeckSlotData>();
 			data.myText = slot.GetComponent<TextMesh>();
 			new GameObject("Creator").AddComponent<PerkButtonCreator>().instanssi = slot.gameObject;
-		});
+		}, 5);
 		return Object.FindObjectsOfType<TextDeckSlotData>().OrderBy(s => s.mySlot).ToArray();
-	}
-
-	static void Press(KeyCode key)
-	{
-		Tap(key);
-		Host.Step(20);
 	}
 
 	[Fact]
@@ -38,16 +31,16 @@ public class J19_PerkDeck : GameTest
 		Assert.Equal("5\t--EMPTY SLOT--", slots[4].myText.text);
 		Assert.Equal("EXTRA LIFE\nONE MORE TRY AFTER A CRASH", description.text);
 
-		Press(KeyCode.LeftArrow);
+		Click(KeyCode.LeftArrow);
 		Assert.Equal("1\tEXTRA LIFE", slots[0].myText.text);
-		Press(KeyCode.RightArrow);
-		Press(KeyCode.RightArrow);
+		Click(KeyCode.RightArrow);
+		Click(KeyCode.RightArrow);
 		Assert.Equal("1\tMECHANIC", slots[0].myText.text);
 		Assert.Equal("2\tBIG BOOST", slots[1].myText.text);
 		Assert.Equal("3\tEXTRA LIFE", slots[2].myText.text);
 		Assert.True(slots[2].GetComponent<ButtonScriptCS>().active);
 		Assert.False(slots[0].GetComponent<ButtonScriptCS>().active);
-		Press(KeyCode.LeftArrow);
+		Click(KeyCode.LeftArrow);
 		Assert.Equal("2\tEXTRA LIFE", slots[1].myText.text);
 		Assert.Equal("EXTRA LIFE\nONE MORE TRY AFTER A CRASH", description.text);
 
@@ -62,9 +55,9 @@ public class J19_PerkDeck : GameTest
 	/// <summary>A level with item boxes; each gives its card once its drop delay has passed.</summary>
 	static void Level(int boxes)
 	{
-		J18_Shop.Menu("desert", () => {
+		Menu("desert", () => {
 			for (int i = 0; i < boxes; i++) Make<ItemBox>();
-		});
+		}, 5);
 		Host.StepSeconds(3.5f);
 	}
 
@@ -72,11 +65,11 @@ public class J19_PerkDeck : GameTest
 	public void The_manual_deck_gives_unlocked_cards_in_order_and_a_card_in_play_takes_effect()
 	{
 		Organizer(10000);
-		Press(KeyCode.RightArrow);
+		Click(KeyCode.RightArrow);
 		ButtonScriptCS deckType = null;
-		J18_Shop.Menu("deck", () => deckType = J18_Shop.Button("DeckType", 0f, T.DeckSelect, true));
+		Menu("deck", () => deckType = Button("DeckType", 0f, T.DeckSelect, true), 5);
 		Assert.Equal("\u25c4 PERK DECK: RANDOM \u25ba", deckType.myText.text);
-		Press(KeyCode.Return);
+		Click(KeyCode.Return);
 		Assert.Equal("\u25c4 PERK DECK: MANUAL \u25ba", deckType.myText.text);
 
 		Level(2);

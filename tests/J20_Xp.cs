@@ -15,18 +15,7 @@ public class J20_Xp : GameTest
 	internal static void Start(string scene, Action fill = null)
 	{
 		Host.RegisterScene("preload", () => {
-			Make<GameManager>(); Make<UpgradeManager>(); Make<GamepadManager>(); Make<NaviManager>();
-			var sound = Make<SoundManager>();
-			Func<AudioSource> src = () => sound.gameObject.AddComponent<AudioSource>();
-			sound.sfxSource = src(); sound.musicSource = src(); sound.ambientSource = src();
-			sound.overrideChannel = src(); sound.skidChannel = src(); sound.speechSource = src();
-			sound.kanava = new[] { src() };
-			sound.kanava1 = new[] { src() };
-			var notices = Make<ChallengeManager>();
-			notices.ilmoitusOtsikko = new GameObject("Title").AddComponent<TextMesh>();
-			notices.ilmoitusTeksti = new GameObject("Text").AddComponent<TextMesh>();
-			notices.ilmoitusOtsikko.transform.SetParent(notices.transform);
-			notices.ilmoitusTeksti.transform.SetParent(notices.transform);
+			Managers();
 			Make<SteamManager>();
 			var steam = new GameObject("SteamStatsAndAchievements");
 			steam.AddComponent(typeof(GameManager).Assembly.GetType("SteamStatsAndAchievements"));

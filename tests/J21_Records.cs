@@ -37,11 +37,7 @@ public class J21_Records : GameTest
 		StatsBrowse stats = null; ResetStats summary = null;
 		J20_Xp.Start("stats", () => {
 			stats = Make<StatsBrowse>(); stats.myTitle = Text("Title"); stats.myText = Text("Stats");
-			var button = new GameObject("Browse");
-			button.tag = "Button";
-			button.AddComponent<BoxCollider>(); button.AddComponent<TextMesh>();
-			var b = button.AddComponent<ButtonScriptCS>(); b.horizontalList = true; b.active = true;
-			button.AddComponent<ButtonDelegate>().stats = stats;
+			Button("Browse", 0f, ButtonScriptCS.ButtonType.Null, true, true).gameObject.AddComponent<ButtonDelegate>().stats = stats;
 			summary = Summary(false);
 		});
 		Assert.Equal("TUTORIAL", stats.myTitle.text);

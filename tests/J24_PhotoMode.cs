@@ -13,7 +13,7 @@ public class J24_PhotoMode : GameTest
 	{
 		J13_Heist.Level(() => {
 			gui = J16_Hud.Hud();
-			J03_MenuNavigation.Button("Photo", 0f, T.PhotoMode, true).transform.SetParent(gui.pauseMenu.transform, false);
+			Button("Photo", 0f, T.PhotoMode, true).transform.SetParent(gui.pauseMenu.transform, false);
 			cam = GameObject.Find("Main Camera").transform;
 			fill?.Invoke();
 		});

@@ -5,13 +5,6 @@ using T = ButtonScriptCS.ButtonType;
 
 public class J25_Tutorial : GameTest
 {
-	static void Level(string name, System.Action fill)
-	{
-		Host.RegisterScene(name, fill);
-		SceneManager.LoadScene(name);
-		Host.Step(2);
-	}
-
 	static GUIManagerCS Gui()
 	{
 		var gui = Make<GUIManagerCS>();
@@ -30,8 +23,7 @@ public class J25_Tutorial : GameTest
 	{
 		GUIManagerCS gui = null;
 		TutorialButton prompt = null;
-		Level("tutorial", () => {
-			J03_MenuNavigation.Managers();
+		Menu("tutorial", () => {
 			Make<Tutoriaali>();
 			gui = Gui();
 			prompt = Make<TutorialButton>("Prompt");
@@ -61,8 +53,7 @@ public class J25_Tutorial : GameTest
 	public void A_prompt_opened_in_bullet_time_stays_frozen_until_clicked_then_time_runs_again()
 	{
 		TutorialButton prompt = null;
-		Level("tutorial", () => {
-			J03_MenuNavigation.Managers();
+		Menu("tutorial", () => {
 			Make<Tutoriaali>();
 			prompt = Make<TutorialButton>("Prompt");
 			prompt.myRends = new Renderer[0];
@@ -82,7 +73,7 @@ public class J25_Tutorial : GameTest
 	public void A_save_point_moves_the_respawn_once_and_only_in_the_tutorial()
 	{
 		SavePoint save = null;
-		Level("tutorial", () => {
+		Host.RegisterScene("tutorial", () => {
 			save = Make<SavePoint>();
 			save.gameObject.AddComponent<BoxCollider>().isTrigger = true;
 			save.gameObject.AddComponent<MeshRenderer>();
@@ -90,6 +81,8 @@ public class J25_Tutorial : GameTest
 			save.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
 			save.respawn = new GameObject("Respawn").transform;
 		});
+		SceneManager.LoadScene("tutorial");
+		Host.Step(2);
 		Transform respawn = save.respawn;
 		Assert.False(save.GetComponent<Renderer>().enabled);
 		var car = new GameObject("Car");
@@ -115,9 +108,8 @@ public class J25_Tutorial : GameTest
 	public void Disabling_the_tutorial_in_the_menu_keeps_the_tutorial_only_objects()
 	{
 		ButtonScriptCS button = null;
-		J03_MenuNavigation.Menu("settings", () => {
-			J03_MenuNavigation.Managers();
-			button = J03_MenuNavigation.Button("Tutorial", 0f, T.TutorialDisable, true);
+		Menu("settings", () => {
+			button = Button("Tutorial", 0f, T.TutorialDisable, true);
 		});
 		Host.RegisterScene("tutorial", () => Make<TutorialDisable>("Sign"));
 		GameManager.Instance.setCompassDir(0);
@@ -140,7 +132,7 @@ public class J25_Tutorial : GameTest
 	public void TutorialDisableIfCompleted_hides_only_once_the_tutorial_is_done_and_disabled()
 	{
 		Host.RegisterScene("title", () => Make<TutorialDisableIfCompleted>("Nag"));
-		Level("tutorial", () => J03_MenuNavigation.Managers());
+		Menu("tutorial", () => { });
 		PlayerPrefsX.SetBool("tutorialDisabled", true);
 		SceneManager.LoadScene("title");
 		Host.Step();

@@ -13,11 +13,9 @@ public class J26_Challenge : GameTest
 	/// <summary>The challenge menu: the map choice, the start button and the arena's record panel.</summary>
 	static void ChallengeMenu()
 	{
-		J03_MenuNavigation.Menu("challenges", () => {
-			J03_MenuNavigation.Managers();
-			Make<ChallengeManager>();
-			J03_MenuNavigation.Button("Choice", 0f, T.ChallengeSelect, true).horizontalList = true;
-			J03_MenuNavigation.Button("Start", -1f, T.ChallengeStart);
+		Menu("challenges", () => {
+			Button("Choice", 0f, T.ChallengeSelect, true, true);
+			Button("Start", -1f, T.ChallengeStart);
 			var data = Make<LevelData>();
 			data.levelName = "arena";
 			data.myTitle = Text("Title");

@@ -1,18 +1,10 @@
 using System.Linq;
 using DG.Tweening;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 public class J28_WorldProps : GameTest
 {
-	/// <summary>A level with its props; the managers are there as "preload" left them.</summary>
-	static void Level(System.Action fill, string name = "desert")
-	{
-		Host.RegisterScene(name, () => { J18_Shop.Managers(); fill(); });
-		SceneManager.LoadScene(name);
-	}
-
 	static void Near(float expected, float actual, float tolerance = 0.05f)
 	{
 		Assert.InRange(actual, expected - tolerance, expected + tolerance);
@@ -22,7 +14,7 @@ public class J28_WorldProps : GameTest
 	public void A_DOTween_yoyo_mover_reaches_its_target_and_comes_back()
 	{
 		AnimMover lift = null;
-		Level(() => {
+		Menu("desert", () => {
 			lift = Make<AnimMover>("Lift");
 			lift.transform.localPosition = new Vector3(5f, 1f, 0f);
 			lift.chosenAxis = AnimMover.MovementAxis.Y;
@@ -30,7 +22,7 @@ public class J28_WorldProps : GameTest
 			lift.duration = 1f;
 			lift.myEase = Ease.Linear;
 			lift.myLoop = LoopType.Yoyo;
-		});
+		}, 0);
 		Host.Step(30);
 		Near(2f, lift.transform.localPosition.y);
 		Host.Step(30);
@@ -49,7 +41,7 @@ public class J28_WorldProps : GameTest
 		AnimMover mover = null;
 		AnimRotator rotator = null;
 		AnimColor paint = null;
-		Level(() => {
+		Menu("desert", () => {
 			var go = new GameObject("Windmill");
 			mover = go.AddComponent<AnimMover>();
 			rotator = go.AddComponent<AnimRotator>();
@@ -61,7 +53,7 @@ public class J28_WorldProps : GameTest
 			paint.gameObject.AddComponent<MeshRenderer>();
 			paint.duration = 1f;
 			paint.myEase = Ease.Linear;
-		});
+		}, 0);
 		float offset = mover.duration - 8f;
 		Assert.InRange(offset, -0.4f, 0.4f);
 		Assert.NotEqual(0f, offset);
@@ -83,7 +75,7 @@ public class J28_WorldProps : GameTest
 	{
 		PlatformMover still = null, moving = null;
 		RotateConstantly spinner = null, ignoring = null;
-		Level(() => {
+		Menu("title", () => {
 			still = Make<PlatformMover>();
 			still.xSiirtyma = 4f;
 			moving = Make<PlatformMover>();
@@ -92,7 +84,7 @@ public class J28_WorldProps : GameTest
 			spinner = Make<RotateConstantly>();
 			ignoring = Make<RotateConstantly>();
 			ignoring.ignoreGameManager = true;
-		}, "title");
+		}, 0);
 		Host.StepSeconds(2.5f);
 		Assert.Equal(0f, still.transform.localPosition.x);
 		float w = Mathf.Cos(Time.realtimeSinceStartup * 0.1f * 2f * Mathf.PI) * 0.5f + 0.5f;
@@ -106,7 +98,7 @@ public class J28_WorldProps : GameTest
 	{
 		TrainControl train = null;
 		GameObject[] wagons = null;
-		Level(() => {
+		Menu("desert", () => {
 			train = Make<TrainControl>("Train");
 			train.gameObject.AddComponent<Rigidbody>();
 			train.gameObject.AddComponent<BoxCollider>();
@@ -116,7 +108,7 @@ public class J28_WorldProps : GameTest
 			var end = new GameObject("TrackEnd").AddComponent<BoxCollider>();
 			end.isTrigger = true;
 			end.transform.position = new Vector3(0f, 0f, 30f);
-		});
+		}, 0);
 		Host.StepSeconds(2f);
 		Near(20f, train.transform.position.z, 0.5f);
 		Assert.InRange(wagons.Count(w => w.activeSelf), 1, 3);
@@ -137,7 +129,7 @@ public class J28_WorldProps : GameTest
 		Shake branches = null;
 		Heilunta trunk = null;
 		Rigidbody car = null;
-		Level(() => {
+		Menu("desert", () => {
 			var tree = new GameObject("Tree");
 			tree.AddComponent<BoxCollider>().isTrigger = true;
 			var hit = tree.AddComponent<TreeCollision>();
@@ -149,7 +141,7 @@ public class J28_WorldProps : GameTest
 			car.gameObject.AddComponent<BoxCollider>();
 			car.transform.position = new Vector3(0f, 0f, -3f);
 			car.velocity = new Vector3(0f, 0f, 10f);
-		});
+		}, 0);
 		Host.StepSeconds(0.2f);
 		Assert.NotEqual(new Vector3(0f, 3f, 0f), branches.transform.localPosition);
 		Assert.NotEqual(Quaternion.identity, trunk.transform.rotation);
@@ -167,7 +159,7 @@ public class J28_WorldProps : GameTest
 		new GameObject("Head").transform.parent = ragdoll.transform;
 		GameObject spot = null, figure = null, head = null;
 		Rigidbody car = null;
-		Level(() => {
+		Menu("desert", () => {
 			var parked = Make<ParkedCar>("Spot");
 			spot = parked.gameObject;
 			spot.transform.position = new Vector3(10f, 0f, 0f);
@@ -190,7 +182,7 @@ public class J28_WorldProps : GameTest
 			car.gameObject.AddComponent<BoxCollider>();
 			car.gameObject.layer = 8;
 			car.transform.position = new Vector3(0f, 0f, 5f);
-		});
+		}, 0);
 		Host.Step(3);
 		Assert.False(spot.activeSelf);
 		var copy = GameObject.Find("Van(Clone)");

@@ -1,28 +1,21 @@
 using System.IO;
 using InControl;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 public class J29_DevTools : GameTest
 {
-	static void Level(System.Action fill, string name = "desert")
-	{
-		Host.RegisterScene(name, () => { J18_Shop.Managers(); fill(); });
-		SceneManager.LoadScene(name);
-	}
-
 	[Fact]
 	public void After_a_crash_R_replays_the_recorded_drive_on_a_stripped_car()
 	{
 		Rigidbody car = null;
-		Level(() => {
+		Menu("desert", () => {
 			car = Make<Rigidbody>("Car");
 			car.gameObject.AddComponent<BoxCollider>();
 			car.gameObject.AddComponent<MeshRenderer>();
 			car.gameObject.AddComponent<Recorder>();
 			car.velocity = new Vector3(0f, 0f, 6f);
-		});
+		}, 0);
 		Host.StepSeconds(2f);
 		GameManager.Instance.CarCrash();
 		Host.StepSeconds(1f);
@@ -53,7 +46,7 @@ public class J29_DevTools : GameTest
 		bullet.AddComponent<BoxCollider>();
 		ObjectPooler pool = null;
 		BulletFireScript gun = null;
-		Level(() => {
+		Menu("desert", () => {
 			pool = Make<ObjectPooler>();
 			pool.pooledObject = bullet;
 			pool.pooledAmount = 2;
@@ -61,7 +54,7 @@ public class J29_DevTools : GameTest
 			gun = Make<BulletFireScript>("Gun");
 			gun.transform.position = new Vector3(1f, 2f, 3f);
 			gun.fireTime = 0.1f;
-		});
+		}, 0);
 		Host.StepSeconds(0.15f);
 		Assert.Equal(new Vector3(1f, 2f, 3f), Assert.Single(Shots()).transform.position);
 		Host.StepSeconds(0.5f);
@@ -91,7 +84,7 @@ public class J29_DevTools : GameTest
 		InterfaceMovement.Button top = null, bottom = null;
 		BasicExample.BasicExample cube = null;
 		LerpOnSpacebarScript lift = null;
-		Level(() => {
+		Menu("title", () => {
 			menu = Make<InterfaceMovement.ButtonManager>("Menu");
 			top = Make<InterfaceMovement.Button>("Top");
 			bottom = Make<InterfaceMovement.Button>("Bottom");
@@ -102,7 +95,7 @@ public class J29_DevTools : GameTest
 			cube = Make<BasicExample.BasicExample>("Cube");
 			cube.gameObject.AddComponent<MeshRenderer>();
 			lift = Make<LerpOnSpacebarScript>("Lift");
-		}, "title");
+		}, 0);
 
 		pad.SetControl(InputControlType.DPadDown, 1f);
 		Host.Step(2);
@@ -138,7 +131,7 @@ public class J29_DevTools : GameTest
 		try {
 			Directory.CreateDirectory("videokaappaus");
 			FlyThrough cam = null;
-			Level(() => cam = Make<FlyThrough>("FlyCamera"), "title");
+			Menu("title", () => cam = Make<FlyThrough>("FlyCamera"), 0);
 			Host.SetKey(KeyCode.W, true);
 			Host.Step(10);
 			Host.SetKey(KeyCode.W, false);
