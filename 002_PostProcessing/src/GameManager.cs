@@ -24,8 +24,8 @@ public partial class GameManager : MonoBehaviour {
 	// Moved onto the closest robbery spot the compass finds.
 	public Transform detourTarget;
 
-	// The level scenes; every other scene is a menu, where isPaused stays true for the buttons.
-	private string[] levelScenes = { "tutorial", "desert", "winter", "coast", "peaks", "dtroit", "vegas", "arena", "testdrive", "testailu" };
+	// The level scenes are the maps (GameManagerProgress.cs); every other scene is a menu, where
+	// isPaused stays true for the buttons.
 	private bool inLevel;
 	private bool levelObjectsPending;
 
@@ -157,7 +157,7 @@ public partial class GameManager : MonoBehaviour {
 	/// </summary>
 	private void SceneStarted(string nimi) {
 		ResetRound();
-		inLevel = System.Array.IndexOf(levelScenes, nimi) >= 0;
+		inLevel = System.Array.IndexOf(mapNames, nimi) >= 0;
 		isPaused = !inLevel;
 		unpausing = false;
 		Time.timeScale = regularTimeScale;
