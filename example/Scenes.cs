@@ -40,6 +40,8 @@ static class Scenes
 		sound.ambientSource = sound.gameObject.AddComponent<AudioSource>();
 		sound.musicSource = sound.gameObject.AddComponent<AudioSource>();
 		sound.speechSource = sound.gameObject.AddComponent<AudioSource>();
+		sound.kanava = new[] { sound.gameObject.AddComponent<AudioSource>(), sound.gameObject.AddComponent<AudioSource>() };
+		sound.kanava1 = new[] { sound.gameObject.AddComponent<AudioSource>() };
 		Obj("NaviManager").AddComponent<NaviManager>();
 		Obj("MyTimer").AddComponent<MyTimer>();
 		Obj("SteamManager").AddComponent<SteamManager>();
