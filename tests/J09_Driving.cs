@@ -52,7 +52,8 @@ public class J09_Driving : GameTest
 
 		Assert.True(pc.transform.position.z > 20f, "z " + pc.transform.position.z);
 		Assert.InRange(pc.carCtrl.localVelocity.z, 30f, 42f);
-		Assert.True(GameManager.Instance.getPlayerMagnitude() > 0f);
+		Assert.Equal(pc.carCtrl.velMag * 3.6f, GameManager.Instance.getPlayerMagnitude(), 2);
+		Assert.InRange(GameManager.Instance.getPlayerMagnitude(), 100f, 160f);
 		Assert.InRange(GameManager.Instance.nTotalDistance(), 20, 60);
 		Assert.Empty(Host.Exceptions);
 	}

@@ -100,6 +100,7 @@ public class J28_WorldProps : GameTest
 		GameObject[] wagons = null;
 		Menu("desert", () => {
 			train = Make<TrainControl>("Train");
+			train.mask = 1 << 9;
 			train.gameObject.AddComponent<Rigidbody>();
 			train.gameObject.AddComponent<BoxCollider>();
 			wagons = Enumerable.Range(0, 4).Select(i => new GameObject("Wagon" + i)).ToArray();
@@ -107,6 +108,7 @@ public class J28_WorldProps : GameTest
 			train.vaunut = wagons;
 			var end = new GameObject("TrackEnd").AddComponent<BoxCollider>();
 			end.isTrigger = true;
+			end.gameObject.layer = 9;
 			end.transform.position = new Vector3(0f, 0f, 30f);
 		}, 0);
 		Host.StepSeconds(2f);
@@ -121,6 +123,23 @@ public class J28_WorldProps : GameTest
 		Assert.True(train.transform.position.z > 300f);
 		Host.StepSeconds(3f);
 		Assert.True(train.transform.position.z < 20f);
+	}
+
+	[Fact]
+	public void Y_on_a_random_car_object_shows_the_next_car_with_a_fresh_paint()
+	{
+		GameObject[] cars = null;
+		Menu("desert", () => {
+			var show = Make<RandomCarObject>("Showroom");
+			cars = new[] { new GameObject("Van"), new GameObject("Pickup") };
+			foreach (var car in cars) car.AddComponent<MeshRenderer>();
+			show.carObject = cars;
+		});
+		GameObject first = cars.Single(c => c.activeSelf);
+		Tap(KeyCode.Y);
+		GameObject next = cars.Single(c => c.activeSelf);
+		Assert.NotSame(first, next);
+		Assert.NotNull(next.GetComponent<Renderer>().material.mainTexture);
 	}
 
 	[Fact]

@@ -324,9 +324,8 @@ public class CarControl : MonoBehaviour
         {
             UpdatePlayerTurbo();
 
-            // velMag is already in m/s. The factor 3.6 converts it to km/h, and dividing by
-            // deltaTime scales it by the frame rate: at 60 fps, 10 m/s reports as 2160.
-            float mag = (velMag * 3.6f) / Time.deltaTime;
+            // velMag is already in m/s. The factor 3.6 converts it to km/h.
+            float mag = velMag * 3.6f;
 
             GameManager.Instance.setPlayerMagnitude(mag);
 

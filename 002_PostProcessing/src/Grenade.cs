@@ -42,6 +42,7 @@ public class Grenade : MonoBehaviour
     {
         birthTime = Time.time;
         readyTime = birthTime + triggerDelay;
+        isDone = false;
         if (randomizeDelay)
         {
 	        // The fuse is picked between half and the full delay. A delay of 3.8 gives 1.9 to 3.8

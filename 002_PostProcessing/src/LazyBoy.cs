@@ -39,6 +39,7 @@ public class LazyBoy : MonoBehaviour {
 		birthTime = Time.time;
 		readyTime = birthTime + triggerDelay;
 		imReady = false;
+		isDone = false;
 		speed = crawlingSpeed;
 		if (force != 0) {
 			Vector3 dir = transform.forward+Vector3.up*upDir;

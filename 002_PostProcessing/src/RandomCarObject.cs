@@ -39,7 +39,7 @@ public class RandomCarObject : MonoBehaviour {
 
 		// Renderers are taken from the next car before it is shown, and each press gives a fresh
 		// random texture.
-		carParts = carObject[i].GetComponentsInChildren<Renderer>();
+		carParts = carObject[i].GetComponentsInChildren<Renderer>(true);
 
 		Repaint ();
 

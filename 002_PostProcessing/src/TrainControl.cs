@@ -56,8 +56,7 @@ public class TrainControl : MonoBehaviour {
 
 	void OnTriggerEnter(Collider other){
 
-		// Tests this train's own layer, not the layer of what it hit.
-		if (((1 << gameObject.layer) & mask) != 0){
+		if (((1 << other.gameObject.layer) & mask) != 0){
 			Debug.Log("train hit "+ other.gameObject.name);
 			ResetPos();
 		}
