@@ -73,7 +73,7 @@ static class Program
 		Report();
 	}
 
-	// What the player would see change: scene, phase, money, HP, the chase, the compass, the menu focus
+	// What the player would see (and hear) change: scene, phase, money, HP, the chase, the music, the compass, the menu focus
 	// and the texts of the loading and end screens and of the notices.
 	static void Report()
 	{
@@ -85,6 +85,11 @@ static class Program
 			Show("money", gm.strMoneyWMultiplier() + "  bank " + gm.strBank());
 			Show("chase", gm.getChaseStatus() ? "on, " + UnityEngine.Object.FindObjectsOfType<Enemy>().Length + " police cars" : "off");
 			Show("crew", gm.playerCarPopulated ? gm.getCrewCount() + " robbers aboard" : "none");
+			AudioSource music = SoundManager.Instance != null ? SoundManager.Instance.musicSource : null;
+			if (music != null && music.clip != null)
+			{
+				Show("music", music.clip.name + (music.isPlaying ? (SoundManager.Instance.fadeOut ? ", fading out" : "") : music.time > 0f ? ", paused" : ", stopped"));
+			}
 			if (gm.player != null)
 			{
 				Show("hp", gm.strHealth());

@@ -3,6 +3,7 @@
 // placeholders (objects with no mesh).
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using Kind = ButtonScriptCS.ButtonType;
 
@@ -32,7 +33,6 @@ static class Scenes
 		ChallengeManager challenges = Obj("ChallengeManager").AddComponent<ChallengeManager>();
 		challenges.ilmoitusOtsikko = Text("Otsikko", challenges.transform);
 		challenges.ilmoitusTeksti = Text("Teksti", challenges.transform);
-		Obj("Tutoriaali").AddComponent<Tutoriaali>();
 		SoundManager sound = Obj("SoundManager").AddComponent<SoundManager>();
 		sound.overrideChannel = sound.gameObject.AddComponent<AudioSource>();
 		sound.skidChannel = sound.gameObject.AddComponent<AudioSource>();
@@ -42,6 +42,18 @@ static class Scenes
 		sound.speechSource = sound.gameObject.AddComponent<AudioSource>();
 		sound.kanava = new[] { sound.gameObject.AddComponent<AudioSource>(), sound.gameObject.AddComponent<AudioSource>() };
 		sound.kanava1 = new[] { sound.gameObject.AddComponent<AudioSource>() };
+		// Every clip a blank placeholder of two minutes, every clip list three of them.
+		foreach (FieldInfo field in typeof(SoundManager).GetFields())
+		{
+			if (field.FieldType == typeof(AudioClip))
+			{
+				field.SetValue(sound, Clip(field.Name));
+			}
+			else if (field.FieldType == typeof(AudioClip[]))
+			{
+				field.SetValue(sound, new[] { Clip(field.Name + " 1"), Clip(field.Name + " 2"), Clip(field.Name + " 3") });
+			}
+		}
 		Obj("NaviManager").AddComponent<NaviManager>();
 		Obj("MyTimer").AddComponent<MyTimer>();
 		Obj("SteamManager").AddComponent<SteamManager>();
@@ -143,7 +155,10 @@ static class Scenes
 		CarControl car = Car(player, true);
 		PC pc = player.AddComponent<PC>();
 		pc.carCtrl = car;
-		pc.hp = player.GetComponent<Hitpoints>();
+		pc.crosshairPrefab = crosshair;
+		// PC comes before Hitpoints, so its Update has stored a hit's HP before Hitpoints reads it.
+		pc.hp = player.AddComponent<Hitpoints>();
+		pc.hp.isPlayer = true;
 		GunControl2 gun = player.AddComponent<GunControl2>();
 		gun.isPlayer = true;
 		gun.bulletStartSpot = Obj("Gun", player.transform, new Vector3(0f, 1.5f, 0f)).transform;
@@ -227,7 +242,7 @@ static class Scenes
 	/////////////////////////////////////
 	// Prefabs: made once, like assets, and kept across loads.
 
-	static GameObject effect, bullet, floatingText, robber, money, arrow, label, cop;
+	static GameObject effect, bullet, floatingText, robber, money, arrow, label, cop, crosshair;
 
 	static void MakePrefabs()
 	{
@@ -251,13 +266,15 @@ static class Scenes
 		money.AddComponent<Rigidbody>();
 		money.AddComponent<SphereCollider>();
 		money.AddComponent<CollectableValue>();
+		crosshair = Host.Prefab("Crosshair");
 		arrow = Host.Prefab("CompassArrow");
 		label = Host.Prefab("CompassLabel");
 		label.AddComponent<TextMesh>();
 		cop = Host.Prefab("PoliceCar");
 		cop.tag = "Enemy";
 		cop.layer = 12;
-		Hitpoints hp = Car(cop, false).GetComponent<Hitpoints>();
+		Car(cop, false);
+		Hitpoints hp = cop.AddComponent<Hitpoints>();
 		hp.hp = 3;
 		hp.giveMoney = true;
 		hp.value = 20;
@@ -276,7 +293,6 @@ static class Scenes
 		body.center = new Vector3(0f, 0.7f, 0f);
 		body.size = new Vector3(1.8f, 0.8f, 4f);
 		root.AddComponent<AudioSource>();
-		root.AddComponent<Hitpoints>().isPlayer = player;
 		CarControl car = root.AddComponent<CarControl>();
 		car.isPlayer = player;
 		car.rb = rb;
@@ -310,6 +326,11 @@ static class Scenes
 	static GameObject Obj(string name, GameObject parent)
 	{
 		return Obj(name, parent.transform);
+	}
+
+	static AudioClip Clip(string name)
+	{
+		return AudioClip.Create(name, 120000, 1, 1000, false);
 	}
 
 	static TextMesh Text(string name, Transform parent, string text = "")

@@ -14,7 +14,7 @@ public class J01_StartUp : GameTest
 	{
 		Host.RegisterScene("preload", () => {
 			Managers(true);
-			Make<Tutoriaali>(); Make<MyTimer>(); Make<FirstBootSettings>();
+			Make<MyTimer>(); Make<FirstBootSettings>();
 			Make<DontDestroy>("Persistent");
 			Make<GoTo>().whereTo = first;
 		});
@@ -39,7 +39,7 @@ public class J01_StartUp : GameTest
 
 		Assert.Equal("title", Scene());
 		Assert.NotNull(GameManager.Instance);
-		Assert.True(UpgradeManager.Instance && GamepadManager.Instance && ChallengeManager.Instance && Tutoriaali.Instance
+		Assert.True(UpgradeManager.Instance && GamepadManager.Instance && ChallengeManager.Instance
 			&& NaviManager.Instance && SoundManager.Instance && MyTimer.Instance);
 		Assert.NotNull(GameObject.Find("Persistent"));
 		Assert.False(GameManager.Instance.isFirstRunDone());

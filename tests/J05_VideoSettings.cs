@@ -135,5 +135,14 @@ public class J05_VideoSettings : GameTest
 		Assert.Equal("", fps.myText.text);
 		Host.Step(15);
 		Assert.Equal("60.0FPS", fps.myText.text);
+
+		// It also reads the kind of device used last, which GamepadManager keeps.
+		Tap(KeyCode.Space);
+		Assert.Equal(GameManager.ControlType.Keyboard, GameManager.Instance.currentControl);
+		var pad = new InControl.InputDevice("Pad");
+		InControl.InputManager.AttachDevice(pad);
+		pad.SetControl(InControl.InputControlType.Action1, 1f);
+		Host.Step();
+		Assert.Equal(GameManager.ControlType.Gamepad, GameManager.Instance.currentControl);
 	}
 }

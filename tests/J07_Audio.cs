@@ -103,6 +103,48 @@ public class J07_Audio : GameTest
 	}
 
 	[Fact]
+	public void A_round_plays_its_music_takes_a_track_for_the_chase_pauses_slows_and_fades_out_at_the_end()
+	{
+		var pc = J09_Driving.Round();
+		var sm = SoundManager.Instance;
+		Assert.True(sm.musicSource.isPlaying);
+		Assert.Same(sm.ambientStart, sm.musicSource.clip);
+		Assert.Same(sm.ambientNoCops, sm.ambientSource.clip);
+
+		GameManager.Instance.AlertCops();
+		Assert.Contains(sm.musicSource.clip, sm.musicTrack);
+		Assert.Same(sm.ambientCops, sm.ambientSource.clip);
+		GameManager.Instance.Pause();
+		Assert.False(sm.musicSource.isPlaying);
+		Host.Step();
+		GameManager.Instance.Pause();
+		Assert.True(sm.musicSource.isPlaying);
+		GameManager.Instance.BulletTime(1f);
+		Assert.Equal(0.35f, sm.musicSource.pitch);
+		Host.StepSeconds(1.1f);
+		Assert.Equal(1f, sm.musicSource.pitch);
+
+		pc.hp.GotHit(100);
+		Host.Step();
+		Assert.Same(sm.gameoverSFX, sm.overrideChannel.clip);
+		Assert.True(sm.musicSource.isPlaying);
+		Host.StepSeconds(2f);
+		Assert.False(sm.musicSource.isPlaying || sm.ambientSource.isPlaying);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void T_in_a_round_plays_the_next_music_track()
+	{
+		J09_Driving.Round();
+		var sm = SoundManager.Instance;
+		GameManager.Instance.AlertCops();
+		int track = System.Array.IndexOf(sm.musicTrack, sm.musicSource.clip);
+		Tap(KeyCode.T);
+		Assert.Same(sm.musicTrack[(track + 1) % sm.musicTrack.Length], sm.musicSource.clip);
+	}
+
+	[Fact]
 	public void A_damaged_audioInfo_file_leaves_the_default_volumes()
 	{
 		File.WriteAllText(Path.Combine(dataDir, "audioInfo.dat"), "{not json");

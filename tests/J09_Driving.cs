@@ -5,7 +5,7 @@ using Xunit;
 public class J09_Driving : GameTest
 {
 	/// <summary>
-	/// Preload, then the "desert" level: ground on layer 15, the explosion pool, the player car
+	/// Preload (a frame of it, as in the game), then the "desert" level: ground on layer 15, the explosion pool, the player car
 	/// and whatever else the test puts there. Steps until the car has settled on its wheels.
 	/// </summary>
 	internal static PC Round(System.Action more = null, float height = 0.5f)
@@ -24,6 +24,7 @@ public class J09_Driving : GameTest
 			more?.Invoke();
 		});
 		SceneManager.LoadScene("preload");
+		Host.Step();
 		SceneManager.LoadScene("desert");
 		Host.Step(30);
 		return pc;
@@ -107,6 +108,23 @@ public class J09_Driving : GameTest
 		Assert.InRange(GameManager.Instance.getBoostPercent(), 0.4f, 0.6f);
 		Host.StepSeconds(2.2f);
 		Assert.Equal("BOOST 100%", hud.text);
+	}
+
+	[Fact]
+	public void Turbo_levels_bought_for_the_car_in_use_make_its_boost_stronger()
+	{
+		System.Func<float> boost = () => {
+			var pc = Round();
+			Host.SetKey(KeyCode.W, true);
+			Host.SetKey(KeyCode.LeftShift, true);
+			Host.StepSeconds(1f);
+			return pc.carCtrl.localVelocity.z;
+		};
+		float plain = boost();
+		Host.Reset();
+		// An earlier run bought the Rustbucket's three TURBO levels.
+		System.IO.File.WriteAllText(System.IO.Path.Combine(dataDir, "carInfo.dat"), "{\"current\":0,\"levels\":[3,0,0,0]}");
+		Assert.True(boost() > plain + 2f);
 	}
 
 	[Fact]

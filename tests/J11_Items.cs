@@ -116,6 +116,18 @@ public class J11_Items : GameTest
 	}
 
 	[Fact]
+	public void At_HARD_an_item_box_hands_out_no_card()
+	{
+		PlayerPrefs.SetInt("Difficulty", 1);
+		ItemBox box = null;
+		Round(0, () => box = Make<ItemBox>());
+		Host.StepSeconds(3.5f);
+		Assert.False(box.gameObject.activeSelf);
+		Assert.Equal("", UM.strItemList());
+		Assert.Equal(0, GameManager.Instance.getExtraLife());
+	}
+
+	[Fact]
 	public void A_bullet_time_trigger_slows_time_the_first_time_the_car_enters()
 	{
 		BulletTimeTrigger trigger = null;

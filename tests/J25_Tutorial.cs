@@ -102,6 +102,11 @@ public class J25_Tutorial : GameTest
 		Assert.Equal(new Vector3(10f, 0f, 5f), respawn.position);
 		Assert.Equal(90f, respawn.eulerAngles.y, 3);
 		Assert.True(save == null);
+
+		// Tutoriaali stays in the scene that holds it, so the save points of the next level sleep as above.
+		SceneManager.LoadScene("tutorial");
+		Host.Step(2);
+		Assert.True(Tutoriaali.Instance == null);
 	}
 
 	[Fact]

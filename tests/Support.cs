@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -51,7 +52,7 @@ public abstract class GameTest : IDisposable
 	protected static void Click(KeyCode key) { Tap(key); Host.Step(20); }
 
 	/// <summary>
-	/// The persistent managers as "preload" holds them: SoundManager with all its channels, ChallengeManager
+	/// The persistent managers as "preload" holds them: SoundManager with all its channels and clips, ChallengeManager
 	/// with its notice texts. Made once, unless <paramref name="again"/> (preload run a second time).
 	/// </summary>
 	protected static void Managers(bool again = false)
@@ -69,8 +70,11 @@ public abstract class GameTest : IDisposable
 		sm.overrideChannel = src(); sm.skidChannel = src(); sm.speechSource = src();
 		sm.kanava = new[] { src(), src() };
 		sm.kanava1 = new[] { src() };
-		sm.skidSFX = AudioClip.Create("skid", 60000, 1, 1000, false);
-		sm.startGetaway = new[] { AudioClip.Create("thanks", 60000, 1, 1000, false) };
+		// Every clip a 60 s blank, every clip list three of them.
+		foreach (var f in typeof(SoundManager).GetFields())
+			if (f.FieldType == typeof(AudioClip)) f.SetValue(sm, AudioClip.Create(f.Name, 60000, 1, 1000, false));
+			else if (f.FieldType == typeof(AudioClip[]))
+				f.SetValue(sm, new[] { 1, 2, 3 }.Select(i => AudioClip.Create(f.Name + i, 60000, 1, 1000, false)).ToArray());
 	}
 
 	/// <summary>A menu button as the scenes hold them: tagged, with a collider and a label.</summary>

@@ -60,6 +60,14 @@ public class GamepadManager : MonoBehaviour {
 		for (int p = 0; p < getDeviceCount(); p++) {
 			Suunta(p);
 		}
+		// The device used last: a key (or the mouse), or a change on a pad.
+		if (GameManager.Instance != null) {
+			if (Input.anyKeyDown) {
+				GameManager.Instance.currentControl = GameManager.ControlType.Keyboard;
+			} else if (InputManager.ActiveDevice.LastChangeTick == InputManager.CurrentTick) {
+				GameManager.Instance.currentControl = GameManager.ControlType.Gamepad;
+			}
+		}
 	}
 
 	void OnDestroy() {
@@ -137,6 +145,9 @@ public class GamepadManager : MonoBehaviour {
 	}
 	public bool PhotoMode() {
 		return Ajo(actions.PhotoMode).WasPressed;
+	}
+	public bool ChangeMusic() {
+		return Ajo(actions.ChangeMusic).WasPressed;
 	}
 	public float HorizontalRightStick() {
 		return Pad(0).RightStickX.Value;

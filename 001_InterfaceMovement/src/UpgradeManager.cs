@@ -467,6 +467,8 @@ public class UpgradeManager : MonoBehaviour {
 	/// </summary>
 	public void PrepareNextItem() {
 		nextItem = -1;
+		// HARD gives no reward items.
+		if (GameManager.Instance != null && GameManager.Instance.getDifficulty() > 0) return;
 		if (manualDeck) {
 			nextItem = nextCard();
 			return;

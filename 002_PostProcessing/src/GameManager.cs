@@ -164,7 +164,10 @@ public partial class GameManager : MonoBehaviour {
 		if (inLevel) {
 			gameStarted = true;
 			levelObjectsPending = true;
+			// The level's scripts find the player car from their Start on.
+			FindPlayer();
 			TellSteam(EClientGameState.k_EClientGameActive);
+			if (SoundManager.Instance != null) SoundManager.Instance.GameStart();
 		}
 	}
 
@@ -177,7 +180,7 @@ public partial class GameManager : MonoBehaviour {
 		win = false;
 		gameStarted = roundEnded = false;
 		endCause = "BUSTED!";
-		bulletTime = false;
+		StopBulletTime();
 		photoMode = photoTaking = false;
 		photoCtrl = null;
 		player = null;
@@ -255,7 +258,7 @@ public partial class GameManager : MonoBehaviour {
 			unpausing = false;
 		}
 		if (bulletTime && nyt > bulletTimeEnd) {
-			bulletTime = false;
+			StopBulletTime();
 			Time.timeScale = getCurrentTimeScale();
 		}
 		if (!inLevel) {
@@ -268,6 +271,10 @@ public partial class GameManager : MonoBehaviour {
 		// The photo mode key (RemapControl's PhotoMode action) does what the pause menu's button does.
 		if (!photoMode && !roundEnded && GamepadManager.Instance != null && GamepadManager.Instance.PhotoMode()) {
 			EnterPhotoMode();
+		}
+		// The Change Music key (RemapControl's ChangeMusic action) plays the next track.
+		if (GamepadManager.Instance != null && GamepadManager.Instance.ChangeMusic() && SoundManager.Instance != null) {
+			SoundManager.Instance.NextTrack();
 		}
 		if (photoMode && Time.frameCount > photoModeFrame
 			&& (Input.GetKeyDown(KeyCode.Escape) || (GamepadManager.Instance != null && GamepadManager.Instance.Cancel()))) {
@@ -348,7 +355,8 @@ public partial class GameManager : MonoBehaviour {
 		playerCarPopulated = false;
 		loot = crewCount = 0;
 		timeLeft = 0f;
-		bulletTime = false;
+		StopBulletTime();
+		if (SoundManager.Instance != null) SoundManager.Instance.StopMusic();
 		if (!isPaused) {
 			Time.timeScale = regularTimeScale;
 		}
@@ -361,6 +369,10 @@ public partial class GameManager : MonoBehaviour {
 		} else {
 			currentPhase = GamePhase.GameOverAnim;
 			StopPlayer();
+			if (SoundManager.Instance != null) {
+				SoundManager.Instance.GameOver();
+				SoundManager.Instance.PlayBustedMusic();
+			}
 		}
 
 		Map kartta = getCurrentMap();
@@ -458,6 +470,10 @@ public partial class GameManager : MonoBehaviour {
 		isPaused = !isPaused;
 		unpausing = !isPaused;
 		Time.timeScale = getCurrentTimeScale();
+		if (SoundManager.Instance != null) {
+			if (isPaused) SoundManager.Instance.PauseAudio();
+			else SoundManager.Instance.UnPauseAudio();
+		}
 	}
 
 	public bool getPauseStatus() {
@@ -489,6 +505,18 @@ public partial class GameManager : MonoBehaviour {
 		bulletTime = true;
 		bulletTimeEnd = Time.realtimeSinceStartup + kesto;
 		Time.timeScale = getCurrentTimeScale();
+		if (SoundManager.Instance != null) {
+			SoundManager.Instance.SlowMo();
+			SoundManager.Instance.PitchAll(bulletTimeScale);
+		}
+	}
+
+	// Bullet time is over (its time ran out, or the round ended): the sound back to its pitch.
+	private void StopBulletTime() {
+		if (bulletTime && SoundManager.Instance != null) {
+			SoundManager.Instance.PitchAll(1f);
+		}
+		bulletTime = false;
 	}
 
 	/// <summary>
@@ -689,7 +717,11 @@ public partial class GameManager : MonoBehaviour {
 		return UpgradeManager.Instance != null && UpgradeManager.Instance.isItemActive(3);
 	}
 
-	public float getBoostPower() { return bigBoost() ? 10f : 0f; }
+	// Each TURBO level of the car in use adds to its power.
+	public float getBoostPower() {
+		float taso = (UpgradeManager.Instance != null) ? UpgradeManager.Instance.getCVSpeed() : 0f;
+		return (bigBoost() ? 10f : 0f) + 5f * taso;
+	}
 	public float getBoostMax() { return bigBoost() ? 3f : 2f; }
 	public float getBoostRecovery() { return 0.5f; }
 	public void setBoostMeter(float sekunnit) { boostMeter = sekunnit; }
@@ -757,6 +789,7 @@ public partial class GameManager : MonoBehaviour {
 			return;
 		}
 		chase = true;
+		if (SoundManager.Instance != null) SoundManager.Instance.ChasePhase();
 		if (currentPhase == GamePhase.Preparing) {
 			currentPhase = GamePhase.Playing;
 		}
@@ -881,6 +914,7 @@ public partial class GameManager : MonoBehaviour {
 		}
 		currentMoney += Mathf.RoundToInt(arvo * multiplier * moneyFactor());
 		rewardNotifyUntil = Time.time + 1f;
+		if (SoundManager.Instance != null) SoundManager.Instance.CollectedMoney();
 	}
 
 	public void GotMoney(int arvo) {
@@ -889,6 +923,7 @@ public partial class GameManager : MonoBehaviour {
 		}
 		currentMoney += arvo;
 		rewardNotifyUntil = Time.time + 1f;
+		if (SoundManager.Instance != null) SoundManager.Instance.CollectedMoney();
 	}
 
 	public void MoneyLoss(int arvo) {
@@ -1004,6 +1039,7 @@ public partial class GameManager : MonoBehaviour {
 		loot = arvo;
 		crewCount = miehisto;
 		timeLeft = getawayTime;
+		if (SoundManager.Instance != null) SoundManager.Instance.RobbedMoney();
 		AlertCops();
 		if (goals.Count > 0) {
 			int i = Random.Range(0, goals.Count);

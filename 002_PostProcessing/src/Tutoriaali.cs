@@ -3,7 +3,8 @@ using UnityEngine;
 /// <summary>
 /// The tutorial's pause. A TutorialButton prompt stops time when it opens; while one is up the
 /// tutorial counts as paused (GUIManagerCS hides the HUD), and the prompt's click calls
-/// Pause(false), which gives back the time scale the game ran at before.
+/// Pause(false), which gives back the time scale the game ran at before. It belongs to the
+/// tutorial level's scene alone: SavePoint takes it as the sign of the tutorial.
 /// </summary>
 public class Tutoriaali : MonoBehaviour {
 	public static Tutoriaali Instance = null;
@@ -19,8 +20,6 @@ public class Tutoriaali : MonoBehaviour {
 			Destroy(gameObject);
 			return;
 		}
-
-		DontDestroyOnLoad(gameObject);
 	}
 
 	void Update() {
