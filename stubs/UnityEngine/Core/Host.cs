@@ -129,9 +129,10 @@ namespace UnityEngine
 			foreach (var d in destroys.Where(d => d.Value <= Time.time).ToList()) { destroys.Remove(d); if (d.Key) d.Key.DestroyNow(); }
 		}
 
+		// Invokes run on while the object is inactive, as in Unity: only CancelInvoke or Destroy stop them.
 		static void RunInvokes()
 		{
-			foreach (MonoBehaviour mb in Scripts().Where(m => m.go.activeInHierarchy))
+			foreach (MonoBehaviour mb in Scripts())
 				foreach (var inv in mb.invokes.ToList())
 				{
 					if (Time.time < inv.time || !mb || !mb.invokes.Contains(inv)) continue;
