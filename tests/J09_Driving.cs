@@ -112,6 +112,8 @@ public class J09_Driving : GameTest
 	public void Nudge_lifts_a_slow_car_once_a_second_and_never_a_fast_one()
 	{
 		var pc = Round();
+		// Weightless, so the lift each nudge gives is still there to read.
+		pc.carCtrl.rb.useGravity = false;
 		System.Func<float> nudge = () => { Tap(KeyCode.Q); Host.Step(2); return pc.carCtrl.rb.velocity.y; };
 		Host.StepSeconds(1f);
 		Assert.Equal(15f, nudge(), 2);
@@ -124,7 +126,8 @@ public class J09_Driving : GameTest
 	[Fact]
 	public void Landing_at_terminal_speed_on_the_wheels_costs_half_the_fall_damage()
 	{
-		var pc = Round(null, 20.3f);
+		// High enough to be still well above the ground after falling in Round and 0.45 s at 40 m/s.
+		var pc = Round(null, 22.6f);
 		pc.carCtrl.rb.velocity = new Vector3(0f, -40f, 0f);
 		Host.StepSeconds(0.45f);
 		Assert.True(pc.carCtrl.terminalVelocity);

@@ -49,27 +49,53 @@ public class J12_Damage : GameTest
 	}
 
 	[Fact]
-	public void An_extra_life_respawns_the_car_repaired_at_its_last_grounded_spot_once()
+	public void An_extra_life_respawns_the_car_repaired_5_m_over_its_last_grounded_spot_once_and_it_lands()
 	{
 		var pc = J09_Driving.Round();
 		UpgradeManager.Instance.ActivateNextItem();
 		Assert.Equal(1, GM.getExtraLife());
 		Host.StepSeconds(2f);
-		pc.transform.position = new Vector3(50f, 0.5f, 0f);
+		float y = pc.transform.position.y;
+		pc.transform.position = new Vector3(50f, y, 0f);
 		Host.StepSeconds(1f);
 
 		pc.gameObject.SendMessage("GotShot", 20);
-		Host.Step(2);
+		Host.Step(1);
 		Assert.False(GM.isGameOver());
 		Assert.Equal(0, GM.getExtraLife());
 		Assert.Equal(8, pc.hp.hp);
 		Assert.Equal(8, GM.getPlayerHP());
-		Assert.Equal(new Vector3(50f, 5.5f, 0f), pc.transform.position);
+		Assert.Equal(new Vector3(50f, y + 5f, 0f), pc.transform.position);
+		Host.StepSeconds(1.5f);
+		// Down on the ground again (on its front wheels: it nosed down as it fell) and no longer falling.
+		Assert.InRange(pc.transform.position.y, y, y + 1f);
+		Assert.Equal(0f, pc.carCtrl.rb.velocity.y);
+		Assert.True(pc.carCtrl.grounded);
 
-		Host.StepSeconds(1f);
 		pc.gameObject.SendMessage("GotShot", 20);
 		Host.Step(2);
 		Assert.Equal(GameManager.GamePhase.GameOverAnim, GM.currentPhase);
+	}
+
+	[Fact]
+	public void A_car_driven_off_a_high_ledge_falls_and_takes_the_fall_damage_landing()
+	{
+		var pc = J09_Driving.Round(() => {
+			var ledge = new GameObject("Ledge");
+			ledge.layer = 15;
+			var box = ledge.AddComponent<BoxCollider>();
+			box.center = new Vector3(0f, 40f, 0f);
+			box.size = new Vector3(20f, 80f, 20f);
+		}, 80.5f);
+		Host.SetKey(KeyCode.W, true);
+		Host.StepSeconds(5f);
+		Assert.True(pc.carCtrl.terminalVelocity);
+		Assert.Equal(8, GM.getPlayerHP());
+		Host.StepSeconds(0.5f);
+		// It noses down in the air and lands nose first: the whole fall damage.
+		Assert.Equal(5, GM.getPlayerHP());
+		Assert.InRange(pc.transform.position.y, 0f, 5f);
+		Assert.False(pc.carCtrl.terminalVelocity);
 	}
 
 	[Fact]

@@ -6,7 +6,10 @@ public class J13_Heist : GameTest
 {
 	internal static GameObject car;
 
-	/// <summary>The managers as "preload" holds them, then a level: camera, player car with a compass, pools, and what fill adds.</summary>
+	/// <summary>
+	/// The managers as "preload" holds them, then a level: camera, ground (under the wheels of a car at y 0),
+	/// player car with a compass, pools, and what fill adds.
+	/// </summary>
 	internal static void Level(System.Action fill = null, string level = "desert")
 	{
 		Host.RegisterScene("preload", () => Managers());
@@ -14,6 +17,10 @@ public class J13_Heist : GameTest
 			var cam = Make<Camera>("Main Camera");
 			cam.tag = "MainCamera";
 			cam.transform.position = new Vector3(0f, 30f, -30f);
+			var ground = Make<BoxCollider>("Ground");
+			ground.gameObject.layer = 15;
+			ground.center = new Vector3(0f, -1f, 0f);
+			ground.size = new Vector3(2000f, 1f, 2000f);
 			car = Car(Vector3.zero).gameObject;
 			var compass = car.AddComponent<CompassTarget>();
 			compass.obuKohteeseen = Host.Prefab("Arrow");
@@ -22,7 +29,7 @@ public class J13_Heist : GameTest
 			var robber = Host.Prefab("Robber");
 			var r = robber.AddComponent<Robber>();
 			r.anim = robber.AddComponent<Animation>();
-			robber.AddComponent<Rigidbody>();
+			robber.AddComponent<Rigidbody>().isKinematic = true;
 			Make<MoneyPooler>().robber = robber;
 			var money = Host.Prefab("Money");
 			money.AddComponent<BoxCollider>().isTrigger = true;
@@ -206,7 +213,7 @@ public class J13_Heist : GameTest
 			lone = Make<Robber>("Lone");
 			lone.independent = true;
 			lone.anim = lone.gameObject.AddComponent<Animation>();
-			lone.gameObject.AddComponent<Rigidbody>();
+			lone.gameObject.AddComponent<Rigidbody>().isKinematic = true;
 			lone.gameObject.AddComponent<SphereCollider>().isTrigger = true;
 			lone.GetComponent<SphereCollider>().radius = 10f;
 			lone.transform.position = new Vector3(0f, 0f, -100f);
@@ -214,6 +221,8 @@ public class J13_Heist : GameTest
 			river.transform.position = new Vector3(0f, 0f, -200f);
 			river.gameObject.AddComponent<BoxCollider>().isTrigger = true;
 			var hotel = Make<HotelBall>("Ball");
+			hotel.transform.position = new Vector3(0f, 0f, 50f);
+			hotel.gameObject.AddComponent<SphereCollider>();
 			ball = hotel.rb = hotel.gameObject.AddComponent<Rigidbody>();
 		});
 		DriveTo(new Vector3(0f, 0f, -95f));

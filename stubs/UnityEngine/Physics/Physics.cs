@@ -1,6 +1,7 @@
 // Stand-in for Unity's Physics: ray, box and sphere queries against the enabled colliders' world bounds and layer masks,
-// and the step (Physics.Simulate, called by the Host after FixedUpdate) that moves the bodies and sends
-// OnTrigger/OnCollision Enter, Stay and Exit for bounds that begin, go on or stop overlapping.
+// and the step (Physics.Simulate, called by the Host after FixedUpdate) that moves the bodies (falling by gravity onto
+// what is beneath them) and sends OnTrigger/OnCollision Enter, Stay and Exit for bounds that begin, go on or stop
+// overlapping, and OnCollisionEnter for a body that landed on its wheels.
 using System;
 using System.Collections.Generic;
 
@@ -11,6 +12,7 @@ namespace UnityEngine
 	public static class Physics
 	{
 		public const int IgnoreRaycastLayer = 4, DefaultRaycastLayers = -5, AllLayers = -1;
+		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 
 		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
 			=> Cast(origin, direction, Vector3.zero, out _, maxDistance, layerMask, queryTriggerInteraction, null);
@@ -70,6 +72,22 @@ namespace UnityEngine
 			return found;
 		}
 
+		// The non-trigger collider, not one of self's, under bounds b: the highest top no higher than b's middle.
+		internal static Collider Beneath(Bounds b, Rigidbody self)
+		{
+			Collider best = null;
+			float top = float.NegativeInfinity;
+			foreach (Collider c in Live(AllLayers, QueryTriggerInteraction.Ignore))
+			{
+				Bounds o = c.bounds;
+				if (o.max.y > b.center.y || o.max.y <= top || o.min.x >= b.max.x || o.max.x <= b.min.x || o.min.z >= b.max.z || o.max.z <= b.min.z) continue;
+				if (c.attachedRigidbody == self) continue;
+				best = c;
+				top = o.max.y;
+			}
+			return best;
+		}
+
 		// ---- the step ----
 
 		class Touch { public Collider a, b; public bool trigger; }
@@ -78,7 +96,12 @@ namespace UnityEngine
 
 		internal static void Simulate(float dt)
 		{
-			foreach (Rigidbody r in Object.FindObjectsOfType<Rigidbody>()) r.Step(dt);
+			Rigidbody[] bodies = Object.FindObjectsOfType<Rigidbody>();
+			// Wheels are in no contact pair: a body that landed on them in the last step gets its OnCollisionEnter now,
+			// after the FixedUpdate that found its wheels on the ground, as wheels touch before the body in Unity.
+			foreach (Rigidbody r in bodies)
+				if (r && r.landing.HasValue && r.landedBy is WheelCollider && r.landedBy && r.ground) Send(new Touch { a = r.landedBy, b = r.ground }, "Enter");
+			foreach (Rigidbody r in bodies) r.Step(dt);
 			Rigidbody.steps++;
 			foreach (WheelCollider w in Object.FindObjectsOfType<WheelCollider>()) if (w.enabled) w.Step(dt);
 			Contacts();
@@ -141,6 +164,9 @@ namespace UnityEngine
 			if (body && body.gameObject != go && body.gameObject.activeInHierarchy) body.gameObject.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
 		}
 
+		// A body that has just landed counts with the velocity it came down with.
+		static Vector3 Velocity(Rigidbody r) => r ? r.landing ?? r.velocity : Vector3.zero;
+
 		// The collision as self sees it: one contact at the middle of the bounds' overlap, its normal along the axis of
 		// least overlap pointing from the other toward self.
 		static Collision Hit(Collider self, Collider other)
@@ -155,7 +181,7 @@ namespace UnityEngine
 			{
 				collider = other,
 				rigidbody = theirs,
-				relativeVelocity = (theirs ? theirs.velocity : Vector3.zero) - (mine ? mine.velocity : Vector3.zero),
+				relativeVelocity = Velocity(theirs) - Velocity(mine),
 				contacts = new[] { new ContactPoint { point = (lo + hi) * 0.5f, normal = normal, thisCollider = self, otherCollider = other, separation = -Math.Min(pen.x, Math.Min(pen.y, pen.z)) } }
 			};
 		}

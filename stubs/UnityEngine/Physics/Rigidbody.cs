@@ -1,5 +1,6 @@
 // Stand-in for Unity's Rigidbody: each physics step it moves its transform by velocity and angularVelocity; forces change
-// those by mass and ForceMode (no gravity, no collision response; the inertia is taken as the mass about every axis).
+// those by mass and ForceMode (the inertia is taken as the mass about every axis). With useGravity it falls by
+// Physics.gravity and comes to rest on the first non-trigger collider beneath it; no other collision response.
 using System;
 
 namespace UnityEngine
@@ -29,6 +30,10 @@ namespace UnityEngine
 		// inactive) drops them, as Unity takes an inactive body out of the simulation. steps counts the steps run.
 		internal static int steps;
 		int pendingStep;
+		// What the body rests on (null in the air); in the step it lands, the velocity it came in with and its
+		// lowest collider, for the collision that landing reports.
+		internal Collider ground, landedBy;
+		internal Vector3? landing;
 
 		public Vector3 velocity { get => m_Velocity; set { m_Velocity = value; sleeping = false; } }
 		public Vector3 angularVelocity { get => m_AngularVelocity; set { m_AngularVelocity = value; sleeping = false; } }
@@ -79,11 +84,13 @@ namespace UnityEngine
 		internal void Step(float dt)
 		{
 			Transform t = transform;
+			landing = null;
 			if (pendingStep != steps) { movePosition = null; accel = dv = angAccel = dw = Vector3.zero; }
 			if (movePosition.HasValue) { t.position = movePosition.Value; movePosition = null; }
 			Vector3 a = accel, v = dv, aa = angAccel, w = dw;
 			accel = dv = angAccel = dw = Vector3.zero;
 			if (isKinematic) return;
+			if (useGravity) a += Physics.gravity;
 			m_Velocity = (m_Velocity + a * dt + v) * Math.Max(0f, 1f - drag * dt);
 			m_AngularVelocity = (m_AngularVelocity + aa * dt + w) * Math.Max(0f, 1f - angularDrag * dt);
 			if (m_AngularVelocity.magnitude > maxAngularVelocity) m_AngularVelocity = m_AngularVelocity.normalized * maxAngularVelocity;
@@ -94,11 +101,35 @@ namespace UnityEngine
 			if ((c & 16) != 0) m_AngularVelocity.x = 0f;
 			if ((c & 32) != 0) m_AngularVelocity.y = 0f;
 			if ((c & 64) != 0) m_AngularVelocity.z = 0f;
+			if (useGravity && (c & 4) == 0) Fall(dt);
 			if (m_Velocity.sqrMagnitude > 0f) t.position += m_Velocity * dt;
 			float turn = m_AngularVelocity.magnitude;
 			if (turn > 0f) t.rotation = Quaternion.AngleAxis(turn * dt * Mathf.Rad2Deg, m_AngularVelocity / turn) * t.rotation;
 			// At rest (Unity's default sleep threshold on the kinetic energy per mass) the body counts as asleep.
 			sleeping = 0.5f * (m_Velocity.sqrMagnitude + m_AngularVelocity.sqrMagnitude) < 0.005f;
+		}
+
+		// The body's lowest collider (wheels included) stops on the first non-trigger collider beneath the body that it
+		// would reach in this step, sunk 1 mm into it so the two keep touching, and the body stops falling.
+		void Fall(float dt)
+		{
+			Collider low = null;
+			Bounds all = default;
+			float bottom = 0f;
+			foreach (Collider c in GetComponentsInChildren<Collider>())
+			{
+				if (!c.enabled || c.isTrigger || c.attachedRigidbody != this) continue;
+				Bounds b = c.bounds;
+				if (low == null) all = b; else all.Encapsulate(b);
+				if (low == null || b.min.y < bottom) { low = c; bottom = b.min.y; }
+			}
+			Collider under = low == null || m_Velocity.y > 0f ? null : Physics.Beneath(all, this);
+			float to = under ? under.bounds.max.y - 0.001f : 0f;
+			if (under == null || bottom + m_Velocity.y * dt > to) { ground = null; return; }
+			if (ground == null) { landing = m_Velocity; landedBy = low; }
+			ground = under;
+			m_Velocity.y = 0f;
+			transform.position += new Vector3(0f, to - bottom, 0f);
 		}
 	}
 }
