@@ -5,8 +5,8 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
-/// Steam's stats and boards live in the stand-in for the whole test run, so these tests compare
-/// against what Steam held before, or use scores no other test reaches.
+/// Steam keeps the user's stats and boards in the save folder, read back when Steam starts (each test
+/// has its own folder); these tests compare against what Steam held before.
 /// </summary>
 public class J23_Steam : GameTest
 {
@@ -59,6 +59,24 @@ public class J23_Steam : GameTest
 		Assert.Equal("(DEVIL'S PLAINS)", boards.mySubtitle.text);
 		Assert.Equal("1. PLAYER  $123456", boards.myText.text);
 		Assert.Equal("PRESS UP/DOWN TO TOGGLE BETWEEN TOP SCORES", guide.myText.text);
+	}
+
+	[Fact]
+	public void The_XP_of_a_round_is_read_back_from_Steam_at_the_next_start()
+	{
+		J20_Xp.Start("desert");
+		J20_Xp.Round(6000, 1f, true);
+		Host.Step(30);
+		Assert.Equal(6000, PlayerPrefs.GetInt("nExperience"));
+
+		Host.Reset();
+		J20_Xp.Start("desert");
+		Host.Step(30);
+		Assert.Equal(6000, Stat("xp"));
+		Assert.Equal(6000, PlayerPrefs.GetInt("nExperience"));
+		J20_Xp.Round(6000, 1f, true);
+		Host.Step(30);
+		Assert.Equal(12000, PlayerPrefs.GetInt("nExperience"));
 	}
 
 	[Fact]

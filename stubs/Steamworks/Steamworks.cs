@@ -1,6 +1,8 @@
-// Stand-in for Steamworks.NET (Steam as a sign-in/platform service): SteamAPI initialises, stats and achievements are kept in memory for the run, leaderboards keep each user's best score, and results come back through Callback<T>/CallResult<T> on SteamAPI.RunCallbacks. No friends.
+// Stand-in for Steamworks.NET (Steam as a sign-in/platform service): SteamAPI initialises, stats, achievements and leaderboard scores are kept for the user in a file in the save folder (read at Init, written by StoreStats and uploads), leaderboards keep each user's best score, and results come back through Callback<T>/CallResult<T> on SteamAPI.RunCallbacks. No friends.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Text.Json;
 
 namespace Steamworks
 {
@@ -151,6 +153,7 @@ namespace Steamworks
 		public static bool Init()
 		{
 			initialized = ClientRunning;
+			if (initialized) SteamUserStats.Load();
 			return initialized;
 		}
 
@@ -217,15 +220,41 @@ namespace Steamworks
 	{
 		class Entry { public CSteamID user; public int score, rank; public int[] details; public ulong order; }
 		class Board { public string name; public List<Entry> entries = new List<Entry>(); }
+		// What Steam keeps for the user, as the file in the save folder holds it.
+		class Kept
+		{
+			public Dictionary<string, double> stats = new Dictionary<string, double>();
+			public Dictionary<string, bool> achievements = new Dictionary<string, bool>();
+			public List<Board> boards = new List<Board>();
+			public ulong uploads;
+		}
 
-		static readonly Dictionary<string, double> stats = new Dictionary<string, double>();
-		static readonly Dictionary<string, bool> achievements = new Dictionary<string, bool>();
+		static Dictionary<string, double> stats = new Dictionary<string, double>();
+		static Dictionary<string, bool> achievements = new Dictionary<string, bool>();
 		static readonly List<string> unlockedSinceStore = new List<string>();
-		static readonly List<Board> boards = new List<Board>();
+		static List<Board> boards = new List<Board>();
 		static readonly Dictionary<ulong, List<Entry>> downloads = new Dictionary<ulong, List<Entry>>();
 		static ulong uploads, lastDownload;
 
 		static ulong GameID { get { return (ulong)new CGameID(SteamUtils.GetAppID()); } }
+
+		static string File { get { return Path.Combine(UnityEngine.Application.persistentDataPath, "SteamUser.json"); } }
+		static readonly JsonSerializerOptions Fields = new JsonSerializerOptions { IncludeFields = true };
+
+		// What the user had at the last store, or nothing yet.
+		internal static void Load()
+		{
+			Kept k = System.IO.File.Exists(File) ? JsonSerializer.Deserialize<Kept>(System.IO.File.ReadAllText(File), Fields) : new Kept();
+			stats = k.stats;
+			achievements = k.achievements;
+			boards = k.boards;
+			uploads = k.uploads;
+		}
+
+		static void Save()
+		{
+			System.IO.File.WriteAllText(File, JsonSerializer.Serialize(new Kept { stats = stats, achievements = achievements, boards = boards, uploads = uploads }, Fields));
+		}
 
 		public static bool RequestCurrentStats()
 		{
@@ -237,6 +266,7 @@ namespace Steamworks
 		public static bool StoreStats()
 		{
 			if (!SteamAPI.initialized) return false;
+			Save();
 			SteamAPI.Broadcast(new UserStatsStored_t { m_nGameID = GameID, m_eResult = EResult.k_EResultOK });
 			foreach (string name in unlockedSinceStore)
 				SteamAPI.Broadcast(new UserAchievementStored_t { m_nGameID = GameID, m_rgchAchievementName = name });
@@ -348,6 +378,7 @@ namespace Steamworks
 				r.m_bSuccess = 1;
 				r.m_nGlobalRankPrevious = before;
 				r.m_nGlobalRankNew = RankOf(b, SteamAPI.User);
+				Save();
 			}
 			return SteamAPI.Answer(r);
 		}
