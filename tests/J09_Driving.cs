@@ -130,16 +130,23 @@ public class J09_Driving : GameTest
 	[Fact]
 	public void Nudge_lifts_a_slow_car_once_a_second_and_never_a_fast_one()
 	{
-		var pc = Round();
-		// Weightless, so the lift each nudge gives is still there to read.
-		pc.carCtrl.rb.useGravity = false;
-		System.Func<float> nudge = () => { Tap(KeyCode.Q); Host.Step(2); return pc.carCtrl.rb.velocity.y; };
+		var rb = Round().carCtrl.rb;
+		// The lift: the upward speed gained over the press and two frames, less what gravity takes meanwhile.
+		System.Func<float> nudge = () => { float before = rb.velocity.y; Tap(KeyCode.Q); Host.Step(2); return rb.velocity.y - before; };
 		Host.StepSeconds(1f);
-		Assert.Equal(15f, nudge(), 2);
-		Host.StepSeconds(0.5f);
-		Assert.Equal(15f, nudge(), 2);
-		Host.StepSeconds(1f);
-		Assert.Equal(15f, nudge(), 2);
+		rb.velocity = new Vector3(0f, 0f, 20f);
+		Host.Step();
+		Assert.InRange(nudge(), -1f, 0f);
+
+		rb.velocity = Vector3.zero;
+		Host.Step();
+		Assert.InRange(nudge(), 14f, 15f);
+		// Rising slower than 8 m/s by now, but still within the second.
+		Host.StepSeconds(0.8f);
+		Assert.InRange(nudge(), -1f, 0f);
+		// Landed again, nosed down (nothing levels it), so part of the push goes forward.
+		Host.StepSeconds(3f);
+		Assert.InRange(nudge(), 5f, 15f);
 	}
 
 	[Fact]

@@ -152,6 +152,41 @@ public class J10_Shooting : GameTest
 		Assert.Empty(Host.Exceptions);
 	}
 
+	// Weapon 4's slot holds a pool of 3 grenades, then of 3 LazyBoys, fused for 2 s. Each copy armed its fuse
+	// when the pool made it; a shot flies its own fuse's time, and the fourth and fifth shots reuse copies.
+	[Fact]
+	public void Pooled_grenades_and_LazyBoys_fly_their_fuse_and_blow_again_when_reused()
+	{
+		foreach (System.Type kind in new[] { typeof(Grenade), typeof(LazyBoy) })
+		{
+			Level(() => {
+				var pool = Object.FindObjectOfType<BulletPooler>();
+				pool.pooledAmount = 3;
+				var shell = Host.Prefab(kind.Name);
+				dynamic fuse = shell.AddComponent(kind);
+				fuse.rb = shell.AddComponent<Rigidbody>();
+				fuse.delay = 2f;
+				fuse.force = 10f;
+				pool.weaponBullets[4] = shell;
+			});
+			System.Func<int> flying = () => Object.FindObjectsOfType(kind).Length;
+			Host.StepSeconds(2f);
+			UpgradeManager.Instance.EquipWeapon(0, 4);
+			var pad = Pad();
+			pad.SetControl(InputControlType.RightStickY, 1f);
+			Host.StepSeconds(1.5f);
+			Assert.Equal(2, flying());
+
+			Host.StepSeconds(3.5f);
+			pad.SetControl(InputControlType.RightStickY, 0f);
+			Assert.Equal(5, Shots);
+			Host.StepSeconds(2.5f);
+			Assert.Equal(0, flying());
+			Assert.Empty(Host.Exceptions);
+			InputManager.DetachDevice(pad);
+		}
+	}
+
 	[Fact]
 	public void The_sniper_rifle_shows_its_laser_sight_only_while_aiming()
 	{

@@ -69,7 +69,15 @@ public class J23_Steam : GameTest
 		Host.Step(30);
 		Assert.Equal(6000, PlayerPrefs.GetInt("nExperience"));
 
+		// Another save folder is another user's, and Steam starts there from nothing.
 		Host.Reset();
+		Host.PersistentDataPath = System.IO.Path.Combine(dataDir, "other");
+		J20_Xp.Start("desert");
+		Host.Step(30);
+		Assert.Equal(0, Stat("xp"));
+
+		Host.Reset();
+		Host.PersistentDataPath = dataDir;
 		J20_Xp.Start("desert");
 		Host.Step(30);
 		Assert.Equal(6000, Stat("xp"));
