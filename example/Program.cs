@@ -73,8 +73,8 @@ static class Program
 		Report();
 	}
 
-	// What the player would see (and hear) change: scene, phase, money, HP, the chase, the music, the compass, the menu focus
-	// and the texts of the loading and end screens and of the notices.
+	// What the player would see (and hear) change: scene, phase, money, HP, the chase, the music, the
+	// compass, the menu focus and the texts of the loading and end screens and of the notices.
 	static void Report()
 	{
 		Show("scene", SceneManager.GetActiveScene().name);

@@ -57,8 +57,8 @@ public class J28_WorldProps : GameTest
 		float offset = mover.duration - 8f;
 		Assert.InRange(offset, -0.4f, 0.4f);
 		Assert.NotEqual(0f, offset);
-		Assert.Equal(5f + offset, rotator.duration, 4);
-		Assert.Equal(90f + offset, rotator.y, 4);
+		Assert.Equal(5f + offset, rotator.duration, 0.0001f);
+		Assert.Equal(90f + offset, rotator.y, 0.0001f);
 		Assert.Equal(0f, rotator.x);
 
 		Host.Step(30);
