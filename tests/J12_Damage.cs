@@ -59,6 +59,8 @@ public class J12_Damage : GameTest
 		pc.transform.position = new Vector3(50f, y, 0f);
 		Host.StepSeconds(1f);
 
+		// Wrecked at speed: the respawned car keeps none of it.
+		pc.carCtrl.rb.velocity = new Vector3(0f, 0f, 20f);
 		pc.gameObject.SendMessage("GotShot", 20);
 		Host.Step(1);
 		Assert.False(GM.isGameOver());
@@ -69,7 +71,7 @@ public class J12_Damage : GameTest
 		Host.StepSeconds(1.5f);
 		// Down on the ground again (on its front wheels: it nosed down as it fell) and no longer falling.
 		Assert.InRange(pc.transform.position.y, y, y + 1f);
-		Assert.Equal(0f, pc.carCtrl.rb.velocity.y);
+		Assert.Equal(Vector3.zero, pc.carCtrl.rb.velocity);
 		Assert.True(pc.carCtrl.grounded);
 
 		pc.gameObject.SendMessage("GotShot", 20);

@@ -19,6 +19,18 @@ public class J14_Police : GameTest
 
 	static int Cops() { return GameObject.FindGameObjectsWithTag("Enemy").Length; }
 
+	/// <summary>A police car template: a car that sleeps until it sees the player.</summary>
+	static GameObject Cop()
+	{
+		var cop = Host.Prefab("Cop");
+		Body(cop, "Enemy", 0, Vector3.zero);
+		cop.AddComponent<Hitpoints>().parts = new Transform[0];
+		cop.AddComponent<NPC>();
+		cop.AddComponent<NPCAlert>();
+		cop.AddComponent<Enemy>();
+		return cop;
+	}
+
 	[Fact]
 	public void The_countdown_starts_the_chase_and_spawned_cops_wake_and_drive_at_the_player()
 	{
@@ -26,13 +38,7 @@ public class J14_Police : GameTest
 		var pc = J09_Driving.Round(() => {
 			var alert = Make<AlertCops>("Countdown");
 			countdown = alert.myText = alert.gameObject.AddComponent<TextMesh>();
-			var cop = Host.Prefab("Cop");
-			Body(cop, "Enemy", 0, Vector3.zero);
-			cop.AddComponent<Hitpoints>().parts = new Transform[0];
-			cop.AddComponent<NPC>();
-			cop.AddComponent<NPCAlert>();
-			cop.AddComponent<Enemy>();
-			Spawner(cop, 40f).transform.rotation = Quaternion.Euler(0f, 180f, 0f);
+			Spawner(Cop(), 40f).transform.rotation = Quaternion.Euler(0f, 180f, 0f);
 		});
 		Host.StepSeconds(0.5f);
 		Assert.Equal("3", countdown.text);
@@ -54,6 +60,37 @@ public class J14_Police : GameTest
 		Assert.True(cop1.transform.position.z < 25f, "the cop drives toward the player: " + cop1.transform.position);
 		Assert.True(cop1.GetComponent<CarControl>().localVelocity.z > 10f);
 		Assert.True(GM.getChaseTime() > 3f);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void Cops_spawned_on_one_spot_are_pushed_apart_and_each_turns_toward_the_player()
+	{
+		var pc = J09_Driving.Round(() => {
+			var spawner = Make<SimpleCopSpawner>("CopSpawner");
+			spawner.transform.position = new Vector3(-40f, 0.2f, 60f);
+			spawner.ignoreProximity = true;
+			spawner.enemy = Cop();
+		});
+		GM.AlertCops();
+		Host.StepSeconds(8f);
+		var cops = Object.FindObjectsOfType<Enemy>();
+		Assert.Equal(3, cops.Length);
+		var at = new Vector3[3];
+		for (int i = 0; i < 3; i++)
+		{
+			at[i] = cops[i].transform.position;
+			for (int j = 0; j < i; j++) Assert.False(cops[i].GetComponent<Collider>().bounds.Intersects(cops[j].GetComponent<Collider>().bounds));
+		}
+
+		// The player comes within sight: each cop wakes and turns from the spawner's heading (+z) toward him.
+		pc.transform.position = new Vector3(0f, pc.transform.position.y, 35f);
+		Host.StepSeconds(4f);
+		for (int i = 0; i < 3; i++)
+		{
+			Assert.False(cops[i].GetComponent<NPC>().sleeping);
+			Assert.True(cops[i].transform.position.x - at[i].x > 5f, "cop " + i + " from " + at[i] + " to " + cops[i].transform.position);
+		}
 		Assert.Empty(Host.Exceptions);
 	}
 

@@ -1,7 +1,8 @@
 // Stand-in for Unity's Physics: ray, box and sphere queries against the enabled colliders' world bounds and layer masks,
 // and the step (Physics.Simulate, called by the Host after FixedUpdate) that moves the bodies (falling by gravity onto
 // what is beneath them) and sends OnTrigger/OnCollision Enter, Stay and Exit for bounds that begin, go on or stop
-// overlapping, and OnCollisionEnter for a body that landed on its wheels.
+// overlapping, and OnCollisionEnter for a body that landed on its wheels; after those, overlapping dynamic bodies are
+// pushed apart sideways.
 using System;
 using System.Collections.Generic;
 
@@ -118,6 +119,7 @@ namespace UnityEngine
 			var bodies = new Rigidbody[n];
 			for (int i = 0; i < n; i++) { bounds[i] = cols[i].bounds; bodies[i] = cols[i].attachedRigidbody; }
 			var now = new Dictionary<(int, int), Touch>();
+			var pushed = new List<Touch>();
 			for (int i = 0; i < n; i++)
 				for (int j = i + 1; j < n; j++)
 				{
@@ -127,7 +129,8 @@ namespace UnityEngine
 					if (!trigger && !(ra != null && !ra.isKinematic) && !(rb != null && !rb.isKinematic)) continue;
 					if (!bounds[i].Intersects(bounds[j])) continue;
 					int ia = cols[i].GetInstanceID(), ib = cols[j].GetInstanceID();
-					now[ia < ib ? (ia, ib) : (ib, ia)] = new Touch { a = cols[i], b = cols[j], trigger = trigger };
+					var t = now[ia < ib ? (ia, ib) : (ib, ia)] = new Touch { a = cols[i], b = cols[j], trigger = trigger };
+					if (!trigger && ra != null && !ra.isKinematic && rb != null && !rb.isKinematic) pushed.Add(t);
 				}
 			var before = touching;
 			touching = now;
@@ -136,6 +139,25 @@ namespace UnityEngine
 			// Apart again: Exit. A collider that was destroyed, disabled or deactivated gets none, as in Unity.
 			foreach (var kv in before)
 				if (!now.ContainsKey(kv.Key) && Present(kv.Value.a) && Present(kv.Value.b)) Send(kv.Value, "Exit");
+			foreach (Touch t in pushed) Separate(t.a, t.b);
+		}
+
+		// Two dynamic bodies that overlap are pushed apart (the lighter the further) along x or z, whichever they overlap
+		// less, to 1 mm apart (bounds that touch still overlap). One whose middle is above the other's top stands on it:
+		// that is the fall's part.
+		static void Separate(Collider a, Collider b)
+		{
+			if (!Present(a) || !Present(b)) return;
+			Bounds x = a.bounds, y = b.bounds;
+			if (!x.Intersects(y)) return;
+			Vector3 pen = Vector3.Min(x.max, y.max) - Vector3.Max(x.min, y.min), away = x.center - y.center;
+			if (x.center.y > y.max.y || y.center.y > x.max.y) return;
+			Vector3 push = pen.x <= pen.z ? new Vector3((away.x < 0f ? -1f : 1f) * (pen.x + 0.001f), 0f, 0f)
+				: new Vector3(0f, 0f, (away.z < 0f ? -1f : 1f) * (pen.z + 0.001f));
+			Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+			float share = ra.mass + rb.mass > 0f ? rb.mass / (ra.mass + rb.mass) : 0.5f;
+			ra.transform.position += push * share;
+			rb.transform.position -= push * (1f - share);
 		}
 
 		static bool Present(Collider c) => c && c.enabled && c.gameObject.activeInHierarchy;

@@ -1,6 +1,7 @@
 // Stand-in for Unity's Rigidbody: each physics step it moves its transform by velocity and angularVelocity; forces change
 // those by mass and ForceMode (the inertia is taken as the mass about every axis). With useGravity it falls by
-// Physics.gravity and comes to rest on the first non-trigger collider beneath it; no other collision response.
+// Physics.gravity and comes to rest on the first non-trigger collider beneath it; Physics pushes overlapping bodies
+// apart sideways; no other collision response.
 using System;
 
 namespace UnityEngine
@@ -17,11 +18,12 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		public float mass = 1f, drag = 0f, angularDrag = 0.05f, maxAngularVelocity = 7f;
-		public bool isKinematic, useGravity = true;
+		public bool useGravity = true;
 		public RigidbodyConstraints constraints;
 		public Vector3 centerOfMass;
 
 		Vector3 m_Velocity, m_AngularVelocity;
+		bool m_IsKinematic;
 		// Pending changes for the next step: accelerations (scaled by the step) and instant velocity changes.
 		Vector3 accel, dv, angAccel, dw;
 		Vector3? movePosition;
@@ -35,6 +37,8 @@ namespace UnityEngine
 		internal Collider ground, landedBy;
 		internal Vector3? landing;
 
+		// Made kinematic, the body stops: its velocities are cleared.
+		public bool isKinematic { get => m_IsKinematic; set { m_IsKinematic = value; if (value) m_Velocity = m_AngularVelocity = Vector3.zero; } }
 		public Vector3 velocity { get => m_Velocity; set { m_Velocity = value; sleeping = false; } }
 		public Vector3 angularVelocity { get => m_AngularVelocity; set { m_AngularVelocity = value; sleeping = false; } }
 		public Vector3 position { get => transform.position; set => transform.position = value; }
