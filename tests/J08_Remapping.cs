@@ -36,11 +36,11 @@ public class J08_Remapping : GameTest
 		return boost;
 	}
 
-	/// <summary>Escape skips each action still asking, then the remap screen saves and exits.</summary>
+	/// <summary>Escape skips each action still asking, then the remap screen saves, shows it is done and exits a second later.</summary>
 	static void SkipTheRest(int count)
 	{
 		for (int i = 0; i < count; i++) Tap(KeyCode.Escape);
-		Host.Step(3);
+		Host.StepSeconds(1.1f);
 	}
 
 	[Fact]

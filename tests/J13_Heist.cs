@@ -136,6 +136,24 @@ public class J13_Heist : GameTest
 	}
 
 	[Fact]
+	public void A_money_pool_given_only_its_pooled_object_hands_out_coins()
+	{
+		var coin = Host.Prefab("Coin");
+		coin.AddComponent<CollectableValue>();
+		ScorePooler pool = null;
+		Menu("desert", () => {
+			pool = Make<ScorePooler>();
+			pool.pooledObject = coin;
+			pool.pooledAmount = 2;
+			pool.willGrow = false;
+		}, 0);
+		var money = pool.GetMoney(7);
+		Assert.NotNull(money);
+		Assert.Equal(7, money.GetComponent<CollectableValue>().value);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
 	public void A_getaway_past_its_time_banks_the_bare_loot_and_keeps_the_multiplier()
 	{
 		Level();

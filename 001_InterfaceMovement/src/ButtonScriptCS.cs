@@ -1331,6 +1331,8 @@ public void DisableButton(){
 		// If background is defined, set to unselected
 		if(!ignoreBg && myBg != null && !tempDisable){
 			myBg.material.color = bgColors[1];
+		}
+		if(myText != null && active && !tempDisable){
 			myText.color = fgColors[1];
 		}
 	}

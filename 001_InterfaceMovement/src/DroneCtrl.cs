@@ -149,7 +149,7 @@ public class DroneCtrl : MonoBehaviour {
     {
         Collider[] hit_colliders = Physics.OverlapSphere(transform.position, radius, collisionMask);
 
-        for (int i = 0; i < hit_colliders.Length; i++)
+        if (hit_colliders.Length > 0)
         {
             DestroyDrone();
         }

@@ -148,7 +148,7 @@ public class NaviManager : MonoBehaviour {
 		}
 		// Restores normal speed, since pausing may have left timeScale changed and it carries
 		// across scene loads.
-		Time.timeScale = GameManager.Instance.getRegularTimeScale();
+		Time.timeScale = GameManager.Instance != null ? GameManager.Instance.getRegularTimeScale() : 1f;
 		MySceneLoader.Reload( );
 	}
 	
@@ -161,7 +161,7 @@ public class NaviManager : MonoBehaviour {
 			GameManager.Instance.ExitMap( );
 		}
 		
-		Time.timeScale = GameManager.Instance.getRegularTimeScale();
+		Time.timeScale = GameManager.Instance != null ? GameManager.Instance.getRegularTimeScale() : 1f;
 		MySceneLoader.LoadLevel( levelname );
 	}
 	

@@ -44,7 +44,8 @@ public class ObjectSpawner : MonoBehaviour
 			Debug.Log("align " + obj.name);
 
 			// Raised by half the collider height so it rests on the surface instead of sinking
-			// into it; this requires a Collider.
+			// into it; this requires a Collider, whose bounds are empty while the object is inactive.
+			obj.SetActive(true);
 			obj.transform.position = hit.point + Vector3.up * obj.GetComponent < Collider > ().bounds.extents.y;
 		}
 

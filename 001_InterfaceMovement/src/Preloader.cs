@@ -21,6 +21,8 @@ public class Preloader : MonoBehaviour {
 			}
 		} else {
 			enableReset = false;
+			// A start that got this far gives the next failed one all its tries again.
+			PlayerPrefs.SetInt("Preloader",0);
 		}
 
 		// The title scene always allows the Backspace hard reset.

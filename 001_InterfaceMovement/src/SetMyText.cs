@@ -61,6 +61,7 @@ public class SetMyText : MonoBehaviour {
 			if (endTag) {
 				teksti.text += tagi;
 				tagi = string.Empty;
+				endTag = false;
 			}
 		}
 	}

@@ -757,13 +757,13 @@ internal class SteamStatsAndAchievements : MonoBehaviour
         debugMsg = "LB found status: " + pCallback.m_bLeaderboardFound + " / boardID: " + pCallback.m_hSteamLeaderboard.m_SteamLeaderboard + " --" + error;
         MyDebug.Log(debugMsg);
 
-        // The handle is stored and marked as loaded, and busy is cleared, even when failure is
-        // true.
+        // The handle is marked as loaded only when the board was found; busy is cleared either way,
+        // so a failed lookup is made again by the next UpdateScore* call.
         s_currentLeaderboard = pCallback.m_hSteamLeaderboard;
-        s_initialized = true;
-        if (topData)
+        s_initialized = !failure && pCallback.m_bLeaderboardFound != 0;
+        if (s_initialized && topData)
             HaeTopData();
-        else
+        else if (s_initialized)
             HaeData();
 
         busy = false;

@@ -106,9 +106,9 @@ public class UpgradeButton : MonoBehaviour
 
 					if (multiplePlaces)
 					{
-						// The shared placement is taken only when there are no more places than
-						// vehicles; otherwise every car falls back to the first place.
-						if (paikat.Length <= garageVehicles.Length && i < paikat.Length)
+						// Each car takes its own place; a car past the last place falls back to the
+						// first place.
+						if (i < paikat.Length)
 						{
 							paikka = paikat[i];
 						}
@@ -191,7 +191,7 @@ public class UpgradeButton : MonoBehaviour
 		UpdateButton();
 
 		// These PlayerPrefs flags record whether each button is active, written every frame.
-		if (!buttonScript.active)
+		if (buttonScript == null || !buttonScript.active)
 		{
 			switch (carSkill)
 			{

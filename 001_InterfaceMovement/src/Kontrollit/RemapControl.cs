@@ -257,9 +257,9 @@ namespace Kontrollit
 			LastInputType();
 
 			// Advances when Escape is pressed or the current action stops listening, which happens
-			// once a binding is accepted or Escape is refused. When already done, either one exits
-			// at once instead of waiting for the delayed Exit.
-			if (Input.GetKeyDown( KeyCode.Escape ) || !napit[indeksi].IsListeningForBinding)
+			// once a binding is accepted or Escape is refused. When already done, Escape exits at
+			// once instead of waiting for the delayed Exit.
+			if (Input.GetKeyDown( KeyCode.Escape ) || (!valmis && !napit[indeksi].IsListeningForBinding))
 			{
 				if (valmis)
 				{
