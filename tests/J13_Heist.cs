@@ -243,4 +243,28 @@ public class J13_Heist : GameTest
 		Host.StepSeconds(1f);
 		Assert.True(map.isTaskDone(0));
 	}
+
+	[Fact]
+	public void A_spot_in_use_glows_on_one_copy_of_the_highlight_and_glows_again_after_a_rest()
+	{
+		Renderer sign = null;
+		Level(() => {
+			var glow = Make<Highlight>("Sign");
+			sign = glow.gameObject.AddComponent<MeshRenderer>();
+			glow.highlightmat = new Material(Shader.Find("Standard")) { name = "Glow" };
+			glow.mySpawn = GameObject.Find("Bank").GetComponent<MoneySpawnpoint>();
+		});
+		Material lit = sign.sharedMaterial;
+		Color first = lit.color;
+		Host.StepSeconds(0.3f);
+		Assert.Same(lit, sign.sharedMaterial);
+		Assert.NotEqual(first, lit.color);
+		var bag = GameObject.Find("Bank").GetComponent<MoneySpawnpoint>().moneyBag.gameObject;
+		bag.SetActive(false);
+		Host.Step();
+		Assert.StartsWith("Default-Material", sign.sharedMaterial.name);
+		bag.SetActive(true);
+		Host.Step();
+		Assert.StartsWith("Glow", sign.sharedMaterial.name);
+	}
 }

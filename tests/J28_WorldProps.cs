@@ -94,6 +94,22 @@ public class J28_WorldProps : GameTest
 	}
 
 	[Fact]
+	public void A_platform_moving_on_one_axis_keeps_its_start_on_the_others()
+	{
+		PlatformMover lift = null;
+		Menu("desert", () => {
+			lift = Make<PlatformMover>("Lift");
+			lift.transform.localPosition = new Vector3(1f, 2f, 3f);
+			lift.ySiirtyma = 4f;
+		}, 0);
+		Host.StepSeconds(2.5f);
+		float w = Mathf.Cos(Time.realtimeSinceStartup * 0.1f * 2f * Mathf.PI) * 0.5f + 0.5f;
+		Near(2f + 4f * w, lift.transform.localPosition.y, 0.001f);
+		Assert.Equal(1f, lift.transform.localPosition.x);
+		Assert.Equal(3f, lift.transform.localPosition.z);
+	}
+
+	[Fact]
 	public void A_train_goes_back_to_its_start_on_a_masked_trigger_and_after_45_seconds()
 	{
 		TrainControl train = null;
@@ -140,6 +156,42 @@ public class J28_WorldProps : GameTest
 		GameObject next = cars.Single(c => c.activeSelf);
 		Assert.NotSame(first, next);
 		Assert.NotNull(next.GetComponent<Renderer>().material.mainTexture);
+	}
+
+	[Fact]
+	public void An_object_out_of_view_switches_its_parts_off_and_on_again_when_seen()
+	{
+		GameObject sign = null, lamp = null;
+		Menu("desert", () => {
+			Make<Camera>("Main Camera");
+			sign = Make<VisibilityCheck>("Sign").gameObject;
+			sign.AddComponent<MeshRenderer>();
+			sign.transform.position = new Vector3(0f, 0f, 10f);
+			lamp = new GameObject("Lamp");
+			lamp.transform.SetParent(sign.transform, false);
+		});
+		Assert.True(lamp.activeInHierarchy);
+		sign.transform.position = new Vector3(0f, 0f, -10f);
+		Host.Step();
+		Assert.False(lamp.activeInHierarchy);
+		sign.transform.position = new Vector3(0f, 0f, 10f);
+		Host.Step();
+		Assert.True(lamp.activeInHierarchy);
+	}
+
+	[Fact]
+	public void An_Unparent_part_leaves_its_deactivated_parent_and_lives_on()
+	{
+		GameObject wreck = null, smoke = null;
+		Menu("desert", () => {
+			wreck = new GameObject("Wreck");
+			smoke = Make<Unparent>("Smoke").gameObject;
+			smoke.transform.SetParent(wreck.transform, false);
+		});
+		wreck.SetActive(false);
+		Host.Step();
+		Assert.Null(smoke.transform.parent);
+		Assert.True(smoke.activeInHierarchy);
 	}
 
 	[Fact]

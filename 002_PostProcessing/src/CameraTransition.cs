@@ -53,7 +53,10 @@ public class CameraTransition : MonoBehaviour {
 
 		Activate( PlayerPrefsX.GetBool("VideoFX" ) );
 
-		myPostVHS.signalTweakOn = true;
+		if( myPostVHS != null )
+		{
+			myPostVHS.signalTweakOn = true;
+		}
 	}
 
 	// Update is called once per frame

@@ -28,9 +28,9 @@ public class DebugFps : MonoBehaviour
     void Update()
     {
         timeleft -= Time.deltaTime;
-        // Multiplying by timeScale makes slow motion read as lower FPS; a zero deltaTime would
-        // divide by zero here.
-        accum += Time.timeScale / Time.deltaTime;
+        // Multiplying by timeScale makes slow motion read as lower FPS; a paused frame (zero
+        // deltaTime) reads as 0.
+        accum += Time.deltaTime > 0f ? Time.timeScale / Time.deltaTime : 0f;
         ++frames;
 
         if (timeleft <= 0f)

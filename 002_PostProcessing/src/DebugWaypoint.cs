@@ -5,7 +5,8 @@ public class DebugWaypoint : MonoBehaviour
 	public Transform nextTarget;
 	void OnTriggerEnter(Collider other)
 	{
-		// Anything entering the trigger must have a DebugNavigator, or this line throws.
-		other.gameObject.GetComponent<DebugNavigator>().ChangeTarget(nextTarget);
+		// Only what has a DebugNavigator is sent on to the next target.
+		DebugNavigator navigator = other.gameObject.GetComponent<DebugNavigator>();
+		if (navigator != null) navigator.ChangeTarget(nextTarget);
 	}
 }

@@ -9,6 +9,7 @@ public class Highlight : MonoBehaviour {
 	int i;
 	Component[] children;
 	private int montako;
+	bool lit;
 	public MoneySpawnpoint mySpawn;
 
 	// Use this for initialization
@@ -61,14 +62,18 @@ public class Highlight : MonoBehaviour {
 			if(rend == null) {
 				continue;
 			}
-			// The highlight material is reassigned every frame while the spawn is in use.
-			rend.material = highlightmat;
+			// The highlight material is assigned once; its instance is then recolored every frame.
+			if(!lit) {
+				rend.material = highlightmat;
+			}
 			rend.material.color = lerpedColor;
 		}
+		lit = true;
 	}
 	
 	private void Reset() {
     	i = 0;
+    	lit = false;
     	foreach(Renderer child in children) {
     		var rend = child.GetComponent<Renderer>();
     		if(rend == null) {

@@ -68,7 +68,7 @@ public class LevelLoader : MonoBehaviour {
 		currentHighscoreId = nextLevel+"_time";
 		currentFastestlapId = nextLevel+"_lap";
 
-		if (levelname != null) {
+		if (levelname != null && GameManager.Instance != null) {
 			levelname.text = GameManager.Instance.getMapNickname(PlayerPrefs.GetString("CurrentLevel")).ToUpper();
 		}
 		if (GameManager.Instance != null && UpgradeManager.Instance != null) {

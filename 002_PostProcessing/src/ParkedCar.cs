@@ -34,19 +34,19 @@ public class ParkedCar : MonoBehaviour
 		// Zero or below selects common; anything above 1 selects rare.
 		if (rarity <= 0) {
 			i = Random.Range (0, common.Length);
-			// A null entry spawns nothing, yet the spawn point is still deactivated.
-			if (common [i] != null) {
+			// A null entry or an empty array spawns nothing, yet the spawn point is still deactivated.
+			if (i < common.Length && common [i] != null) {
 				Instantiate (common [i], transform.position + Vector3.up * yOffset, transform.rotation);
 			}
 		} else if (rarity == 1) {
 			i = Random.Range (0, uncommon.Length);
-			if (uncommon [i] != null) {
+			if (i < uncommon.Length && uncommon [i] != null) {
 				Instantiate (uncommon [i], transform.position + Vector3.up * yOffset, transform.rotation);
 			}
 
 		} else {
 			i = Random.Range (0, rare.Length);
-			if (rare [i] != null) {
+			if (i < rare.Length && rare [i] != null) {
 				Instantiate (rare [i], transform.position + Vector3.up * yOffset, transform.rotation);
 			}
 		}

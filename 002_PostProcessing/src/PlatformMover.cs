@@ -24,6 +24,7 @@ public class PlatformMover : MonoBehaviour
 		startX = transform.localPosition.x;
 		startY = transform.localPosition.y;
 		startZ = transform.localPosition.z;
+		wantedLocalPos = transform.localPosition;
 		// Stays disabled when all offsets are zero or all speeds are zero.
 		if (xSiirtyma == 0f && ySiirtyma == 0f && zSiirtyma == 0f) {
 			disabled = true;

@@ -118,8 +118,8 @@ public class Recorder : MonoBehaviour {
 
 
 		index++;
-		// Playback stops at frameCount-1 and leaves the object on that pose.
-		if (index >= frameCount-1) {
+		// Playback stops after frameCount-1 and leaves the object on that pose.
+		if (index >= frameCount) {
 			rewind = false;
 			index = (frameCount-1);		
 		}

@@ -24,9 +24,9 @@ public class UpgradeChangeCar : MonoBehaviour {
 
 	void Repaint(){
 
-		// Uses the manager's current index, which at this point is still the previous car because
-		// CurrentVehicle is called after Repaint.
-		carParts = garageVehicles[UpgradeManager.Instance.getCurrentVehicleIndex()].gameObject.GetComponentsInChildren<Renderer>();
+		// Uses the manager's current index, which UpdateText has already set to the new choice; the
+		// car is still hidden here, so its inactive renderers are taken too.
+		carParts = garageVehicles[UpgradeManager.Instance.getCurrentVehicleIndex()].gameObject.GetComponentsInChildren<Renderer>(true);
 
 		myPaint = GameManager.Instance.getTexture(UpgradeManager.Instance.getCurrentVehiclePaint());
 		
@@ -67,12 +67,12 @@ public class UpgradeChangeCar : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Order: hide all cars, paint, store the choice, then show the stored car.
+	/// Order: hide all cars, store the choice, paint it, then show the stored car.
 	/// </summary>
 	void UpdateText(){
 		HideAll();
-		Repaint();
 		UpgradeManager.Instance.CurrentVehicle(current);
+		Repaint();
 
 		myText.text = UpgradeManager.Instance.getCarName(current);
 		UnhideCurrent();

@@ -3,15 +3,15 @@ using UnityEngine;
 public class VisibilityCheck : MonoBehaviour {
 
 	/// <summary>
-	/// Turning the object off stops its renderer, so OnBecameVisible cannot switch it back on; a
-	/// hidden object stays off.
+	/// Turning the object itself off would stop its renderer and with it these messages, so its
+	/// children are switched off while it is out of view and on again when it comes back.
 	/// </summary>
 	void OnBecameVisible() {
-		gameObject.SetActive(true);
+		foreach(Transform child in transform) child.gameObject.SetActive(true);
 	}
 
 	void OnBecameInvisible() {
-		gameObject.SetActive(false);
+		foreach(Transform child in transform) child.gameObject.SetActive(false);
 	}
 
 }

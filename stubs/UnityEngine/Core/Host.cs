@@ -64,7 +64,7 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			foreach (GameObject go in world.ToList()) if (go.transform.parent == null) go.DestroyNow();
-			world.Clear(); scenes.Clear(); sceneOrder.Clear(); destroys.Clear(); deferred.Clear(); loads.Clear();
+			world.Clear(); activating.Clear(); scenes.Clear(); sceneOrder.Clear(); destroys.Clear(); deferred.Clear(); loads.Clear();
 			Exceptions.Clear();
 			deferDepth = 0; pendingScene = null; fixedAccumulator = 0f; inFrame = inEndOfFrame = false;
 			BeforeUpdate = null; Tweens = null;
@@ -189,8 +189,12 @@ namespace UnityEngine
 			if (b && b.enabledField && b.go.activeInHierarchy) Call(b, "OnEnable");
 		}
 
+		// Objects being activated or deactivated: as in Unity, nothing under them may change parent meanwhile.
+		internal static readonly HashSet<GameObject> activating = new HashSet<GameObject>();
+
 		internal static void ChangeActive(GameObject go, bool on)
 		{
+			activating.Add(go);
 			foreach (Behaviour b in go.GetComponentsInChildren<Behaviour>(true).ToList())
 			{
 				if (!b.go.activeInHierarchy && on) continue;
@@ -205,6 +209,7 @@ namespace UnityEngine
 					if (b is MonoBehaviour mb) mb.StopAllCoroutines();
 				}
 			}
+			activating.Remove(go);
 		}
 
 		// Finds the method a message or lifecycle call reaches: any visibility, base classes too.

@@ -25,6 +25,8 @@ namespace UnityEngine
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
 			if (ReferenceEquals(p, parentT)) return;
+			for (Transform t = parentT; t != null; t = t.parentT)
+				if (Host.activating.Contains(t.gameObject)) { Debug.LogError("Cannot change GameObject hierarchy while activating or deactivating the parent."); return; }
 			Vector3 pos = position, scale = lossyScale;
 			Quaternion rot = rotation;
 			bool wasActive = gameObject.activeInHierarchy;
