@@ -78,6 +78,38 @@ public class J11_Items : GameTest
 	}
 
 	[Fact]
+	public void Shockwave_throws_a_body_of_several_colliders_as_far_as_one_of_a_single_collider()
+	{
+		Rigidbody crate = null, car = null;
+		Round(2, () => {
+			GameManager.Instance.shockwave = Host.Prefab("Shockwave");
+			GameManager.Instance.shockwave.AddComponent<Shockwave>();
+			crate = J10_Shooting.Target<Rigidbody>(new Vector3(8f, 0f, 0f));
+			car = J10_Shooting.Target<Rigidbody>(new Vector3(-8f, 0f, 0f));
+			var part = new GameObject("Part").AddComponent<BoxCollider>();
+			part.transform.SetParent(car.transform, false);
+		});
+		Tap(KeyCode.E);
+		Assert.Equal(crate.velocity.x, -car.velocity.x, 2);
+	}
+
+	[Fact]
+	public void A_firepower_skilled_shockwave_pushes_every_body_alike()
+	{
+		File.WriteAllText(Path.Combine(dataDir, "carInfo.dat"), "{\"current\":0,\"purchased\":[true],\"levels\":[0,0,0,2]}");
+		var bodies = new Rigidbody[4];
+		Round(2, () => {
+			GameManager.Instance.shockwave = Host.Prefab("Shockwave");
+			GameManager.Instance.shockwave.AddComponent<Shockwave>().fpSkilled = true;
+			for (int i = 0; i < 4; i++) bodies[i] = J10_Shooting.Target<Rigidbody>(Quaternion.Euler(0f, 90f * i, 0f) * new Vector3(8f, 0f, 0f));
+		});
+		Tap(KeyCode.E);
+		System.Func<Rigidbody, float> away = body => new Vector3(body.velocity.x, 0f, body.velocity.z).magnitude;
+		Assert.InRange(away(bodies[0]), 21f, 22f);
+		foreach (var body in bodies) Assert.Equal(away(bodies[0]), away(body), 2);
+	}
+
+	[Fact]
 	public void The_rocket_hits_what_is_ahead_of_the_car()
 	{
 		Hitpoints target = null;

@@ -165,4 +165,21 @@ public class J12_Damage : GameTest
 		Assert.True(GM.getChaseStatus());
 		Assert.Equal(GameManager.GamePhase.Playing, GM.currentPhase);
 	}
+
+	[Fact]
+	public void A_pooled_randomized_delay_stays_within_a_fifth_of_its_setting_however_often_reused()
+	{
+		Random.InitState(7);
+		var item = Make<DestroyDelayCS>();
+		item.randomize = true;
+		for (int i = 0; i < 30; i++)
+		{
+			item.gameObject.SetActive(false);
+			item.gameObject.SetActive(true);
+		}
+		Host.StepSeconds(2.3f);
+		Assert.True(item.gameObject.activeSelf);
+		Host.StepSeconds(1.4f);
+		Assert.False(item.gameObject.activeSelf);
+	}
 }

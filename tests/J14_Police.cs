@@ -163,4 +163,31 @@ public class J14_Police : GameTest
 		Host.StepSeconds(3f);
 		Assert.True(GM.isHelicopterAlerted());
 	}
+
+	[Fact]
+	public void A_static_shooter_in_range_holds_fire_while_a_wall_hides_the_player()
+	{
+		NPCStatic npc = null;
+		BoxCollider wall = null;
+		var pc = J09_Driving.Round(() => {
+			npc = Make<NPCStatic>("Shooter");
+			npc.shootDistance = 20f;
+			npc.gunCtrl = npc.gameObject.AddComponent<GunControl2>();
+			npc.gunCtrl.shooterMeshes = new Renderer[0];
+			npc.gunCtrl.bulletStartSpot = npc.transform;
+			wall = new GameObject("Wall").AddComponent<BoxCollider>();
+			wall.transform.position = new Vector3(0f, 1f, 6f);
+			wall.size = new Vector3(6f, 4f, 1f);
+		});
+		npc.transform.position = pc.transform.position + new Vector3(0f, 5f, 15f);
+		GM.AlertCops();
+		Host.Step(3);
+		Assert.Equal(0f, npc.gunCtrl.aimX);
+		wall.enabled = false;
+		Host.Step(3);
+		Assert.Equal(1f, npc.gunCtrl.aimX);
+		wall.enabled = true;
+		Host.Step(3);
+		Assert.Equal(0f, npc.gunCtrl.aimX);
+	}
 }

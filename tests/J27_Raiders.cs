@@ -74,6 +74,15 @@ public class J27_Raiders : GameTest
 	}
 
 	[Fact]
+	public void A_turret_below_the_player_pitches_up_to_aim_at_him()
+	{
+		TowerDefense tower = null;
+		J10_Shooting.Level(() => tower = Turret(new Vector3(0f, -8f, 20f), TowerDefense.AlertMode.always));
+		Host.StepSeconds(3f);
+		Assert.InRange(tower.transform.eulerAngles.x, 330f, 345f);
+	}
+
+	[Fact]
 	public void An_empty_turret_reloads_for_three_seconds_then_loads_again()
 	{
 		J10_Shooting.Level(() => {

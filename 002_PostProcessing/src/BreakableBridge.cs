@@ -18,11 +18,10 @@ public class BreakableBridge : MonoBehaviour {
 		if( rb )
 		{
 			rb.useGravity = false;
+			rb.Sleep();
+			rb.constraints = RigidbodyConstraints.FreezeAll;
 		}
-		// Called outside the rb check, so rb must be assigned in the inspector.
-		rb.Sleep();
 		broken = false;
-		rb.constraints = RigidbodyConstraints.FreezeAll;
 
 	}
 
@@ -40,7 +39,7 @@ public class BreakableBridge : MonoBehaviour {
 	{
 
 		broken = true;
-		rb.useGravity = true;
+		if( rb ) rb.useGravity = true;
 	}
 
 	void OnTriggerEnter( Collider other )
@@ -68,7 +67,7 @@ public class BreakableBridge : MonoBehaviour {
 		if( collisionTime > 2f )
 		{
 			broken = true;
-			rb.useGravity = true;
+			if( rb ) rb.useGravity = true;
 		}
 	}
 
@@ -105,7 +104,7 @@ public class BreakableBridge : MonoBehaviour {
 		if( collisionTime > 2f )
 		{
 			broken = true;
-			rb.useGravity = true;
+			if( rb ) rb.useGravity = true;
 		}
 
 	}

@@ -12,10 +12,11 @@ public class DestroyDelayCS: MonoBehaviour {
 		if(manualTrigger)
 			return;
 		
+		float d = delay;
 		if(randomize)
-			delay += Random.Range(-delay/5.0f, delay/5.0f);
+			d += Random.Range(-delay/5.0f, delay/5.0f);
 		
-		Invoke("Perform", delay);
+		Invoke("Perform", d);
 	}
 
 	void OnDisable() {

@@ -83,7 +83,8 @@ public class LevelDependentObstacle : MonoBehaviour {
 	}
 
 	void Disable(){
-		if (exploPrefab) {
+		// Only a removal explodes; the starting hide of an obstacle that will appear does not.
+		if (exploPrefab && remove) {
 			Instantiate(exploPrefab,transform.position,Quaternion.identity);
 		}
 		if (colli) {

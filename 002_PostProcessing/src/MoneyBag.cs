@@ -82,10 +82,11 @@ public class MoneyBag : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
 	{
-		if (GameManager.Instance != null) {
-			// Refreshed every frame so the getaway gets the current robbery value.
-			value = GameManager.Instance.getCurrentRobberyValue ();
+		if (GameManager.Instance == null) {
+			return;
 		}
+		// Refreshed every frame so the getaway gets the current robbery value.
+		value = GameManager.Instance.getCurrentRobberyValue ();
 		if (GameManager.Instance.isPaused) {
 			if (myAudio != null && myAudio.isPlaying) {
 				myAudio.Pause ();
@@ -190,6 +191,7 @@ public class MoneyBag : MonoBehaviour
 		if (other.transform.root.gameObject.tag == "Player") {
 			playerNear = true;
 			if (player != null) {
+				StopCoroutine ("StopRobbers");
 				StartCoroutine ("WakeUpRobbers");
 			}
 		}
@@ -203,6 +205,7 @@ public class MoneyBag : MonoBehaviour
 		if (other.transform.root.gameObject.tag == "Player") {
 			playerNear = false;
 			if (player != null) {
+				StopCoroutine ("WakeUpRobbers");
 				StartCoroutine ("StopRobbers");
 			}
 		}

@@ -33,11 +33,9 @@ public class NPCStatic : MonoBehaviour {
         Vector3 rOrg = transform.position + dirToTarget * 4f;
 
         if (Physics.Raycast(rOrg, dirToTarget, out rh, shootDistance)) {
-            // Only a hit on the target's root counts, so a ray blocked by scenery leaves the sight
-            // flag as it was.
-            if (rh.collider.transform.root == target) {
-                targetOnSight = true;
-            }
+            // Only a hit on the target's root counts, so a ray blocked by scenery clears the sight
+            // flag; a ray that hits nothing leaves it as it was.
+            targetOnSight = (rh.collider.transform.root == target);
         }
     }	
 
@@ -51,8 +49,7 @@ public class NPCStatic : MonoBehaviour {
             dirToTarget = (target.position - transform.position).normalized;
         }
 
-        // debugging
-        targetOnSight = true;
+        RaycastTarget();
 
 
         // can shoot?

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 public class Shockwave : MonoBehaviour 
 {
@@ -22,11 +23,14 @@ public class Shockwave : MonoBehaviour
 		
 		// This overlap ignores the mask; filtering happens per root object below.
 		Collider[] colliders = Physics.OverlapSphere(spawnPos, blastRadius);
+		List<GameObject> blasted = new List<GameObject>();
 		for(int i = 0; i < colliders.Length; i++)
 		{
-			// Colliders are resolved to their root, so a multi-collider vehicle can be hit once
-			// per collider.
+			// Colliders are resolved to their root, and each root is hit once however many of its
+			// colliders are in range.
 			GameObject go = colliders[i].transform.root.gameObject;
+			if(blasted.Contains(go)) continue;
+			blasted.Add(go);
 			
 			// IF the gameobject being picked matches the layermask, proceed: 
 			// 1 << go.layer -> 1 shifted numbers of times into the named GameObject layer
@@ -53,17 +57,17 @@ public class Shockwave : MonoBehaviour
 					go.SendMessage("TerminalVelocity", SendMessageOptions.DontRequireReceiver);
 					rb.AddTorque(go.transform.right * torquePower, ForceMode.Impulse);
 					
-					// blastPower stays between iterations, so each affected body adds the
-					// firepower bonus again and later bodies are pushed harder.
+					// Every affected body gets the same firepower bonus on top of blastPower.
+					int power = blastPower;
 					if(fpSkilled && UpgradeManager.Instance!=null)
 					{
 						int fpBoost = UpgradeManager.Instance.getCVFirepower();
-						blastPower += fpBoost;
+						power += fpBoost;
 					}
 					
 					// VelocityChange ignores mass, so heavy and light vehicles get the same speed
 					// change.
-					rb.AddForce(blastForceDir * blastPower, ForceMode.VelocityChange);
+					rb.AddForce(blastForceDir * power, ForceMode.VelocityChange);
 				}
 			}
 		}

@@ -222,9 +222,9 @@ public class TowerDefense : MonoBehaviour {
 
 		Quaternion rotti = transform.rotation;
 
-		// Clamp pitch to rotLimit. eulerAngles.x lies in 0 to 360, so upward pitches such as 350
-		// also count as above the limit and get clamped.
-		if (rotti.eulerAngles.x > rotLimit){
+		// Clamp downward pitch to rotLimit. eulerAngles.x lies in 0 to 360, so upward pitches such
+		// as 350 (above 180) are left alone.
+		if (rotti.eulerAngles.x > rotLimit && rotti.eulerAngles.x < 180.0f){
 			rotti = Quaternion.Euler(rotLimit, rotti.eulerAngles.y, rotti.eulerAngles.z);
 			transform.rotation = rotti;
 		}
