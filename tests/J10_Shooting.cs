@@ -187,6 +187,73 @@ public class J10_Shooting : GameTest
 		}
 	}
 
+	// The particles stay behind, emitting nothing, when the shell is removed; enabled again, it takes them back.
+	[Fact]
+	public void A_reused_flame_or_LazyBoy_takes_back_its_particles_at_their_rate()
+	{
+		foreach (System.Type kind in new[] { typeof(Flame), typeof(LazyBoy) })
+		{
+			GameObject root = null;
+			ParticleSystem fire = null;
+			Level(() => {
+				root = new GameObject("Shell");
+				root.transform.position = new Vector3(20f, 0f, 0f);
+				var shell = new GameObject(kind.Name);
+				shell.transform.SetParent(root.transform, false);
+				dynamic fuse = shell.AddComponent(kind);
+				fuse.rb = shell.AddComponent<Rigidbody>();
+				fuse.myRoot = root;
+				fuse.delay = 1f;
+				fuse.force = 0f;
+				fire = new GameObject("Fire").AddComponent<ParticleSystem>();
+				fire.transform.SetParent(shell.transform, false);
+				fire.SetEmissionRate(30f);
+				fuse.particleChild = fire;
+			});
+			Host.StepSeconds(1.5f);
+			Assert.False(root.activeSelf);
+			Assert.Null(fire.transform.parent);
+
+			root.SetActive(true);
+			Assert.Same(root.transform, fire.transform.root);
+			Assert.Equal(Vector3.zero, fire.transform.localPosition);
+			Assert.Equal(30f, fire.GetEmissionRate());
+			Assert.Empty(Host.Exceptions);
+		}
+	}
+
+	[Fact]
+	public void A_laser_removed_on_a_wall_leaves_debris_there_and_no_damage()
+	{
+		GameObject root = null;
+		Level(() => {
+			Object.FindObjectOfType<BulletPooler>().playerDamage = new[] { Host.Prefab("Damage") };
+			Object.FindObjectOfType<ExplosionPooler>().concreteDebris = new[] { Host.Prefab("Concrete") };
+			new GameObject("Wall").AddComponent<BoxCollider>().transform.position = new Vector3(20f, 5f, 10f);
+			root = new GameObject("Shot");
+			root.transform.position = new Vector3(20f, 5f, 0f);
+			var laser = new GameObject("Laser").AddComponent<Laser>();
+			laser.transform.SetParent(root.transform, false);
+			laser.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+			laser.rb = laser.gameObject.AddComponent<Rigidbody>();
+			laser.rb.useGravity = false;
+			laser.myRoot = root.transform;
+			laser.removeOnCollision = laser.collideDefaultLayer = true;
+		});
+		Assert.False(root.activeSelf);
+		Assert.NotNull(GameObject.Find("Concrete(Clone)"));
+		Assert.Null(GameObject.Find("Damage(Clone)"));
+	}
+
+	[Fact]
+	public void A_two_point_shot_draws_its_line_and_drops_wood_debris_at_its_end()
+	{
+		Level(() => Object.FindObjectOfType<ExplosionPooler>().woodDebris = new[] { Host.Prefab("Wood") });
+		new Ammus("Shot", Vector3.zero, new Vector3(0f, 0f, 30f));
+		Assert.Equal(2, GameObject.Find("Shot").GetComponent<LineRenderer>().positionCount);
+		Assert.Equal(new Vector3(0f, 0f, 30f), GameObject.Find("Wood(Clone)").transform.position);
+	}
+
 	[Fact]
 	public void The_sniper_rifle_shows_its_laser_sight_only_while_aiming()
 	{

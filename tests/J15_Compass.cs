@@ -58,6 +58,21 @@ public class J15_Compass : GameTest
 	}
 
 	[Fact]
+	public void The_compass_switched_off_hides_its_arrow_and_switched_on_points_again()
+	{
+		J13_Heist.Level();
+		Host.StepSeconds(3f);
+		Compass().enabled = false;
+		Host.Step();
+		Assert.False(Compass().pointMeTarget.activeSelf);
+		Compass().enabled = true;
+		Host.StepSeconds(2f);
+		Assert.True(Compass().pointMeTarget && Compass().pointMeTarget.activeSelf);
+		AssertPoints(new Vector3(100f, 0f, 0f), "BANK");
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
 	public void The_Compass_button_cycles_a_kept_setting_EXIT_heads_out_at_once_and_OFF_hides_the_arrow()
 	{
 		ButtonScriptCS button = null;

@@ -138,6 +138,27 @@ public class J16_Hud : GameTest
 	}
 
 	[Fact]
+	public void A_hit_hides_as_many_HP_markers()
+	{
+		GUITester tester = null;
+		J13_Heist.Level(() => {
+			Make<ExplosionPooler>();
+			tester = Make<GUITester>();
+			tester.hpMarker = Host.Prefab("Marker");
+			tester.hpMarkerBG = Host.Prefab("MarkerBG");
+			tester.hpRoot = tester.transform;
+			System.Func<TextMesh> line = () => new GameObject("Line").AddComponent<TextMesh>();
+			tester.time = line(); tester.moneyCurrent = line(); tester.moneyMultiplier = line();
+		});
+		Host.StepSeconds(1f);
+		J13_Heist.car.GetComponent<Hitpoints>().GotHit(3);
+		Host.Step(2);
+		int markers = 0;
+		foreach (Transform t in tester.transform) if (t.name == "Marker(Clone)" && t.gameObject.activeSelf) markers++;
+		Assert.Equal(GM.getCurrentMaxHP() - 3, markers);
+	}
+
+	[Fact]
 	public void A_hit_shortens_the_health_bar_and_the_hurt_flash_redraws_the_meter_and_reddens()
 	{
 		Healthbar bar = null;

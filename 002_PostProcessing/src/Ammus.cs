@@ -19,7 +19,7 @@ public class Ammus : MonoBehaviour {
 	public Ammus (string nim, Vector3 alkupiste, Vector3 loppupiste) {
 		MyDebug.Log(nim);
 
-		LineRenderer line = gameObject.AddComponent<LineRenderer>();
+		LineRenderer line = new GameObject(nim).AddComponent<LineRenderer>();
 		line.positionCount = 2;
 		line.startWidth = startWidth;
 		line.endWidth = endWidth;

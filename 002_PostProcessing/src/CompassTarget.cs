@@ -48,9 +48,18 @@ public class CompassTarget : MonoBehaviour
     bool allBagsCollected = false;
 
     /// <summary>
-    /// The arrow and label are copies made in Awake, so they are destroyed here with the component.
+    /// The arrow and label are copies made in Awake: hidden while the component is off, and destroyed
+    /// here with the component.
     /// </summary>
     void OnDisable()
+    {
+        if (pointMeTarget != null && distTarget != null)
+        {
+            ShutDown();
+        }
+    }
+
+    void OnDestroy()
     {
         if (pointMeTarget != null)
         {
@@ -313,10 +322,12 @@ public class CompassTarget : MonoBehaviour
         if (GameManager.Instance == null)
             return;
 
-        // The closest exit replaces the zone found by name in Start, but exitZoneName still comes
-        // from that named zone.
+        // The closest exit replaces the zone found by name in Start, and its name with it.
         if (FindClosestExit() != null)
+        {
             exitZone = FindClosestExit();
+            exitZoneName = exitZone.GetComponent<MyName>();
+        }
 
         if (!exitZone)
         {
@@ -361,8 +372,8 @@ public class CompassTarget : MonoBehaviour
                 TargetIsGoal();
 
 
-            if (moneyTarget && moneyTarget.GetComponent<MyName>())
-                GameManager.Instance.currentClosest = moneyTarget.GetComponent<MyName>().getMyName();
+            if (currentTarget && currentTarget.GetComponent<MyName>())
+                GameManager.Instance.currentClosest = currentTarget.GetComponent<MyName>().getMyName();
             else
                 GameManager.Instance.currentClosest = "";
             return;

@@ -39,6 +39,22 @@ public class Flame : MonoBehaviour
     public float scalingSpeed = 5f;
     bool triggered;
     bool removed;
+    // Where the particle child sits and how fast it emits, restored after a removal detached it.
+    Transform particleParent;
+    Vector3 particlePos;
+    Quaternion particleRot;
+    float particleRate;
+
+    void Awake()
+    {
+        if (particleChild)
+        {
+            particleParent = particleChild.transform.parent;
+            particlePos = particleChild.transform.localPosition;
+            particleRot = particleChild.transform.localRotation;
+            particleRate = particleChild.GetEmissionRate();
+        }
+    }
 
     /// <summary>
     /// This object is reused, so its pose, flags and timers are reset on every enable.
@@ -70,6 +86,13 @@ public class Flame : MonoBehaviour
             rb.AddForce(fDir * force, ForceMode.VelocityChange);
         }
         
+        if (particleChild)
+        {
+	        particleChild.transform.parent = particleParent;
+	        particleChild.transform.localPosition = particlePos;
+	        particleChild.transform.localRotation = particleRot;
+	        particleChild.SetEmissionRate(particleRate);
+        }
         if (particleChild && manageParticle)
         {
 	        particleChild.Stop();
@@ -81,7 +104,7 @@ public class Flame : MonoBehaviour
 		Scale();
 		// PingPong of colorTime*2 runs 0 to 1 and back, so the tint goes flameFrom to flameTo and
 		// back once per second.
-		colorTime = birthTime + Time.time;
+		colorTime = Time.time - birthTime;
 		lerpedColor = Color.Lerp(flameFrom, flameTo,
 			Mathf.PingPong(colorTime*2f, 1f));
 		if(myRend)myRend.material.color = lerpedColor;
@@ -99,7 +122,7 @@ public class Flame : MonoBehaviour
 	void TriggerReady()
 	{
 		triggered = true;
-		particleChild.Play();
+		if (particleChild) particleChild.Play();
 	}
 
 	void Scale()

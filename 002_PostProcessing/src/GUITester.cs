@@ -66,6 +66,11 @@ public class GUITester : MonoBehaviour
 
 	void Update()
 	{
+		if (lastHP != GameManager.Instance.getCurrentHP())
+		{
+			lastHP = GameManager.Instance.getCurrentHP();
+			UpdateHP();
+		}
 		HUD();
 	}
 

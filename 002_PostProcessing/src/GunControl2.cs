@@ -311,7 +311,7 @@ public class GunControl2 : MonoBehaviour
 		if (gunType == 2 || gunType == 3 || gunType == 5 || gunType == 8 || gunType==10 || gunType==11 || gunType==12) {
 			// While winding up, the heat effect grows with progress. For example, a temperature of
 			// 0.405 against a minTemp of 0.81 gives a scale of 2.5. The method then returns
-			// without firing, but only when the effect exists.
+			// without firing.
 			if (gunTemperature < minTemp [gunType]) {
 				if (gunHeatUp != null) {
 						GunHeatUpVisibility (true);
@@ -320,8 +320,8 @@ public class GunControl2 : MonoBehaviour
 								sizeMod = gunTemperature / minTemp [gunType];
 						}
 						gunHeatUp.transform.localScale = Vector3.one * sizeMod * 5;
-						return;
 				}
+				return;
 			}
 		}
 		if(gunType<fireRates.Length && gunType>=0){

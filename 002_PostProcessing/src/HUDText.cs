@@ -130,11 +130,15 @@ public class HUDText : MonoBehaviour
 						// Under 3.7 seconds left, a slight shake is added to warn the player.
 						if (GameManager.Instance.getTimeLeft () < 3.7f) {
 								Shake (0.0199f);
+						} else if (shaking) {
+								ResetShake ();
+								ResetColor (Color.white);
 						}
 				} else {
 
 						if (shaking) {
 								ResetShake ();
+								ResetColor (Color.white);
 						}
 				}
 			}
@@ -224,6 +228,8 @@ public class HUDText : MonoBehaviour
 			if(endInt>0 && SoundManager.Instance!=null){
 				SoundManager.Instance.OverridePlaySingle(SoundManager.Instance.moneySFX);
 			}
+		} else if (GameManager.Instance.isTestLevel()) {
+			return;
 		}
 		if (animatedInt < endInt) {
 			// The division is integer division before Ceil, so it rounds down, and the minimum of

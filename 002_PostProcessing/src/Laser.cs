@@ -160,6 +160,7 @@ public class Laser : MonoBehaviour {
                 hitfx.SetActive(true);
             }
             Remove();
+            return;
         }
         // The layer is tested against the mask, so a mask of -1 accepts every layer.
         if(((1 << other.gameObject.layer) & mask) != 0) {

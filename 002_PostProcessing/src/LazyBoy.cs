@@ -31,6 +31,19 @@ public class LazyBoy : MonoBehaviour {
 	bool imReady;
 	Quaternion wantedRot=Quaternion.identity;
 	float maxStep = 1f;
+	// Where the particle child sits and how fast it emits, restored after an explosion detached it.
+	Transform particleParent;
+	Vector3 particlePos;
+	Quaternion particleRot;
+	float particleRate;
+	void Awake(){
+		if (particleChild) {
+			particleParent = particleChild.transform.parent;
+			particlePos = particleChild.transform.localPosition;
+			particleRot = particleChild.transform.localRotation;
+			particleRate = particleChild.GetEmissionRate();
+		}
+	}
 	/// <summary>
 	/// Runs on every enable, so the launch impulse, the ready time and the fuse all restart each
 	/// time the object is switched on.
@@ -46,6 +59,12 @@ public class LazyBoy : MonoBehaviour {
 			rb.AddForce(dir*force, ForceMode.Impulse);
 		}
 		InvestigateGround();
+		if (particleChild) {
+			particleChild.transform.parent = particleParent;
+			particleChild.transform.localPosition = particlePos;
+			particleChild.transform.localRotation = particleRot;
+			particleChild.SetEmissionRate(particleRate);
+		}
 		if (particleChild && manageParticle) {
 			particleChild.Stop();
 			Invoke("TriggerReady", triggerDelay);
