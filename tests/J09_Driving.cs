@@ -5,14 +5,14 @@ using Xunit;
 public class J09_Driving : GameTest
 {
 	/// <summary>
-	/// Preload (a frame of it, as in the game), then the "desert" level: ground on layer 15, the explosion pool, the player car
-	/// and whatever else the test puts there. Steps until the car has settled on its wheels.
+	/// Preload (a frame of it, as in the game), then the level ("desert" unless named): ground on layer 15, the explosion pool,
+	/// the player car and whatever else the test puts there. Steps until the car has settled on its wheels.
 	/// </summary>
-	internal static PC Round(System.Action more = null, float height = 0.5f)
+	internal static PC Round(System.Action more = null, float height = 0.5f, string level = "desert")
 	{
 		PC pc = null;
 		Host.RegisterScene("preload", () => Managers());
-		Host.RegisterScene("desert", () => {
+		Host.RegisterScene(level, () => {
 			var ground = new GameObject("Ground");
 			ground.tag = "Ground";
 			ground.layer = 15;
@@ -25,7 +25,7 @@ public class J09_Driving : GameTest
 		});
 		SceneManager.LoadScene("preload");
 		Host.Step();
-		SceneManager.LoadScene("desert");
+		SceneManager.LoadScene(level);
 		Host.Step(30);
 		return pc;
 	}
@@ -186,5 +186,48 @@ public class J09_Driving : GameTest
 		Host.Step(2);
 		Assert.False(SoundManager.Instance.skidChannel.isPlaying);
 		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void A_player_car_in_a_level_opened_without_the_managers_drops_its_control_quietly()
+	{
+		CarControl ctrl = null;
+		Host.RegisterScene("desert", () => { ctrl = Body(new GameObject("Car"), "Player", 16, Vector3.zero); ctrl.isPlayer = true; });
+		SceneManager.LoadScene("desert");
+		Host.Step(10);
+		Assert.True(ctrl == null);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void Driving_off_ice_gives_the_wheels_their_grip_back()
+	{
+		var pc = Round(() => {
+			var ice = new GameObject("Ice");
+			ice.tag = "Slippery";
+			ice.layer = 15;
+			var box = ice.AddComponent<BoxCollider>();
+			box.center = new Vector3(0f, -0.49f, 0f);
+			box.size = new Vector3(10f, 1f, 10f);
+		}, 0.5f, "winter");
+		var rear = pc.carCtrl.axleInfos[1].leftWheel;
+		Host.SetKey(KeyCode.W, true);
+		Host.StepSeconds(0.5f);
+		Assert.Equal(0.35f, rear.sidewaysFriction.stiffness, 3);
+		Host.StepSeconds(2f);
+		Assert.True(pc.transform.position.z > 10f);
+		Assert.Equal(pc.carCtrl.gripSidewaysRear, rear.sidewaysFriction.stiffness);
+	}
+
+	[Fact]
+	public void An_additive_unground_after_the_last_deadline_lasts_the_time_added()
+	{
+		var ctrl = Round().carCtrl;
+		Host.StepSeconds(1f);
+		ctrl.UngroundAdditive(1f);
+		Host.StepSeconds(0.5f);
+		Assert.True(ctrl.underAttack);
+		Host.StepSeconds(0.6f);
+		Assert.False(ctrl.underAttack);
 	}
 }

@@ -37,6 +37,17 @@ public class J11_Items : GameTest
 	}
 
 	[Fact]
+	public void With_one_pad_and_no_crosshair_its_button_still_fires_the_mod()
+	{
+		Round(1, () => GameObject.FindWithTag("Player").GetComponent<PC>().crosshairPrefab = null);
+		var pad = J10_Shooting.Pad();
+		pad.SetControl(InControl.InputControlType.Action2, 1f);
+		Host.Step(2);
+		Assert.Equal(0.35f, Time.timeScale);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
 	public void A_mod_not_bought_does_nothing()
 	{
 		Round(1, null, false);

@@ -140,12 +140,44 @@ public class J12_Damage : GameTest
 	}
 
 	[Fact]
+	public void Water_right_behind_a_fence_the_car_crashes_through_still_takes_it()
+	{
+		J09_Driving.Round(() => { Ahead<BoxCollider>(30f, false); Ahead<BoxCollider>(34f, true, 17); });
+		UpgradeManager.Instance.ActivateNextItem();
+		Host.SetKey(KeyCode.W, true);
+		Host.StepSeconds(3f);
+		// Crashing through the fence starts the damage cooldown; the water still wrecks the car, spending the extra life.
+		Assert.Equal(0, GM.getExtraLife());
+		Assert.False(GM.isGameOver());
+	}
+
+	[Fact]
 	public void A_spike_mat_leaves_the_car_37_percent_of_its_drive_for_good()
 	{
 		var pc = J09_Driving.Round(() => Ahead<BoxCollider>(4f, true, 21));
 		J09_Driving.Hold(KeyCode.W, 3f);
 		Assert.InRange(pc.carCtrl.localVelocity.z, 10f, 16f);
 		Assert.Equal(8, GM.getPlayerHP());
+	}
+
+	[Fact]
+	public void Bump_smash_throws_a_bumped_car_up_even_with_no_flash_left_in_the_pool()
+	{
+		PlayerPrefs.SetInt("nExperience", 35000);
+		System.IO.File.WriteAllText(System.IO.Path.Combine(dataDir, "deckInfo.dat"), "{\"manual\":true,\"order\":[4,0,1,2,3,5,6,7,8,9]}");
+		Hitpoints car = null;
+		J09_Driving.Round(() => {
+			car = Ahead<Hitpoints>(10f, false);
+			car.parts = new Transform[0];
+			car.gameObject.AddComponent<Rigidbody>();
+		});
+		UpgradeManager.Instance.ActivateNextItem();
+		Assert.True(UpgradeManager.Instance.isItemActive(17));
+		Host.SetKey(KeyCode.W, true);
+		float top = 0f;
+		for (int i = 0; i < 120; i++) { Host.Step(); top = Mathf.Max(top, car.transform.position.y); }
+		Assert.True(top > 1.5f, "top " + top);
+		Assert.Empty(Host.Exceptions);
 	}
 
 	[Fact]

@@ -128,11 +128,12 @@ public class CarControl : MonoBehaviour
 
     public void Awake()
     {
-        // Destroy only takes effect at the end of the frame, so the rest of Awake still runs and
-        // will dereference the null GameManager.Instance when isPlayer is set.
+        // Destroy only takes effect at the end of the frame, so Awake returns here rather than
+        // dereference the null GameManager.Instance.
         if (GameManager.Instance == null)
         {
             Destroy(this);
+            return;
         }
 
         if (isPlayer)
@@ -791,10 +792,12 @@ public class CarControl : MonoBehaviour
                 }
             }
 
-            // impactForce is never cleared between axles. Once one axle lands during a fall, every
-            // later axle in the same step also spawns dust and applies partial fall damage again.
+            // impactForce is cleared once used, so each axle that lands spawns its own dust and
+            // partial fall damage.
             if (impactForce == true)
             {
+                impactForce = false;
+
                 if (ExplosionPooler.current != null)
                 {
                     GameObject tmpDust = ExplosionPooler.current.getDusty (0);
@@ -1138,9 +1141,9 @@ public class CarControl : MonoBehaviour
             Pito();
         }
 
-        // Brakes and grip are restored only once after a handbrake drift, not every frame while
-        // driving normally.
-        if (steerAmplifier == false)
+        // Brakes and grip are restored only once after a handbrake drift or leaving ice, not every
+        // frame while driving normally.
+        if (steerAmplifier == false && exitSlippery == false)
         {
             return;
         }
@@ -1346,6 +1349,11 @@ public class CarControl : MonoBehaviour
                     wheel.forwardFriction = tmp;
                 }
             }
+        }
+        else if (steerAmplifier == false && frontwheels[0].forwardFriction.stiffness < 0.45f)
+        {
+            // The launch grip written above is restored once etukitka has recovered.
+            Pito();
         }
     }
 
@@ -1705,9 +1713,9 @@ public class CarControl : MonoBehaviour
         underAttack = true;
         grounded = false;
 
-        // This adds to the existing deadline rather than to the current time, so if the old
-        // deadline has already passed, the extra time can end at once.
-        underAttackTime = underAttackTime + add;
+        // This adds to the existing deadline while it still lies ahead, and to the current time
+        // once it has passed.
+        underAttackTime = Mathf.Max(underAttackTime, Time.time) + add;
     }
 
     public void Unground()

@@ -430,8 +430,8 @@ public class Hitpoints : MonoBehaviour {
             return;
         }
 
-        // One shared cooldown gates collisions, falls and InstaKill. A call that lands inside the
-        // 0.7 second window does nothing at all, not even the 999-damage InstaKill.
+        // One shared cooldown gates collisions and falls. A call that lands inside the 0.7 second
+        // window does nothing at all; InstaKill clears it first, so its 999 damage always lands.
         if (Time.time > damageRate + lastDamage){
             if (myCtrl != null)
                 myCtrl.Unground();
@@ -470,15 +470,15 @@ public class Hitpoints : MonoBehaviour {
 
             if (giveMoney == true && curVisibility == true){
                 GameObject money = ScorePooler.current.GetMoney(1);
-                // With no free money object in the pool, this returns before Damage and before the
-                // cooldown timestamps are updated.
-                if (money == null)
-                    return;
-                money.transform.position = transform.position + Random.Range(-spawnArea, spawnArea) * Vector3.right + Random.Range(-spawnArea, spawnArea) * Vector3.forward;
-                money.SetActive(true);
-                Rigidbody rb = money.GetComponent<Rigidbody>();
-                if (rb != null){
-                    rb.AddExplosionForce(2500.0f, transform.position - Vector3.up * 0.5f, spawnArea, 3.0f);
+                // With no free money object in the pool, no coin flies, but Damage and the
+                // cooldown timestamps below still run.
+                if (money != null){
+                    money.transform.position = transform.position + Random.Range(-spawnArea, spawnArea) * Vector3.right + Random.Range(-spawnArea, spawnArea) * Vector3.forward;
+                    money.SetActive(true);
+                    Rigidbody rb = money.GetComponent<Rigidbody>();
+                    if (rb != null){
+                        rb.AddExplosionForce(2500.0f, transform.position - Vector3.up * 0.5f, spawnArea, 3.0f);
+                    }
                 }
             }
             Damage(damage);
@@ -751,8 +751,10 @@ public class Hitpoints : MonoBehaviour {
                     Vector3 pos = contact.point;
                     if (ExplosionPooler.current != null) {
                         GameObject flasho = ExplosionPooler.current.getFlash (0);
-                        flasho.transform.position = pos + Vector3.up;
-                        flasho.SetActive (true);
+                        if (flasho != null) {
+                            flasho.transform.position = pos + Vector3.up;
+                            flasho.SetActive (true);
+                        }
                     }
                     Vector3 direction = (pos - transform.position);
                     direction.Normalize ();
@@ -830,6 +832,7 @@ public class Hitpoints : MonoBehaviour {
     public void InstaKill(){
         if (dead == false){
             MyDebug.Log(gameObject.name + " instaKill");
+            lastDamage = -damageRate;
             GotHit(999);
         }
     }

@@ -902,7 +902,7 @@ public class PC : MonoBehaviour
                     GameManager.Instance.PlayerAim(1f, 1f);
                 }
 
-                Vector3 crossPos = crosshair.transform.position - transform.position;
+                Vector3 crossPos = GameManager.Instance.getMouseHitPoint() - transform.position;
                 // The height is set to the car's world height, not zeroed, so the aim vector keeps
                 // a vertical part.
                 crossPos.y = transform.position.y;
@@ -916,7 +916,7 @@ public class PC : MonoBehaviour
                 }
             }
         } else {
-            Vector3 crossPos = crosshair.transform.position - transform.position;
+            Vector3 crossPos = GameManager.Instance.getMouseHitPoint() - transform.position;
             crossPos.y = transform.position.y;
 
             if (GameManager.Instance != null) {
