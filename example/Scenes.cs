@@ -181,6 +181,7 @@ static class Scenes
 		HeistGoal goal = hideout.AddComponent<HeistGoal>();
 		goal.myTrigger = arrival;
 		goal.robber = robber;
+		hideout.AddComponent<MyName>().myName = "Hideout";
 
 		GameObject exit = Obj("ExitZone", null, new Vector3(0f, 0f, 450f));
 		exit.tag = "Exit";

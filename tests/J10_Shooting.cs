@@ -207,11 +207,34 @@ public class J10_Shooting : GameTest
 		}
 	}
 
+	// A random fuse is drawn from the set delay (1 to 2 s) on every reuse, not from the last draw.
+	[Fact]
+	public void A_grenade_reused_many_times_still_draws_its_random_fuse_from_its_set_delay()
+	{
+		Random.InitState(7);
+		var shell = new GameObject("Grenade");
+		shell.SetActive(false);
+		var grenade = shell.AddComponent<Grenade>();
+		grenade.force = 0f;
+		grenade.delay = 2f;
+		grenade.randomizeDelay = true;
+		for (int i = 0; i < 30; i++)
+		{
+			shell.SetActive(true);
+			shell.SetActive(false);
+		}
+		shell.SetActive(true);
+		Host.StepSeconds(0.9f);
+		Assert.True(shell.activeSelf);
+		Host.StepSeconds(1.2f);
+		Assert.False(shell.activeSelf);
+	}
+
 	// The particles stay behind, emitting nothing, when the shell is removed; enabled again, it takes them back.
 	[Fact]
-	public void A_reused_flame_or_LazyBoy_takes_back_its_particles_at_their_rate()
+	public void A_reused_flame_grenade_or_LazyBoy_takes_back_its_particles_at_their_rate()
 	{
-		foreach (System.Type kind in new[] { typeof(Flame), typeof(LazyBoy) })
+		foreach (System.Type kind in new[] { typeof(Flame), typeof(Grenade), typeof(LazyBoy) })
 		{
 			GameObject root = null;
 			ParticleSystem fire = null;

@@ -37,19 +37,36 @@ public class Grenade : MonoBehaviour
     public int travelSpeed = 35;
     public float rotSpeed = 2f;
     Vector3 homingPos = Vector3.zero;
+    // Where the particle child sits and how fast it emits, restored after an explosion detached it.
+    Transform particleParent;
+    Vector3 particlePos;
+    Quaternion particleRot;
+    float particleRate;
+
+    void Awake()
+    {
+        if (particleChild)
+        {
+            particleParent = particleChild.transform.parent;
+            particlePos = particleChild.transform.localPosition;
+            particleRot = particleChild.transform.localRotation;
+            particleRate = particleChild.GetEmissionRate();
+        }
+    }
 
     void OnEnable()
     {
         birthTime = Time.time;
         readyTime = birthTime + triggerDelay;
         isDone = false;
+        float fuse = delay;
         if (randomizeDelay)
         {
 	        // The fuse is picked between half and the full delay. A delay of 3.8 gives 1.9 to 3.8
 	        // s.
 	        float min = delay / 2f;
 	        float max = delay;
-	        delay = Random.Range(min, max);
+	        fuse = Random.Range(min, max);
         }
         
         // Homing grenades get no launch force, because Update sets their velocity.
@@ -59,6 +76,13 @@ public class Grenade : MonoBehaviour
             rb.AddForce(fDir * force, ForceMode.VelocityChange);
         }
         
+        if (particleChild)
+        {
+	        particleChild.transform.parent = particleParent;
+	        particleChild.transform.localPosition = particlePos;
+	        particleChild.transform.localRotation = particleRot;
+	        particleChild.SetEmissionRate(particleRate);
+        }
         if (particleChild && manageParticle)
         {
 	        particleChild.Stop();
@@ -71,7 +95,7 @@ public class Grenade : MonoBehaviour
         }
         
         // Timed fuse. A hit against the mask cancels it and explodes early.
-        Invoke("Explode", delay);
+        Invoke("Explode", fuse);
     }
 
     public void setHoming(Vector3 targetPos)
