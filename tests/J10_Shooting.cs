@@ -78,48 +78,32 @@ public class J10_Shooting : GameTest
 		Assert.Empty(Host.Exceptions);
 	}
 
+	// With or without a crosshair to show it, the mouse aims at the point under the cursor.
 	[Fact]
 	public void Holding_the_mouse_button_aims_at_the_point_under_the_cursor()
 	{
-		Hitpoints target = null;
-		var pc = Level(() => {
-			target = Target(new Vector3(-10f, 0f, 10f), 5);
-			var cam = Make<Camera>("Main Camera");
-			cam.tag = "MainCamera";
-			cam.transform.position = new Vector3(-10f, 30f, 10f);
-			cam.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
-		});
-		Host.SetMousePosition(new Vector3(Screen.width / 2f, Screen.height / 2f, 0f));
-		Host.SetMouseButton(0, true);
-		Host.StepSeconds(1f);
+		foreach (bool crosshair in new[] { true, false })
+		{
+			Hitpoints target = null;
+			var pc = Level(() => {
+				if (!crosshair) GameObject.FindWithTag("Player").GetComponent<PC>().crosshairPrefab = null;
+				target = Target(new Vector3(-10f, 0f, 10f), 5);
+				var cam = Make<Camera>("Main Camera");
+				cam.tag = "MainCamera";
+				cam.transform.position = new Vector3(-10f, 30f, 10f);
+				cam.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
+			});
+			Host.SetMousePosition(new Vector3(Screen.width / 2f, Screen.height / 2f, 0f));
+			Host.SetMouseButton(0, true);
+			Host.StepSeconds(1f);
 
-		var gun = pc.GetComponentInChildren<GunControl2>();
-		Assert.True(Vector3.Angle(gun.transform.forward, new Vector3(-1f, 0f, 1f)) < 3f, "aim " + gun.transform.forward);
-		Assert.True(target.hp < 5);
-		Assert.Empty(Host.Exceptions);
+			var gun = pc.GetComponentInChildren<GunControl2>();
+			Assert.True(Vector3.Angle(gun.transform.forward, new Vector3(-1f, 0f, 1f)) < 3f, "aim " + gun.transform.forward);
+			Assert.True(target.hp < 5);
+			Assert.Empty(Host.Exceptions);
+		}
 	}
 
-	[Fact]
-	public void With_no_crosshair_the_mouse_still_aims_at_the_point_under_the_cursor()
-	{
-		Hitpoints target = null;
-		Level(() => {
-			GameObject.FindWithTag("Player").GetComponent<PC>().crosshairPrefab = null;
-			target = Target(new Vector3(-10f, 0f, 10f), 5);
-			var cam = Make<Camera>("Main Camera");
-			cam.tag = "MainCamera";
-			cam.transform.position = new Vector3(-10f, 30f, 10f);
-			cam.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
-		});
-		Host.SetMousePosition(new Vector3(Screen.width / 2f, Screen.height / 2f, 0f));
-		Host.SetMouseButton(0, true);
-		Host.StepSeconds(1f);
-
-		Assert.True(target.hp < 5);
-		Assert.Empty(Host.Exceptions);
-	}
-
-	// The assault rifle (10) winds up to 0.15 before its first shot and locks at 0.7 until cooled to 0.
 	[Fact]
 	public void An_overheated_gun_stops_firing_until_it_has_cooled_down()
 	{
