@@ -1,5 +1,6 @@
 // Stand-in for Unity's Collider and its box, sphere, capsule and mesh kinds: a shape whose world bounds (from center,
-// size/radius/height, the transform's position, rotation and lossyScale) the physics queries and contacts test.
+// size/radius/height, the transform's position, rotation and lossyScale) the physics queries and contacts test. As in
+// Unity, a collider that is off (disabled, or its object inactive) has empty bounds.
 using System;
 
 namespace UnityEngine
@@ -13,7 +14,7 @@ namespace UnityEngine
 		public PhysicMaterial material;
 
 		public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
-		public Bounds bounds => WorldBounds();
+		public Bounds bounds => enabled && gameObject.activeInHierarchy ? WorldBounds() : new Bounds(Vector3.zero, Vector3.zero);
 
 		internal virtual Bounds WorldBounds() => Box(Vector3.zero, Vector3.one);
 
