@@ -35,7 +35,7 @@ public class BulletPooler : MonoBehaviour
 			pools[p] = new List<GameObject>();
 			for(int i = 0; prefabs[p] != null && i < pooledAmount; i++)
 			{
-				GameObject obj = (GameObject)Instantiate(prefabs[p]);
+				GameObject obj = Instantiate(prefabs[p]);
 				obj.SetActive(false);
 				pools[p].Add(obj);
 			}

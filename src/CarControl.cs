@@ -1411,7 +1411,7 @@ public class CarControl : MonoBehaviour
             return;
         }
 
-        GameObject t = Instantiate(GameManager.Instance.headlight) as GameObject;
+        GameObject t = Instantiate(GameManager.Instance.headlight);
 
         if (headLights.Length > 1)
         {
