@@ -252,13 +252,11 @@ public class CarControl : MonoBehaviour
         // The rigidbody gets the inspector value centerOfMass, not com; com is only applied later
         // in CarCrash.
         rb.centerOfMass = centerOfMass;
-        int a = 0;
 
         // Only the left wheel's spring is read and then written to both wheels, so each axle ends
         // up with identical suspension.
         foreach (AxleInfo axleInfo in axleInfos)
         {
-            a++;
             axleInfo.leftWheel.radius = wheelRadius;
             axleInfo.rightWheel.radius = wheelRadius;
 
@@ -1607,9 +1605,7 @@ public class CarControl : MonoBehaviour
 
         mileageUpdated = true;
 
-        int tmp2 = (int)Mathf.Round(mileage);
-
-        UpgradeManager.Instance.UpdateMileage(tmp2);
+        UpgradeManager.Instance.UpdateMileage((int)Mathf.Round(mileage));
     }
 
     void SpendTurbo()
@@ -1845,9 +1841,7 @@ public class CarControl : MonoBehaviour
 
     public Vector3 getVelocity()
     {
-        Vector3 tmp = vel;
-
-        return tmp;
+        return vel;
     }
 
     public void SpikeMat()
