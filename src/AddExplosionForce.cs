@@ -67,8 +67,7 @@ public class AddExplosionForce : MonoBehaviour {
 				l.Add(col0[i].GetComponent<Rigidbody>());
 			}
 		}
-		int amount = l.Count;
-		if(amount > 0){
+		if(l.Count > 0){
 			nearestRigidbodies = new Rigidbody[l.Count];
 			for(int u=0; u< l.Count; u++){
 				nearestRigidbodies[u] = l[u];
