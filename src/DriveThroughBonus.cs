@@ -124,7 +124,7 @@ public class DriveThroughBonus : MonoBehaviour {
 		// Without warningPrefab ignition never latches, so bleeding never starts.
 		if(warningPrefab) {
 			ignitionDone = true;
-			warning = Instantiate(warningPrefab, transform.position, Quaternion.identity) as GameObject;
+			warning = Instantiate(warningPrefab, transform.position, Quaternion.identity);
 			warning.transform.parent = transform;
 		}
 	}

@@ -65,7 +65,7 @@ public class Explodable : MonoBehaviour {
 		
 		if(warningPrefab) {
 			ignitionDone = true;
-			warning = Instantiate(warningPrefab, transform.position, Quaternion.identity) as GameObject;
+			warning = Instantiate(warningPrefab, transform.position, Quaternion.identity);
 			warning.transform.parent = transform;
 		}
 	}

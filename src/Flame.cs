@@ -159,7 +159,7 @@ public class Flame : MonoBehaviour
 		else if (firePrefab != null)
 		{
 			GameObject newFire = Instantiate(firePrefab, pos,
-				                     Quaternion.identity) as GameObject;
+				                     Quaternion.identity);
 			newFire.transform.parent = parent;
 		}
 		

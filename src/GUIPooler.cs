@@ -26,7 +26,7 @@ public class GUIPooler : MonoBehaviour
 		List<GameObject> pool = new List<GameObject>();
 		for(int i = 0; prefab != null && i < pooledAmount; i++)
 		{
-			GameObject obj = (GameObject)Instantiate(prefab);
+			GameObject obj = Instantiate(prefab);
 			obj.SetActive(false);
 			pool.Add(obj);
 		}

@@ -87,7 +87,7 @@ public class GunControl2 : MonoBehaviour
 		gunTemperature = 0f;
 		GetGunType ();
 		if (isPlayer && shootVisualAid != null) {
-			shootVisualAid=Instantiate (shootVisualAid) as GameObject;
+			shootVisualAid=Instantiate (shootVisualAid);
 			shootVisualAid.transform.position=transform.position;
 			shootVisualAid.transform.rotation=transform.rotation;
 			shootVisualAid.transform.parent=transform;

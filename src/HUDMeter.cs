@@ -16,7 +16,7 @@ public class HUDMeter : MonoBehaviour
 		count = GameManager.Instance.getCurrentMaxHP ();
 		markers = new GameObject[count];
 		for (int i=0; i<count; i++) {
-			GameObject tmpMarker = Instantiate (marker) as GameObject;
+			GameObject tmpMarker = Instantiate (marker);
 			// Markers are laid out to the right and spaced by their width plus padding. With a
 			// width of 1 and padding 0.4, marker 2 sits 2.8 units out.
 			tmpMarker.transform.position = transform.position + Vector3.right * i*tmpMarker.transform.localScale.x*(1+padding);

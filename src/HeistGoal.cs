@@ -41,7 +41,7 @@ public class HeistGoal : MonoBehaviour {
         // One robber is spawned per crew member, scattered within 2.7 units of the player and
         // raised by the height offset.
         for(int i = 0; i < GameManager.Instance.getCrewCount(); i++) {
-            GameObject milkuna = (GameObject)Instantiate(robber, GameManager.Instance.getPlayerCurrentPos() + transform.right * Random.Range(-area, area) + transform.forward * Random.Range(-area, area) + Vector3.up * heightOffset, Quaternion.identity);
+            GameObject milkuna = Instantiate(robber, GameManager.Instance.getPlayerCurrentPos() + transform.right * Random.Range(-area, area) + transform.forward * Random.Range(-area, area) + Vector3.up * heightOffset, Quaternion.identity);
             milkuna.transform.Rotate(Vector3.up * Random.Range(-270f, 270f));
             milkuna.GetComponent<Robber>().SetMaster(null);
             milkuna.GetComponent<Robber>().Flee(GameManager.Instance.player);

@@ -638,7 +638,7 @@ public class Hitpoints : MonoBehaviour {
             if (drowned == true)
                 currentVelocity *= 0.4f;
             // Duplicate body and make it self-destroy after a while
-            GameObject copy = Object.Instantiate(kopio, kopio.transform.position, transform.rotation) as GameObject;
+            GameObject copy = Object.Instantiate(kopio, kopio.transform.position, transform.rotation);
             // The copy stays inactive while its components are added and only turns on once it is
             // set up.
             copy.SetActive(false);
