@@ -855,15 +855,15 @@ public class Hitpoints : MonoBehaviour {
     //-----------------------------------------------------------------------------------------------------
     //-- used for parts of broken body.
     //-----------------------------------------------------------------------------------------------------
-    void reshuffle(Transform[] obut) {
+    void reshuffle(Transform[] items) {
         // Fisher-Yates shuffle. r is drawn from t to the end, so every order is equally likely and
         // parts break off in a random order rather than the inspector order.
-        for (int t = 0; t < obut.Length; t++)
+        for (int t = 0; t < items.Length; t++)
         {
-            Transform tmp = obut[t];
-            int r = Random.Range(t, obut.Length);
-            obut[t] = obut[r];
-            obut[r] = tmp;
+            Transform tmp = items[t];
+            int r = Random.Range(t, items.Length);
+            items[t] = items[r];
+            items[r] = tmp;
         }
     }
 
