@@ -275,13 +275,13 @@ public class HUDText : MonoBehaviour
 		transform.localPosition = originalPos;
 		shaking = false;
 	}
-	private void ResetColorBG (Color tmp)
+	private void ResetColorBG (Color color)
 	{
-		myBg.material.color=tmp;
+		myBg.material.color=color;
 	}
-	private void ResetColor (Color tmp)
+	private void ResetColor (Color color)
 	{
-		myTextMesh.color=tmp;
+		myTextMesh.color=color;
 	}
 	private void Colorize (float hue1, float hue2, float sat1, float sat2, float val1, float val2)
 	{
