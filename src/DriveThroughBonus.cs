@@ -279,11 +279,11 @@ public class DriveThroughBonus : MonoBehaviour {
 					+ Random.Range(-spawnArea, spawnArea) * Vector3.forward;
 			moneyObject.SetActive(true);
 			
-			Rigidbody casing = moneyObject.GetComponent<Rigidbody>();
-			if(casing != null) {
+			Rigidbody moneyBody = moneyObject.GetComponent<Rigidbody>();
+			if(moneyBody != null) {
 				// Blast origin half a unit below centre with upwards modifier 3 throws pickups
 				// upward.
-				casing.AddExplosionForce(exploForce, transform.position-Vector3.up*0.5f, spawnArea, 3.0f);
+				moneyBody.AddExplosionForce(exploForce, transform.position-Vector3.up*0.5f, spawnArea, 3.0f);
 			}
 		}
 	}
