@@ -14,7 +14,7 @@ public partial class GameManager {
 
 	public Texture2D mouseOverCursor;
 
-	// Inspector data; empty slots get blank placeholders, as the art is not here.
+	// Inspector data; empty slots get blank placeholder textures.
 	public Texture2D[] paints;
 	public Texture2D[] copPaints;
 	public Texture2D[] humanPaints;
