@@ -111,7 +111,7 @@ public class Laser : MonoBehaviour {
             if(isEnemy) {
                 // Enemy damage is instantiated, while player damage comes from the pool by damage
                 // type.
-                GameObject damage = (GameObject)Instantiate(GameManager.Instance.getEnemyDamage());
+                GameObject damage = Instantiate(GameManager.Instance.getEnemyDamage());
                 if(damage != null) {
                     damage.name = "enemyDAMAGE";
 

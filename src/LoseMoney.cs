@@ -11,7 +11,7 @@ public class LoseMoney : MonoBehaviour {
 	void Start () {
 		if (seteliPartikkeli) {
 			// Spawned one unit above and parented so the bills follow the car.
-			setelit=Instantiate(seteliPartikkeli,transform.position+Vector3.up,Quaternion.identity) as GameObject;
+			setelit=Instantiate(seteliPartikkeli,transform.position+Vector3.up,Quaternion.identity);
 			setelit.transform.parent=transform;
 			particles =setelit.GetComponent<ParticleSystem>(); 
 		}

@@ -20,7 +20,7 @@ public class MoneyPooler : MonoBehaviour
 		pooledRobbers = new List<GameObject>();
 		for(int i = 0; i < pooledAmount; i++)
 		{
-			GameObject obj = (GameObject)Instantiate(robber);
+			GameObject obj = Instantiate(robber);
 			obj.SetActive(false);
 			pooledRobbers.Add(obj);
 		}
@@ -37,7 +37,7 @@ public class MoneyPooler : MonoBehaviour
 		}
 		if(willGrow)
 		{
-			GameObject obj = (GameObject)Instantiate(robber);
+			GameObject obj = Instantiate(robber);
 			obj.SetActive(false);
 			pooledRobbers.Add(obj);
 			return obj;

@@ -23,7 +23,7 @@ public class ObjectPooler : MonoBehaviour
 		pooledObjects = new List<GameObject>();
 		for (int i = 0; i < pooledAmount; i++)
 		{
-			GameObject obj = (GameObject)Instantiate(pooledObject);
+			GameObject obj = Instantiate(pooledObject);
 			obj.SetActive(false);
 			pooledObjects.Add(obj);
 		}
@@ -50,7 +50,7 @@ public class ObjectPooler : MonoBehaviour
 		if (willGrow)
 		{
 			// A grown object is returned active, unlike the pre-made ones.
-			GameObject obj = (GameObject)Instantiate(pooledObject);
+			GameObject obj = Instantiate(pooledObject);
 			pooledObjects.Add(obj);
 			return obj;
 		}

@@ -132,7 +132,7 @@ public class PC : MonoBehaviour
                 crosshairPrefab,
                 Vector3.up * 999,
                 Quaternion.identity
-            ) as GameObject;
+            );
             crosshair.name = "crosshair_player_mouse";
         }
 
@@ -216,7 +216,7 @@ public class PC : MonoBehaviour
                     BulletPooler.current.getHeliKiller(),
                     transform.position + Vector3.up * 10,
                     Quaternion.identity
-                    ) as GameObject;
+                    );
 
                 // orientate
                 tmp.transform.rotation = Quaternion.LookRotation(Vector3.up);
@@ -533,7 +533,7 @@ public class PC : MonoBehaviour
         MyDebug.Log("missingHP: " + missingHP);
 
         // amount to gain
-        float tmpAm = (float)missingHP * percent;
+        float tmpAm = missingHP * percent;
 
         int amount = (int)Mathf.Ceil(tmpAm);
 

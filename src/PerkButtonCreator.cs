@@ -20,7 +20,7 @@ public class PerkButtonCreator : MonoBehaviour
 		// The template itself is slot 0.
 		buttonList.Add (instanssi.GetComponent<ButtonScriptCS> ());
 		for (int i = 1; i < maara; i++) {
-			GameObject g = (GameObject)Instantiate (instanssi, instanssi.transform.position, instanssi.transform.rotation);
+			GameObject g = Instantiate (instanssi, instanssi.transform.position, instanssi.transform.rotation);
 			g.transform.parent = instanssi.transform.parent;
 			g.transform.localScale = instanssi.transform.localScale;
 			// The template steps down 0.275 per clone and the clone takes its spot, so slot 3 sits

@@ -82,7 +82,7 @@ public class PlayerPrefTextString : MonoBehaviour
 			return string.Empty + luku;
 		} else {
 
-			sadat = (float)luku / 1e3f;
+			sadat = luku / 1e3f;
 			// Rounding to three decimals keeps float noise out of the label.
 			sadat = Mathf.Round (sadat * 1e3f) / 1e3f;
 

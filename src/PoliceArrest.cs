@@ -20,7 +20,7 @@ public class PoliceArrest : MonoBehaviour {
 		//OBSOLETE
 		Destroy(this);
 
-		arrestPrefab = Instantiate (arrestSymbol,transform.position,Quaternion.identity) as GameObject;
+		arrestPrefab = Instantiate (arrestSymbol,transform.position,Quaternion.identity);
 		arrestPrefab.transform.parent = transform;
 		arrestPrefab.SetActive (false);
 

@@ -38,7 +38,7 @@ public class Poser : MonoBehaviour {
 		Destroy (rb);
 
 
-		GameObject ragoll = (GameObject)Instantiate (ragdoll);
+		GameObject ragoll = Instantiate (ragdoll);
 
 		// The pose is copied before the children are hidden, so the ragdoll starts where the
 		// figure stood.
