@@ -182,9 +182,8 @@ public class Map {
 
 	public string Stats () {
 		string uusis = string.Empty;
-		string temp = uusis;
 
-		uusis = temp + "Most robberies in one run: " + robberyRecord + "/" + formatZeroToSymbol (totalRobberyTargets);
+		uusis += "Most robberies in one run: " + robberyRecord + "/" + formatZeroToSymbol (totalRobberyTargets);
 		uusis += "\n";
 
 		if (cleared) {
@@ -199,17 +198,14 @@ public class Map {
 		uusis += "Biggest paycheck: $" + moneyRecord;
 		uusis += "\n";
 
-		temp = uusis;
-		uusis = temp + "Best ratio: $" + ratioRecord + "/sec";
+		uusis += "Best ratio: $" + ratioRecord + "/sec";
 		uusis += "\n";
 		uusis += "\n";
 
-		temp = uusis;
-		uusis = temp + "Busted: " + deathCount + " times";
+		uusis += "Busted: " + deathCount + " times";
 		uusis += "\n";
 
-		temp = uusis;
-		uusis = temp + "Escaped: " + escapeCount + " times";
+		uusis += "Escaped: " + escapeCount + " times";
 		uusis += "\n";
 		uusis += "\n";
 

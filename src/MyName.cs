@@ -17,11 +17,11 @@ public class MyName : MonoBehaviour
 		
 		if (setManually)
 		{
-			this.gameObject.name = myName;
+			gameObject.name = myName;
 		}
 		else
 		{
-			SeekSurroundings (this.transform.position, 25f);
+			SeekSurroundings (transform.position, 25f);
 		}
 	}
 
@@ -36,8 +36,8 @@ public class MyName : MonoBehaviour
 
 		// Only the first collider found is considered, and only when it is untagged; otherwise
 		// myName stays as it was.
-		if (hitColliders.Length > 0 && (hitColliders [0]).gameObject.tag == "Untagged") {
-			myName = (hitColliders [0]).gameObject.name;
+		if (hitColliders.Length > 0 && hitColliders [0].gameObject.tag == "Untagged") {
+			myName = hitColliders [0].gameObject.name;
 		}
 	}
 }
