@@ -77,8 +77,7 @@ public class LBBrowse : MonoBehaviour {
             myTitle.text += " <color=#FF6600>(TOP10)</color>";
         }
 
-        string subit = "(" + boardNames[index].ToUpper() + ")";
-        mySubtitle.text = subit;
+        mySubtitle.text = "(" + boardNames[index].ToUpper() + ")";
     }
 
     private void Update() {

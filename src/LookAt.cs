@@ -17,7 +17,6 @@ public class LookAt : MonoBehaviour {
 		if (zeroY) {
 			ukkeli.y=0;
 		}
-		Quaternion rotaatio=Quaternion.LookRotation(ukkeli);
-		transform.rotation=rotaatio;
+		transform.rotation=Quaternion.LookRotation(ukkeli);
 	} 
 }

@@ -171,13 +171,11 @@ public class Map {
 	}
 
 	public int TasksDone () {
-		int uusix = 0;
-		return uusix;
+		return 0;
 	}
 
 	public int TasksTotal () {
-		int uusix = 0;
-		return uusix;
+		return 0;
 	}
 
 	public string Stats () {

@@ -25,8 +25,7 @@ public class MenuMusicVolume : MonoBehaviour
 		if (mySecondaryAudio) {
 			// Ambient volume comes on a 0–100 scale, so 50 becomes 0.5. Music volume is used as
 			// given.
-			float vol = SoundManager.Instance.getAmbientVolume()/100f;
-			mySecondaryAudio.volume = vol;
+			mySecondaryAudio.volume = SoundManager.Instance.getAmbientVolume()/100f;
 		}
 		// Audio stays paused while the app is unfocused or paused. Otherwise UnPause is called
 		// every frame.

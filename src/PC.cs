@@ -492,9 +492,8 @@ public class PC : MonoBehaviour
             }
         }
         
-        int mmm = 1;
         MyDebug.Log("<color=#00FFFFFF>getCVArmor --</color>" + UpgradeManager.Instance.getCVArmor());
-        hp.GainHP(mmm);
+        hp.GainHP(1);
         damaged = false;
         prevHitpoints = hp.hp;
     }

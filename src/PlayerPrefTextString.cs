@@ -65,8 +65,7 @@ public class PlayerPrefTextString : MonoBehaviour
 			break;
 		}
 
-		string outString = prefix + simple + suffix;
-		myText.text = outString;
+		myText.text = prefix + simple + suffix;
 
 
 	}

@@ -289,14 +289,12 @@ namespace Kontrollit
 			// Slot 0 is labelled keyboard and slot 1 gamepad, following the default binding order.
 			if (napit[indeksi].Bindings.Count > 0)
 			{
-				var result = String.Format( "CURRENT\nKeyboard: {0}", napit[indeksi].Bindings[0].Name );
-				currentText += result;
+				currentText += String.Format( "CURRENT\nKeyboard: {0}", napit[indeksi].Bindings[0].Name );
 			}
 
 			if (napit[indeksi].Bindings.Count > 1)
 			{
-				var result2 = String.Format( "\nGamepad: {0}", napit[indeksi].Bindings[1].Name );
-				currentText += result2;
+				currentText += String.Format( "\nGamepad: {0}", napit[indeksi].Bindings[1].Name );
 			}
 
 			ohjeBindings.text = currentText;
