@@ -220,13 +220,13 @@ public class Map {
 	/// e.g. 1500 gives "1.5 km".
 	/// </summary>
 	public string formattedDistance () {
-		float riddasss = 0;
+		float kilometers = 0;
 		if (mileage < 1000) {
 			return string.Empty + mileage + " meters";
 		} else {
-			riddasss = mileage / 1000f;
-			riddasss = Mathf.Round ((riddasss) * 1000) / 1000;
-			return riddasss + " km";
+			kilometers = mileage / 1000f;
+			kilometers = Mathf.Round (kilometers * 1000) / 1000;
+			return kilometers + " km";
 		}
 	}
 

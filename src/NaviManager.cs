@@ -52,8 +52,8 @@ public class NaviManager : MonoBehaviour {
 	/// Button references go stale on every scene change, so they are collected again from the new
 	/// active scene.
 	/// </summary>
-	private void activeSceneChanged(Scene arg0, Scene arg1) {
-		MyDebug.Log("<color=#FFFF00FF>changed to scene:" + arg1.name + "</color>");
+	private void activeSceneChanged(Scene oldScene, Scene newScene) {
+		MyDebug.Log("<color=#FFFF00FF>changed to scene:" + newScene.name + "</color>");
 		RegisterSceneButtons();
 	}
 	

@@ -212,20 +212,20 @@ public class PC : MonoBehaviour
 
         if (BulletPooler.current != null) {
             if (BulletPooler.current.getHeliKiller() != null) {
-                GameObject tmp = Instantiate(
+                GameObject missile = Instantiate(
                     BulletPooler.current.getHeliKiller(),
                     transform.position + Vector3.up * 10,
                     Quaternion.identity
                     );
 
                 // orientate
-                tmp.transform.rotation = Quaternion.LookRotation(Vector3.up);
+                missile.transform.rotation = Quaternion.LookRotation(Vector3.up);
 
                 // debug name
-                tmp.name = "DEBUG_MISSILE_OHJUS";
+                missile.name = "DEBUG_MISSILE_OHJUS";
 
                 // activate bullet
-                tmp.SetActive(true);
+                missile.SetActive(true);
 
                 // update reload counter
                 nextMissile = Time.time + missileFireRate;
@@ -638,29 +638,29 @@ public class PC : MonoBehaviour
         if (ExplosionPooler.current != null)
         {
             // tuo ekaksi jotta ..
-            GameObject tmp1 = ExplosionPooler.current.getFlash(0);
+            GameObject flash = ExplosionPooler.current.getFlash(0);
 
-            if (tmp1 != null)
+            if (flash != null)
             {
-                tmp1.transform.position = spot;
-                tmp1.SetActive(true);
+                flash.transform.position = spot;
+                flash.SetActive(true);
             }
         }
 
         // player bullet
-        GameObject tmp = null;
+        GameObject bullet = null;
 
         if (BulletPooler.current != null) {
-            tmp = BulletPooler.current.getCarBullet(bulletType);
+            bullet = BulletPooler.current.getCarBullet(bulletType);
 
-            if (tmp != null) {
-                tmp.transform.position = spot;
-                tmp.transform.rotation = Quaternion.LookRotation(direction);
-                tmp.SetActive(true);
+            if (bullet != null) {
+                bullet.transform.position = spot;
+                bullet.transform.rotation = Quaternion.LookRotation(direction);
+                bullet.SetActive(true);
 
                 // set origin
-                if (tmp.GetComponent<BulletCS>() != null) {
-                    tmp.GetComponent<BulletCS>().SetOrigin(spot);
+                if (bullet.GetComponent<BulletCS>() != null) {
+                    bullet.GetComponent<BulletCS>().SetOrigin(spot);
                 }
             }
         }
