@@ -171,20 +171,17 @@ public class Map {
 	}
 
 	public int TasksDone () {
-		int uusix = 0;
-		return uusix;
+		return 0;
 	}
 
 	public int TasksTotal () {
-		int uusix = 0;
-		return uusix;
+		return 0;
 	}
 
 	public string Stats () {
 		string uusis = string.Empty;
-		string temp = uusis;
 
-		uusis = temp + "Most robberies in one run: " + robberyRecord + "/" + formatZeroToSymbol (totalRobberyTargets);
+		uusis += "Most robberies in one run: " + robberyRecord + "/" + formatZeroToSymbol (totalRobberyTargets);
 		uusis += "\n";
 
 		if (cleared) {
@@ -199,17 +196,14 @@ public class Map {
 		uusis += "Biggest paycheck: $" + moneyRecord;
 		uusis += "\n";
 
-		temp = uusis;
-		uusis = temp + "Best ratio: $" + ratioRecord + "/sec";
+		uusis += "Best ratio: $" + ratioRecord + "/sec";
 		uusis += "\n";
 		uusis += "\n";
 
-		temp = uusis;
-		uusis = temp + "Busted: " + deathCount + " times";
+		uusis += "Busted: " + deathCount + " times";
 		uusis += "\n";
 
-		temp = uusis;
-		uusis = temp + "Escaped: " + escapeCount + " times";
+		uusis += "Escaped: " + escapeCount + " times";
 		uusis += "\n";
 		uusis += "\n";
 
@@ -226,13 +220,13 @@ public class Map {
 	/// e.g. 1500 gives "1.5 km".
 	/// </summary>
 	public string formattedDistance () {
-		float riddasss = 0;
+		float kilometers = 0;
 		if (mileage < 1000) {
 			return string.Empty + mileage + " meters";
 		} else {
-			riddasss = mileage / 1000f;
-			riddasss = Mathf.Round ((riddasss) * 1000) / 1000;
-			return riddasss + " km";
+			kilometers = mileage / 1000f;
+			kilometers = Mathf.Round (kilometers * 1000) / 1000;
+			return kilometers + " km";
 		}
 	}
 

@@ -132,7 +132,7 @@ public class PC : MonoBehaviour
                 crosshairPrefab,
                 Vector3.up * 999,
                 Quaternion.identity
-            ) as GameObject;
+            );
             crosshair.name = "crosshair_player_mouse";
         }
 
@@ -212,20 +212,20 @@ public class PC : MonoBehaviour
 
         if (BulletPooler.current != null) {
             if (BulletPooler.current.getHeliKiller() != null) {
-                GameObject tmp = Instantiate(
+                GameObject missile = Instantiate(
                     BulletPooler.current.getHeliKiller(),
                     transform.position + Vector3.up * 10,
                     Quaternion.identity
-                    ) as GameObject;
+                    );
 
                 // orientate
-                tmp.transform.rotation = Quaternion.LookRotation(Vector3.up);
+                missile.transform.rotation = Quaternion.LookRotation(Vector3.up);
 
                 // debug name
-                tmp.name = "DEBUG_MISSILE_OHJUS";
+                missile.name = "DEBUG_MISSILE_OHJUS";
 
                 // activate bullet
-                tmp.SetActive(true);
+                missile.SetActive(true);
 
                 // update reload counter
                 nextMissile = Time.time + missileFireRate;
@@ -492,9 +492,8 @@ public class PC : MonoBehaviour
             }
         }
         
-        int mmm = 1;
         MyDebug.Log("<color=#00FFFFFF>getCVArmor --</color>" + UpgradeManager.Instance.getCVArmor());
-        hp.GainHP(mmm);
+        hp.GainHP(1);
         damaged = false;
         prevHitpoints = hp.hp;
     }
@@ -533,7 +532,7 @@ public class PC : MonoBehaviour
         MyDebug.Log("missingHP: " + missingHP);
 
         // amount to gain
-        float tmpAm = (float)missingHP * percent;
+        float tmpAm = missingHP * percent;
 
         int amount = (int)Mathf.Ceil(tmpAm);
 
@@ -639,29 +638,29 @@ public class PC : MonoBehaviour
         if (ExplosionPooler.current != null)
         {
             // tuo ekaksi jotta ..
-            GameObject tmp1 = ExplosionPooler.current.getFlash(0);
+            GameObject flash = ExplosionPooler.current.getFlash(0);
 
-            if (tmp1 != null)
+            if (flash != null)
             {
-                tmp1.transform.position = spot;
-                tmp1.SetActive(true);
+                flash.transform.position = spot;
+                flash.SetActive(true);
             }
         }
 
         // player bullet
-        GameObject tmp = null;
+        GameObject bullet = null;
 
         if (BulletPooler.current != null) {
-            tmp = BulletPooler.current.getCarBullet(bulletType);
+            bullet = BulletPooler.current.getCarBullet(bulletType);
 
-            if (tmp != null) {
-                tmp.transform.position = spot;
-                tmp.transform.rotation = Quaternion.LookRotation(direction);
-                tmp.SetActive(true);
+            if (bullet != null) {
+                bullet.transform.position = spot;
+                bullet.transform.rotation = Quaternion.LookRotation(direction);
+                bullet.SetActive(true);
 
                 // set origin
-                if (tmp.GetComponent<BulletCS>() != null) {
-                    tmp.GetComponent<BulletCS>().SetOrigin(spot);
+                if (bullet.GetComponent<BulletCS>() != null) {
+                    bullet.GetComponent<BulletCS>().SetOrigin(spot);
                 }
             }
         }
