@@ -36,7 +36,7 @@ public class ResoFixer : MonoBehaviour
 	{
 		float w = Screen.width;
 		float h = Screen.height;
-		float aspectRatio = (float)w/(float)h;
+		float aspectRatio = w/h;
 		
 		// Aspect is width over height; 1920x1080 gives 1.78, which falls between 1.76 and 2.3 and
 		// keeps the regular size of 5.

@@ -31,7 +31,7 @@ public class ScorePooler : MonoBehaviour
 		moneyScripts = new List<CollectableValue>();
 		for(int i =0; i < pooledAmount; i++)
 		{
-			GameObject obj = (GameObject)Instantiate(pooledObject);
+			GameObject obj = Instantiate(pooledObject);
 			obj.SetActive(false);
 			pooledObjects.Add(obj);
 			moneyScripts.Add(obj.GetComponent<CollectableValue>());
@@ -61,7 +61,7 @@ public class ScorePooler : MonoBehaviour
 
 		if(willGrow)
 		{
-			GameObject obj = (GameObject)Instantiate(pooledObject);
+			GameObject obj = Instantiate(pooledObject);
 			pooledObjects.Add(obj);
 			moneyScripts.Add(obj.GetComponent<CollectableValue>());
 			return(obj);
@@ -92,7 +92,7 @@ public class ScorePooler : MonoBehaviour
 
 		if(willGrow)
 		{
-			GameObject obj = (GameObject)Instantiate(pooledObject);
+			GameObject obj = Instantiate(pooledObject);
 			pooledObjects.Add(obj);
 			CollectableValue script = obj.GetComponent<CollectableValue>();
 			moneyScripts.Add(script);

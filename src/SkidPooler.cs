@@ -58,22 +58,22 @@ public class SkidPooler : MonoBehaviour
 			obj.SetActive(false);
 			pooledSkidmark.Add(obj);
 
-			GameObject objSand = (GameObject)Instantiate(sand);
+			GameObject objSand = Instantiate(sand);
 			objSand.name = "skidSand_" +i;
 			objSand.SetActive(false);
 			pooledSand.Add(objSand);
 
-			GameObject objGravel = (GameObject)Instantiate(gravel);
+			GameObject objGravel = Instantiate(gravel);
 			objGravel.name = "skidGravel_" +i;
 			objGravel.SetActive(false);
 			pooledGravel.Add(objGravel);
 
-			GameObject objSnow = (GameObject)Instantiate(snow);
+			GameObject objSnow = Instantiate(snow);
 			objSnow.name = "skidSnow_" +i;
 			objSnow.SetActive(false);
 			pooledSnow.Add(objSnow);
 
-			GameObject objTireSmoke = (GameObject)Instantiate(tireSmoke);
+			GameObject objTireSmoke = Instantiate(tireSmoke);
 			objTireSmoke.name = "skidTireSmoke_" +i;
 			objTireSmoke.SetActive(false);
 			pooledTireSmoke.Add(objTireSmoke);
@@ -118,7 +118,7 @@ public class SkidPooler : MonoBehaviour
 
 		if(willGrow)
 		{
-			GameObject obj = (GameObject)Instantiate(sand);
+			GameObject obj = Instantiate(sand);
 			obj.name = "skidSand_instanced_" ;
 			obj.SetActive(false);
 			pooledSand.Add(obj);
@@ -145,7 +145,7 @@ public class SkidPooler : MonoBehaviour
 
 		if(willGrow)
 		{
-			GameObject obj = (GameObject)Instantiate(gravel);
+			GameObject obj = Instantiate(gravel);
 			obj.name = "skidGravel_instanced_" ;
 			obj.SetActive(false);
 			pooledGravel.Add(obj);
@@ -171,7 +171,7 @@ public class SkidPooler : MonoBehaviour
 
 		if(willGrow)
 		{
-			GameObject obj = (GameObject)Instantiate(snow);
+			GameObject obj = Instantiate(snow);
 			obj.name = "skidSnow_instanced_" ;
 			obj.SetActive(false);
 			pooledSnow.Add(obj);
@@ -192,7 +192,7 @@ public class SkidPooler : MonoBehaviour
 
 		if(willGrow)
 		{
-			GameObject obj = (GameObject)Instantiate(tireSmoke);
+			GameObject obj = Instantiate(tireSmoke);
 			obj.name = "skidTireSmoke_instanced_" ;
 			obj.SetActive(false);
 			pooledTireSmoke.Add(obj);

@@ -39,7 +39,7 @@ public class TowerDefense : MonoBehaviour {
 
 	void Start () {
 		if (crosshair != null){
-			crosshair = (GameObject)Instantiate(crosshair);
+			crosshair = Instantiate(crosshair);
 			crosshair.SetActive(false);
 		}
 	
@@ -288,7 +288,7 @@ public class TowerDefense : MonoBehaviour {
 
 			if (myBullet != null){
 
-				GameObject bul = (GameObject)Instantiate(myBullet);
+				GameObject bul = Instantiate(myBullet);
 
 				if (bul != null){
 				
