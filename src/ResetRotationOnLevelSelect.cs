@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class ResetRotationOnLevelSelect: MonoBehaviour {
 
-	private int i;
+	private int currentLevel;
 	private int previousLevel;
 
 	Quaternion initRot = Quaternion.identity;
@@ -11,21 +11,21 @@ public class ResetRotationOnLevelSelect: MonoBehaviour {
 	void Awake(){		
 		initRot = this.transform.rotation;
 
-		i = PlayerPrefs.GetInt ("SelectedLevel");
-		previousLevel = i;
+		currentLevel = PlayerPrefs.GetInt ("SelectedLevel");
+		previousLevel = currentLevel;
 	}
 
 	void Update(){
-		i = PlayerPrefs.GetInt ("SelectedLevel");
+		currentLevel = PlayerPrefs.GetInt ("SelectedLevel");
 
 
 		// Restores the rotation taken in Awake whenever the SelectedLevel preference changes
 		// between frames.
-		if (previousLevel != i) {
+		if (previousLevel != currentLevel) {
 			ResetRot ();
 		}
 
-		previousLevel = i;
+		previousLevel = currentLevel;
 	}
 
 	void ResetRot(){

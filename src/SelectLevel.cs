@@ -4,7 +4,7 @@ using System.Collections.Generic;
 public class SelectLevel : MonoBehaviour 
 {
 	public GameObject[] levelGos;
-	int i;
+	int selected;
 	public List<GameObject> levelSets = new List<GameObject>();
 
 	void Awake()
@@ -56,19 +56,19 @@ public class SelectLevel : MonoBehaviour
 
 	void ChangeLevel(int suunta)
 	{
-		i += suunta;
+		selected += suunta;
 		// The index wraps around at both ends: going past the last goes back to 0, and going below
 		// 0 goes to the last.
-		if(i >= levelSets.Count)
+		if(selected >= levelSets.Count)
 		{
-			i = 0;
+			selected = 0;
 		}
-		else if(i < 0)
+		else if(selected < 0)
 		{
-			i = (levelSets.Count-1);
+			selected = (levelSets.Count-1);
 		}
 		
 		HideAll();
-		ShowSelection(i);
+		ShowSelection(selected);
 	}
 }
