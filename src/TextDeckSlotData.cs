@@ -15,22 +15,22 @@ public class TextDeckSlotData : MonoBehaviour {
 	private bool locked = false;
 	
 	
-	private string tmp = string.Empty;
+	private string slotText = string.Empty;
 	
 	void Start( ) {
 		
-		tmp = (mySlot+1) + "\t" + UpgradeManager.Instance.getManualCardName( mySlot );
-		myText.text = tmp;
+		slotText = (mySlot+1) + "\t" + UpgradeManager.Instance.getManualCardName( mySlot );
+		myText.text = slotText;
     }
 	void Update( ) {
 		// Refreshed every frame because reordering cards changes which card this slot shows.
-		tmp = ( mySlot + 1 ) + "\t" + UpgradeManager.Instance.getManualCardName( mySlot );
+		slotText = ( mySlot + 1 ) + "\t" + UpgradeManager.Instance.getManualCardName( mySlot );
 		
 		if( !UpgradeManager.Instance.getManualCardUnlockStatus( mySlot ) ) {
-			tmp = ( mySlot + 1 ) + "\t" + "--EMPTY SLOT--";
+			slotText = ( mySlot + 1 ) + "\t" + "--EMPTY SLOT--";
 		}
 		
-		myText.text = tmp;
+		myText.text = slotText;
 	}
 	
 	public void SetSlotID( int id ) {
