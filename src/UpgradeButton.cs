@@ -381,22 +381,22 @@ public class UpgradeButton : MonoBehaviour
 					// Walks from the new index in the browse direction for at most one full lap to
 					// the next owned car; if none is owned, current stays at the unowned
 					// neighbour.
-					int booboo = 0;
+					int candidate = 0;
 
-					booboo = current;
+					candidate = current;
 
 					if (value > 0)
 					{
 						for (int i = 0; i < UpgradeManager.Instance.getCarCount(); ++i)
 						{
-							if (UpgradeManager.Instance.getVehiclePurchaseStatus(booboo))
+							if (UpgradeManager.Instance.getVehiclePurchaseStatus(candidate))
 							{
 								found = true;
 								break;
 							}
-							booboo++;
-							if (booboo < 0) booboo = UpgradeManager.Instance.getCarCount() - 1;
-							else if (booboo > UpgradeManager.Instance.getCarCount() - 1) booboo = 0;
+							candidate++;
+							if (candidate < 0) candidate = UpgradeManager.Instance.getCarCount() - 1;
+							else if (candidate > UpgradeManager.Instance.getCarCount() - 1) candidate = 0;
 						}
 					}
 					else if (value < 0)
@@ -404,18 +404,18 @@ public class UpgradeButton : MonoBehaviour
 
 						for (int i = 0; i < UpgradeManager.Instance.getCarCount(); ++i)
 						{
-							if (UpgradeManager.Instance.getVehiclePurchaseStatus(booboo))
+							if (UpgradeManager.Instance.getVehiclePurchaseStatus(candidate))
 							{
 								found = true;
 								break;
 							}
-							booboo--;
-							if (booboo < 0) booboo = UpgradeManager.Instance.getCarCount() - 1;
-							else if (booboo > UpgradeManager.Instance.getCarCount() - 1) booboo = 0;
+							candidate--;
+							if (candidate < 0) candidate = UpgradeManager.Instance.getCarCount() - 1;
+							else if (candidate > UpgradeManager.Instance.getCarCount() - 1) candidate = 0;
 						}
 					}
 
-					if (found) current = booboo;
+					if (found) current = candidate;
 				}
 
 				else
