@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Garage car selector. garageVehicles is never filled in the code shown, so Repaint, HideAll and
+/// Garage car selector. garageVehicles is never filled by this class, so Repaint, HideAll and
 /// UnhideCurrent need it set.
 /// </summary>
 public class UpgradeChangeCar : MonoBehaviour {
