@@ -71,7 +71,7 @@ namespace UnityEngine
 			{ "left", KeyCode.LeftArrow }, { "right", KeyCode.RightArrow }, { "left shift", KeyCode.LeftShift }, { "right shift", KeyCode.RightShift },
 			{ "left ctrl", KeyCode.LeftControl }, { "right ctrl", KeyCode.RightControl }, { "left alt", KeyCode.LeftAlt }, { "right alt", KeyCode.RightAlt },
 		};
-		public static KeyCode KeyFromName(string name)
+		static KeyCode KeyFromName(string name)
 		{
 			name = name.ToLowerInvariant();
 			if (named.TryGetValue(name, out KeyCode k)) return k;
