@@ -67,7 +67,7 @@ namespace InControl
 
 		internal static string Name( Key key )
 		{
-			return key >= Key.Key0 ? ((int) (key - Key.Key0)).ToString() : key.ToString();
+			return key >= Key.Key0 ? (key - Key.Key0).ToString() : key.ToString();
 		}
 	}
 }
