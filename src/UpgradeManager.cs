@@ -143,7 +143,7 @@ public class UpgradeManager : MonoBehaviour {
 	/// <summary>
 	/// Each scene starts a new round: no items, the mod charged, no purchase pending.
 	/// </summary>
-	private void activeSceneChanged(Scene arg0, Scene arg1) {
+	private void activeSceneChanged(Scene oldScene, Scene newScene) {
 		foreach (PerkItem p in perks) {
 			p.active = false;
 		}
