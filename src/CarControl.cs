@@ -324,9 +324,7 @@ public class CarControl : MonoBehaviour
             UpdatePlayerTurbo();
 
             // velMag is already in m/s. The factor 3.6 converts it to km/h.
-            float mag = velMag * 3.6f;
-
-            GameManager.Instance.setPlayerMagnitude(mag);
+            GameManager.Instance.setPlayerMagnitude(velMag * 3.6f);
 
             AccumulateMileage();
             MotorAudio();
@@ -947,9 +945,7 @@ public class CarControl : MonoBehaviour
         }
         else
         {
-            Vector3 tmpDir = myTransform.forward * currentMotor / brakeForce;
-
-            targetDir = Vector3.Lerp(targetDir, tmpDir, Time.deltaTime * 3.2f);
+            targetDir = Vector3.Lerp(targetDir, myTransform.forward * currentMotor / brakeForce, Time.deltaTime * 3.2f);
         }
 
         // Civilian cars skip grip and skid effects and have their velocity set directly to the
