@@ -730,7 +730,7 @@ public class CarControl : MonoBehaviour
         // The steering input in the range -1..1 scales maxSteeringAngle. With the default angle of
         // 0, the wheel colliders never turn, and steering comes only from the angular velocity set
         // in Rotation.
-        float tmpSteer2 = maxSteeringAngle * tmpSteer;
+        float steerAngle = maxSteeringAngle * tmpSteer;
 
         bool impactForce = false;
 
@@ -813,8 +813,8 @@ public class CarControl : MonoBehaviour
 
             if (axleInfo.steering)
             {
-                axleInfo.leftWheel.steerAngle = tmpSteer2;
-                axleInfo.rightWheel.steerAngle = tmpSteer2;
+                axleInfo.leftWheel.steerAngle = steerAngle;
+                axleInfo.rightWheel.steerAngle = steerAngle;
             }
 
             // Torque scales with speed up to 1 m/s, so a stopped car (speed 0) gets no motor
@@ -1225,9 +1225,9 @@ public class CarControl : MonoBehaviour
             WheelFrictionCurve tmpCurve2 = tmpwheel.sidewaysFriction;
             // The rear wheels get 0.1 less stiffness than the front, and never less than zero, so
             // the tail slides out first. For example, 0.5 becomes 0.4.
-            float adk = kitkaArvo - 0.1f;
-            if (adk < 0f) adk = 0f;
-            tmpCurve2.stiffness = adk;
+            float rearStiffness = kitkaArvo - 0.1f;
+            if (rearStiffness < 0f) rearStiffness = 0f;
+            tmpCurve2.stiffness = rearStiffness;
             tmpwheel.sidewaysFriction = tmpCurve2;
 
             tmpwheel.forwardFriction = tmpCurve2;
@@ -1355,15 +1355,15 @@ public class CarControl : MonoBehaviour
     {
         // The pitch mixes pedal input clamped to 0.2..0.9 with the speed ratio clamped to
         // 0.1..0.8, giving 0.3 to 1.7 before the per-car offset.
-        float tmpVar = Mathf.Clamp(Mathf.Abs(accel - brake), 0.2f, 0.9f) + Mathf.Clamp(currentSpeedKMH / topSpeedKMH, 0.1f, 0.80f);
-        tmpVar = tmpVar + motorPitchVar;
+        float targetPitch = Mathf.Clamp(Mathf.Abs(accel - brake), 0.2f, 0.9f) + Mathf.Clamp(currentSpeedKMH / topSpeedKMH, 0.1f, 0.80f);
+        targetPitch = targetPitch + motorPitchVar;
 
         if (usingTurbo == true && turboDuration > 0.1f)
         {
-            tmpVar = tmpVar + 0.2f;
+            targetPitch = targetPitch + 0.2f;
         }
 
-        motorAudioPitch = Mathf.Lerp(motorAudioPitch, tmpVar, Time.deltaTime * 2.5f);
+        motorAudioPitch = Mathf.Lerp(motorAudioPitch, targetPitch, Time.deltaTime * 2.5f);
 
         // Slow motion lowers the pitch, but never below 70 percent.
         motorAudio.pitch = motorAudioPitch * Mathf.Clamp (Time.timeScale, 0.7f, 1.0f);
