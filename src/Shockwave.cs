@@ -17,8 +17,7 @@ public class Shockwave : MonoBehaviour
 		
 		if(fpSkilled && UpgradeManager.Instance!=null)
 		{
-			int fpBoost = UpgradeManager.Instance.getCVFirepower();
-			blastRadius += fpBoost;
+			blastRadius += UpgradeManager.Instance.getCVFirepower();
 		}
 		
 		// This overlap ignores the mask; filtering happens per root object below.
@@ -61,8 +60,7 @@ public class Shockwave : MonoBehaviour
 					int power = blastPower;
 					if(fpSkilled && UpgradeManager.Instance!=null)
 					{
-						int fpBoost = UpgradeManager.Instance.getCVFirepower();
-						power += fpBoost;
+						power += UpgradeManager.Instance.getCVFirepower();
 					}
 					
 					// VelocityChange ignores mass, so heavy and light vehicles get the same speed
