@@ -47,9 +47,8 @@ public class DebugNavigator : MonoBehaviour {
 		targetRot = Vector3.up*tmpSteer*(turnSpeed+amplifiedTurnSpeed);
 		// rotate
 		transform.Rotate(targetRot*Time.deltaTime*60);
-		float dist = dirToTarget.sqrMagnitude;
 		// Squared distances are compared, e.g. followDistance 3 means 9.
-		close = (dist <= Mathf.Pow(followDistance,2));
+		close = (dirToTarget.sqrMagnitude <= Mathf.Pow(followDistance,2));
 	}
 
 	// seuraa
