@@ -34,10 +34,9 @@ public class PerkButtonCreator : MonoBehaviour
 				buttonList [i].SetUpperButton (buttonList [j]);
 				buttonList [j].SetLowerButton (g.GetComponent<ButtonScriptCS> ());
 			}
-			int index = buttonList.Count - 1;
 			// Clears the lower link on the newest button, so only the bottom row has no lower
 			// neighbour.
-			buttonList [index].SetLowerButton (null);
+			buttonList [buttonList.Count - 1].SetLowerButton (null);
 			g.GetComponent<ButtonScriptCS> ().UnSelect ();
 			g.name = "perkSlot (" + i + ")";
 		}
