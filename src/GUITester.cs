@@ -50,7 +50,7 @@ public class GUITester : MonoBehaviour
 			// Markers sit in a row to the right, 1.2 marker widths apart. With scale x 0.5, marker
 			// 3 is 1.8 units from hpRoot.
 			go.transform.position = hpRoot.position +
-				(float) i * Vector3.right * go.transform.localScale.x* 1.2f;
+				i * Vector3.right * go.transform.localScale.x* 1.2f;
 
 			go.transform.parent = hpRoot;
 			go.SetActive(true);
