@@ -228,8 +228,8 @@ public class Hitpoints : MonoBehaviour {
         // Integer division: an upgrade total of 12 adds 2. With toughness 4 the threshold is 20 +
         // 2 = 22 relative speed.
         upgrade /= 5;
-        float amount = (float)toughness * 5.0f;
-        minMagnitude = amount + (float)upgrade;
+        float amount = toughness * 5.0f;
+        minMagnitude = amount + upgrade;
     }
 
     void GotStuck(){
