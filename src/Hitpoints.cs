@@ -793,8 +793,7 @@ public class Hitpoints : MonoBehaviour {
                     // enemy car hitting player car while turbo is active.
                     damage += 3;
                 }
-                ContactPoint contact = collision.contacts[0];
-                bumpPos = contact.point;
+                bumpPos = collision.contacts[0].point;
                 Bleed();
                 GotHit(damage);
                 // lastDamage is also set inside GotHit. Setting it here again keeps the cooldown
