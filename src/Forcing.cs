@@ -24,14 +24,12 @@ public class Forcing : MonoBehaviour
 	    if (randomize)
 	    {
 		    // Only x and z are randomised, so the upward part of dir stays as set.
-		    Vector3 newForce = new Vector3(Random.Range(-dir.x, dir.x),
+		    dir = new Vector3(Random.Range(-dir.x, dir.x),
 			    dir.y,
 			    Random.Range(-dir.z, dir.z));
-		    dir = newForce;
-		    Vector3 newTorque = new Vector3(Random.Range(-torqueDir.x, torqueDir.x),
+		    torqueDir = new Vector3(Random.Range(-torqueDir.x, torqueDir.x),
 			    Random.Range(-torqueDir.y, torqueDir.y),
 			    Random.Range(-torqueDir.z, torqueDir.z));
-		    torqueDir = newTorque;
 	    }
         rb.AddForce(dir * force, ForceMode.Impulse);
         rb.AddTorque(torqueDir * torque, ForceMode.Impulse);
