@@ -282,8 +282,7 @@ public class Breakable : MonoBehaviour {
 		lastBlink = 0f;
 		hitpoints -= damage;
 
-		string gui = "<color=#FFCCCCFF>-" + damage + "</color>";
-		GUIHelper( gui );
+		GUIHelper( "<color=#FFCCCCFF>-" + damage + "</color>" );
 		switch( alertMode )
 		{
 			case AlertMode.raiders:
