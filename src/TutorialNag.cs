@@ -20,8 +20,7 @@ public class TutorialNag : MonoBehaviour {
 		}
 
 		myRend.enabled = juu;
-		string teksti = juu ? "Finish the tutorial first!" : string.Empty;
-		myText.text = teksti;
+		myText.text = juu ? "Finish the tutorial first!" : string.Empty;
 	}
 
 	bool Rajoite(string levelname){
