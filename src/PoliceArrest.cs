@@ -12,7 +12,7 @@ public class PoliceArrest : MonoBehaviour {
 
 	public GameObject arrestSymbol;
 
-	private GameObject arrestPrefab;
+	private GameObject arrestInstance;
 
 
 	private void Start()
@@ -20,9 +20,9 @@ public class PoliceArrest : MonoBehaviour {
 		//OBSOLETE
 		Destroy(this);
 
-		arrestPrefab = Instantiate (arrestSymbol,transform.position,Quaternion.identity);
-		arrestPrefab.transform.parent = transform;
-		arrestPrefab.SetActive (false);
+		arrestInstance = Instantiate (arrestSymbol,transform.position,Quaternion.identity);
+		arrestInstance.transform.parent = transform;
+		arrestInstance.SetActive (false);
 
 
 		// The first check runs after frequency seconds, and later checks follow every frequency
