@@ -44,10 +44,10 @@ public class AddExplosionForce : MonoBehaviour {
 	/// One hit per collider found, so a walker with several colliders is hit several times.
 	/// </summary>
 	private void KillWalkers(){
-		Collider[] col0;
-		col0 = Physics.OverlapSphere(transform.position, radius, mask);
-		for ( int i = 0; i < col0.Length; i++ ){
-			GameObject other = col0[i].gameObject;
+		Collider[] colliders;
+		colliders = Physics.OverlapSphere(transform.position, radius, mask);
+		for ( int i = 0; i < colliders.Length; i++ ){
+			GameObject other = colliders[i].gameObject;
 			if(other.GetComponent<Walker>() || other.GetComponent<WalkerCop>()){
 				if(other.GetComponent<Osuma>()){
 					other.GetComponent<Osuma>().Hit(1, true, false);
@@ -60,11 +60,11 @@ public class AddExplosionForce : MonoBehaviour {
 		Rigidbody[] nearestRigidbodies = null;
 		List<Rigidbody> l = new List<Rigidbody>();
 
-		Collider[] col0;
-		col0 = Physics.OverlapSphere(center, radius, mask);
-		for ( int i = 0; i < col0.Length; i++ ){
-			if(col0[i].GetComponent<Rigidbody>() != null){
-				l.Add(col0[i].GetComponent<Rigidbody>());
+		Collider[] colliders;
+		colliders = Physics.OverlapSphere(center, radius, mask);
+		for ( int i = 0; i < colliders.Length; i++ ){
+			if(colliders[i].GetComponent<Rigidbody>() != null){
+				l.Add(colliders[i].GetComponent<Rigidbody>());
 			}
 		}
 		if(l.Count > 0){
