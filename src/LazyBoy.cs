@@ -135,11 +135,11 @@ public class LazyBoy : MonoBehaviour {
 			particleChild.Stop ();
 		}
 		if (BulletPooler.current != null) {
-			GameObject gj = BulletPooler.current.getPDamage (pooledExplo);
-			if (gj != null) {
-				gj.transform.position = transform.position;
-				gj.transform.rotation = Quaternion.identity;
-				gj.SetActive(true);
+			GameObject damageObject = BulletPooler.current.getPDamage (pooledExplo);
+			if (damageObject != null) {
+				damageObject.transform.position = transform.position;
+				damageObject.transform.rotation = Quaternion.identity;
+				damageObject.SetActive(true);
 			} else {
 				MyDebug.Log("error getting damage obj from pool");
 			}
