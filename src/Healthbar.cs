@@ -113,12 +113,12 @@ public class Healthbar : MonoBehaviour {
 		}
 		
 		// The bar falls back to 1% width so it never collapses to zero scale.
-		float percentz = 0.01f;
+		float modPercent = 0.01f;
 		if(UpgradeManager.Instance != null && UpgradeManager.Instance.getCurrentModPercent() > 0f) {
-			percentz = UpgradeManager.Instance.getCurrentModPercent();
+			modPercent = UpgradeManager.Instance.getCurrentModPercent();
 		}
 		
-		Vector3 scaleVector = Vector3.up + Vector3.forward + Vector3.right*percentz;
+		Vector3 scaleVector = Vector3.up + Vector3.forward + Vector3.right*modPercent;
 		
 		me.localScale = scaleVector;
 		
