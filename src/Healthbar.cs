@@ -118,9 +118,7 @@ public class Healthbar : MonoBehaviour {
 			modPercent = UpgradeManager.Instance.getCurrentModPercent();
 		}
 		
-		Vector3 scaleVector = Vector3.up + Vector3.forward + Vector3.right*modPercent;
-		
-		me.localScale = scaleVector;
+		me.localScale = Vector3.up + Vector3.forward + Vector3.right*modPercent;
 		
 		// A full mod bar hides itself and shrinks back to 1% width.
 		if(UpgradeManager.Instance.getCurrentModPercent() >= 1) {
