@@ -65,13 +65,11 @@ public class Laserpoint : MonoBehaviour{
 		RaycastHit hit;
 		if (Physics.Raycast (transform.position, dir, out hit, distance, mask)) {
 			endPosition = hit.point;
-			Vector3 testDir = endPosition - transform.position;
-			Debug.DrawRay(transform.position, testDir, Color.cyan);
+			Debug.DrawRay(transform.position, endPosition - transform.position, Color.cyan);
 		} else {
 			// With no hit, the line ends at full range, e.g. 99 units ahead.
 			endPosition = transform.position + (dir * distance);
-			Vector3 testDir = endPosition - transform.position;
-			Debug.DrawRay(transform.position, testDir, Color.blue);
+			Debug.DrawRay(transform.position, endPosition - transform.position, Color.blue);
 		}
 
 		lineRenderer.SetPosition(0, transform.position);
