@@ -532,9 +532,7 @@ public class PC : MonoBehaviour
         MyDebug.Log("missingHP: " + missingHP);
 
         // amount to gain
-        float tmpAm = missingHP * percent;
-
-        int amount = (int)Mathf.Ceil(tmpAm);
+        int amount = (int)Mathf.Ceil(missingHP * percent);
 
         MyDebug.Log("adding: " + amount + "HP");
 
