@@ -233,13 +233,13 @@ public class TowerDefense : MonoBehaviour {
 	void CheckDistance(){
 
 		Vector3 relPos;
-		float distance;
+		float sqrDistance;
 
 		relPos = target.position - gunTip.position;	
 		// Squared distances avoid a square root; with the default of 34 the limit is 1156.
-		distance = relPos.sqrMagnitude;
+		sqrDistance = relPos.sqrMagnitude;
 
-		if (distance < shootingDistance * shootingDistance){
+		if (sqrDistance < shootingDistance * shootingDistance){
 			shootingRange = true;
 		} else {
 			shootingRange = false;
