@@ -12,13 +12,13 @@ public class NewsText : MonoBehaviour
 		"WEATHER TODAY IS SUNNY AND PARTLY CLOUDY",
 		"ARMED ROBBERIES REPORTED IN HAVEN HILLS",
 		"APPREHENSION OF SUSPECTS ONGOING"};
-	int i;
+	int newsIndex;
 
 	void Start ()
 	{
 		myText = GetComponent<TextMesh> ();
-		i = 0;
-		myText.text = news [i];
+		newsIndex = 0;
+		myText.text = news [newsIndex];
 		// Runs every 8 s, but headlines change only while the chase status is true and the object
 		// is active.
 		InvokeRepeating ("WriteNews", delay, delay);
@@ -33,15 +33,15 @@ public class NewsText : MonoBehaviour
 
 	IEnumerator Prompter ()
 	{
-		i++;
+		newsIndex++;
 		// Wraps back to the first headline after the last.
-		if (i >= news.Length) {
-			i = 0;
+		if (newsIndex >= news.Length) {
+			newsIndex = 0;
 		}
 		// A blank gap of 0.15 s makes a visible flicker between headlines.
 		myText.text = " ";
 		yield return new WaitForSeconds (0.15f);
-		myText.text = news [i];
+		myText.text = news [newsIndex];
     
 	}
 }
