@@ -6,7 +6,7 @@ public class RandomCarMesh : MonoBehaviour {
 
 	public Mesh[] carMesh;
 
-	private int i;
+	private int meshIndex;
 
 	private Renderer[] carParts;
 
@@ -15,9 +15,9 @@ public class RandomCarMesh : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		i = 0;
+		meshIndex = 0;
 
-		myMesh.mesh = carMesh [i];
+		myMesh.mesh = carMesh [meshIndex];
 
 	
 	}
@@ -36,13 +36,13 @@ public class RandomCarMesh : MonoBehaviour {
 	/// </summary>
 	void ChangeMesh() {
 
-		i++;
+		meshIndex++;
 
-		if (i >= carMesh.Length) {
-			i = 0;
+		if (meshIndex >= carMesh.Length) {
+			meshIndex = 0;
 		}
 
-		myMesh.mesh = carMesh [i];
+		myMesh.mesh = carMesh [meshIndex];
 		carParts = myMesh.gameObject.GetComponentsInChildren<Renderer>();
 
 		Repaint ();
