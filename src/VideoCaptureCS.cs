@@ -26,7 +26,7 @@ public class VideoCaptureCS : MonoBehaviour {
 	
 	void Update () {
 		// The frame number is padded to four digits, so frames up to 9999 sort by name.
-		string name = string.Format ("{0}/shot {1:D04}.png", finalKansio, Time.frameCount);
-		Application.CaptureScreenshot(name, sizeMultiplier);
+		string fileName = string.Format ("{0}/shot {1:D04}.png", finalKansio, Time.frameCount);
+		Application.CaptureScreenshot(fileName, sizeMultiplier);
 	}
 }
