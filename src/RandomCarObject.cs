@@ -5,7 +5,7 @@ public class RandomCarObject : MonoBehaviour {
 
 	public GameObject[] carObject;
 
-	private int i;
+	private int carIndex;
 
 	private Renderer[] carParts;
 
@@ -15,10 +15,10 @@ public class RandomCarObject : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		// The start index is drawn from 0 up to Length-1, so at least one car object is needed.
-		i = Random.Range(0, carObject.Length);
+		carIndex = Random.Range(0, carObject.Length);
 
 
-		ShowCar (i);
+		ShowCar (carIndex);
 	}
 
 	// Update is called once per frame
@@ -31,20 +31,20 @@ public class RandomCarObject : MonoBehaviour {
 
 	void ChangeObject() {
 
-		i++;
+		carIndex++;
 
-		if (i >= carObject.Length) {
-			i = 0;
+		if (carIndex >= carObject.Length) {
+			carIndex = 0;
 		}
 
 		// Renderers are taken from the next car before it is shown, and each press gives a fresh
 		// random texture.
-		carParts = carObject[i].GetComponentsInChildren<Renderer>(true);
+		carParts = carObject[carIndex].GetComponentsInChildren<Renderer>(true);
 
 		Repaint ();
 
 
-		ShowCar (i);
+		ShowCar (carIndex);
 
 
 	}
