@@ -40,19 +40,13 @@ public class Flame : MonoBehaviour
     bool triggered;
     bool removed;
     // Where the particle child sits and how fast it emits, restored after a removal detached it.
-    Transform particleParent;
-    Vector3 particlePos;
-    Quaternion particleRot;
-    float particleRate;
+    ParticleChildPlacement particlePlacement;
 
     void Awake()
     {
         if (particleChild)
         {
-            particleParent = particleChild.transform.parent;
-            particlePos = particleChild.transform.localPosition;
-            particleRot = particleChild.transform.localRotation;
-            particleRate = particleChild.GetEmissionRate();
+            particlePlacement = new ParticleChildPlacement(particleChild);
         }
     }
 
@@ -88,10 +82,7 @@ public class Flame : MonoBehaviour
         
         if (particleChild)
         {
-	        particleChild.transform.parent = particleParent;
-	        particleChild.transform.localPosition = particlePos;
-	        particleChild.transform.localRotation = particleRot;
-	        particleChild.SetEmissionRate(particleRate);
+	        particlePlacement.Restore();
         }
         if (particleChild && manageParticle)
         {

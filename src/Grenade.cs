@@ -38,19 +38,13 @@ public class Grenade : MonoBehaviour
     public float rotSpeed = 2f;
     Vector3 homingPos = Vector3.zero;
     // Where the particle child sits and how fast it emits, restored after an explosion detached it.
-    Transform particleParent;
-    Vector3 particlePos;
-    Quaternion particleRot;
-    float particleRate;
+    ParticleChildPlacement particlePlacement;
 
     void Awake()
     {
         if (particleChild)
         {
-            particleParent = particleChild.transform.parent;
-            particlePos = particleChild.transform.localPosition;
-            particleRot = particleChild.transform.localRotation;
-            particleRate = particleChild.GetEmissionRate();
+            particlePlacement = new ParticleChildPlacement(particleChild);
         }
     }
 
@@ -78,10 +72,7 @@ public class Grenade : MonoBehaviour
         
         if (particleChild)
         {
-	        particleChild.transform.parent = particleParent;
-	        particleChild.transform.localPosition = particlePos;
-	        particleChild.transform.localRotation = particleRot;
-	        particleChild.SetEmissionRate(particleRate);
+	        particlePlacement.Restore();
         }
         if (particleChild && manageParticle)
         {

@@ -32,16 +32,10 @@ public class LazyBoy : MonoBehaviour {
 	Quaternion wantedRot=Quaternion.identity;
 	float maxStep = 1f;
 	// Where the particle child sits and how fast it emits, restored after an explosion detached it.
-	Transform particleParent;
-	Vector3 particlePos;
-	Quaternion particleRot;
-	float particleRate;
+	ParticleChildPlacement particlePlacement;
 	void Awake(){
 		if (particleChild) {
-			particleParent = particleChild.transform.parent;
-			particlePos = particleChild.transform.localPosition;
-			particleRot = particleChild.transform.localRotation;
-			particleRate = particleChild.GetEmissionRate();
+			particlePlacement = new ParticleChildPlacement(particleChild);
 		}
 	}
 	/// <summary>
@@ -60,10 +54,7 @@ public class LazyBoy : MonoBehaviour {
 		}
 		InvestigateGround();
 		if (particleChild) {
-			particleChild.transform.parent = particleParent;
-			particleChild.transform.localPosition = particlePos;
-			particleChild.transform.localRotation = particleRot;
-			particleChild.SetEmissionRate(particleRate);
+			particlePlacement.Restore();
 		}
 		if (particleChild && manageParticle) {
 			particleChild.Stop();
